@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+
+public class ExpParse : Parse
+{
+	public ExpParse()
+	{
+	}
+
+	#region Parse implementation
+
+	public string GetName ()
+	{
+		return "exp";
+	}
+
+	public void Parse (Dictionary<string, object> data)
+	{
+		int value = (int)data["value"];
+		
+		Gamer.exp += value;
+
+		GameLevelConfig config = Config.GetInstance().GetLevelConfigByExp(Gamer.exp);
+		if(config.level > Gamer.levelConfig.level)
+		{
+			Gamer.level = config.level;
+			Gamer.levelConfig = config;
+			Gamer.vitality = config.vitality;
+			Gamer.friendCount = config.friends;
+		}
+
+		Umeng.GA.SetUserLevel(Gamer.level);
+	}
+
+	#endregion
+}

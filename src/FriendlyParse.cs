@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+
+public class FriendlyParse : Parse
+{
+	public FriendlyParse()
+	{
+	}
+
+	#region Parse implementation
+
+	public string GetName ()
+	{
+		return "Friendly";
+	}
+
+	public void Parse (Dictionary<string, object> data)
+	{
+		int value = (int)data["value"];
+		
+		Gamer.friendly = value;
+	}
+
+	#endregion
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+
+public class GoldParse : Parse
+{
+	public GoldParse()
+	{
+	}
+
+	#region Parse implementation
+
+	public string GetName ()
+	{
+		return "gold";
+	}
+
+	public void Parse (Dictionary<string, object> data)
+	{
+		int value = (int)data["value"];
+		
+		Gamer.money += value;
+		
+		EventDispather.DispatchEvent( new GameEvent(EventName.MONEY_CHANGED, Gamer.money));
+	}
+
+	#endregion
+}

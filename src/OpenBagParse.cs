@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+
+public class OpenBagParse :Parse
+{
+	public OpenBagParse()
+	{
+	}
+
+	#region Parse implementation
+
+	public string GetName ()
+	{
+		return "openBag";
+	}
+
+	public void Parse (Dictionary<string, object> data)
+	{
+		int bagCount = (int)data["bagCount"];
+		Gamer.bagCount = bagCount;
+	}
+
+	#endregion
+}

@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+
+public class OpenBaobaoBagParse : Parse
+{
+	public OpenBaobaoBagParse()
+	{
+	}
+
+	#region Parse implementation
+
+	public string GetName ()
+	{
+		return "openBaoBaoBag";
+	}
+
+	public void Parse (Dictionary<string, object> data)
+	{
+		int bagCount = (int)data["bagCount"];
+		Gamer.baobaoCount = bagCount;
+	}
+
+	#endregion
+}
