@@ -105,8 +105,7 @@ public class Config
 		this.BuildMonsterUpgradeConfig(Loader.GetConfigText("monsterup"));
 		this.BuildGuildConfig(Loader.GetConfigText("guild"));
         this.BuildBattleGuildConfig(Loader.GetConfigText("battleGuild"));
-		// terrains is never reset above, so a second LoadConfig call makes terrains.Add throw on
-		// the first repeated map id.
+		terrains = new Dictionary<int, TerrainConfig>();
 		this.BuildTerrainConfig(Loader.GetConfigText("terrain"));
     }
 
@@ -719,9 +718,8 @@ public class Config
 				config.mapId=int.Parse(values[0]);
 				terrains.Add(config.mapId,config);
 			}
-			// i%9 is the row inside the block; adding i/9 shifts y by the block number, e.g. line
-			// 10 gives y = 1+1 = 2.
-			int y=i/9+i%9;
+			// i%9 is the row inside the block.
+			int y=i%9;
 			for(int x=0;x<7;x++)
 			{
 				string cell=values[x+1].ToString();

@@ -34,7 +34,7 @@ public class UIItemDetail : MonoBehaviour {
 	// Use this for initialization
 	void Start () {	
         // Recurring call by name; CancelInvoke in SetItemConfig stops it for UPGRADE items.
-        InvokeRepeating("switchComboRange", 0.5f, 3);
+        InvokeRepeating("switchRange", 0.5f, 3);
 
         // Disables colliders of every other grid so tiles behind the popup get no input until
         // Close.

@@ -306,7 +306,7 @@ public class UIMix : UI {
 	public override void EnterTransition()
 	{
 
-		InvokeRepeating ("switchComboRange", 0.5f, 3f);
+		InvokeRepeating ("switchRange", 0.5f, 3f);
 		GetComponent<TweenAlpha>().PlayForward();
 	}
 	

@@ -35,9 +35,7 @@ public class UISetting : MonoBehaviour
     {
         if (code != 0)
             return;
-        // Gamer.name is set to the Base64 form, not the typed text, so readers of Gamer.name get
-        // the encoded value.
-        Gamer.name = newName;
+        Gamer.name = newNameInput.text;
         EventDispather.DispatchEvent(new GameEvent(EventName.GAMER_NAME_CHANGE));
     }
     /// <summary>

@@ -32,7 +32,7 @@ public class UISpecSkill : MonoBehaviour
         else {
             // Needs a scene object named exactly "Hero" with MainRole.
             MainRole mainRole = GameObject.Find("Hero").GetComponent<MainRole>();
-            CharacterConfig cc = mainRole.GetAttribute();
+            Attribute cc = mainRole.GetAttribute();
             SkillConfig sc = Config.GetInstance().GetSkillConfig(cc.skill);
             skilldescLabel.text = sc.desc;
         }

@@ -1,0 +1,12 @@
+/// <summary>
+/// Status overlays shown by CharactorEffect.
+/// </summary>
+public enum CharactorEffectType
+{
+	POWUP,
+	ICE,
+	DIZZY,
+	POSION,
+	SHIELD,
+	HEAL
+}
