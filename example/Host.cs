@@ -55,7 +55,9 @@ public class Host
 		{"levelUpEffect", "TweenPosition off"}, {"UIMix.prompt", "off"}, {"giftUI", "UIGift off"}, {"numLabels", "#4"},
 		{"blocks", "#4"}, {"reward", "TweenAlpha TweenScale"}, {"subUI", "TweenPosition TweenPosition"},
 		{"UINiuDan.effect", "off"}, {"rewardPanel", "TweenAlpha"}, {"baobaoBlocks", "#10"}, {"dan", "TweenPosition"},
-		{"flash", "UISpriteAnimation"}, {"UIInput", "UILabel"},
+		{"flash", "UISpriteAnimation"}, {"UICharpterList.grid", "@scrollView"},
+		{"atkLabel", "^"}, {"defLabel", "^"}, {"critLabel", "^"}, {"levelLabel", "^"}, {"skillLabel", "^"}, {"attackLabel", "^"},
+		{"atkLabel#", "^"}, {"defLabel#", "^"}, {"critLabel#", "^"}, {"UIInput", "UILabel"},
 		// battle (scene 2)
 		{"Game.hero", "=Hero"}, {"block_pre", "Block"}, {"Block", "TweenPosition TweenScale AudioSource Animator"},
 		{"Block.renderer", "TweenScale"}, {"arrow_pres", "#2 SpriteRenderer"}, {"enemy_pre", "Enemy"}, {"baobao_pre", "BaoBao"},
@@ -170,48 +172,50 @@ public class Host
 	{
 		for (Type owner = mb.GetType(); owner != null && owner.Assembly == GameAsm; owner = owner.BaseType)
 			foreach (FieldInfo f in owner.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				var attrs = f.GetCustomAttributes(true).Select(a => a.GetType().Name).ToList();
-				if (!(f.IsPublic || attrs.Contains("SerializeField")) || attrs.Contains("HideInInspector") || attrs.Contains("NonSerializedAttribute")) continue;
-				if (f.FieldType.IsArray && f.FieldType.GetArrayRank() != 1) continue;
-				Type e = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-				if (e != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(e) || typeof(Role).IsAssignableFrom(e)
-					|| e == typeof(Transform) || e == typeof(Camera))) continue;
-				object cur = f.GetValue(mb);
-				if (cur is Object o && o != null || cur is Array a && a.Length > 0) continue;
-				string spec = Spec(mb.GetType(), f.Name);
-				if (spec == "-") continue;
-				if (spec.StartsWith("="))
-				{
-					GameObject found = GameObject.Find(spec.Substring(1));
-					f.SetValue(mb, e == typeof(GameObject) ? (object)found : found.GetComponent(e));
-					continue;
-				}
-				Match m = Regex.Match(spec, @"#(\d+)");
-				int n = f.FieldType.IsArray ? (m.Success ? int.Parse(m.Groups[1].Value) : 6) : 1;
-				bool pre = Regex.IsMatch(f.Name, "_pres?$");
-				string[] own = spec.Split(' ').Where(s => !s.StartsWith("#") && s != "^").ToArray();
-				Array arr = Array.CreateInstance(e, n);
-				for (int i = 0; i < n; i++)
-				{
-					string name = n > 1 ? f.Name + i : f.Name;
-					Type[] comps = e == typeof(GameObject) ? new Type[0] : new[] {e};
-					GameObject g;
-					if (pre)
-					{
-						string key = mb.GetType().Name + "." + name;
-						if (!prefabs.TryGetValue(key, out g)) g = Make(Regex.Replace(name, "_pres?", ""), null, comps, string.Join(" ", own), key, depth + 1);
-					}
-					else
-					{
-						Transform parent = mb.transform;
-						if (spec.Contains("^")) parent = Make(name + "Box", parent, new Type[0], "", null, 99).transform;
-						g = Make(name, parent, comps, string.Join(" ", own), null, depth + 1);
-					}
-					arr.SetValue(e == typeof(GameObject) ? (object)g : g.GetComponent(e), i);
-				}
-				f.SetValue(mb, f.FieldType.IsArray ? arr : arr.GetValue(0));
-			}
+				WireField(mb, f, depth);
+	}
+
+	static void WireField(MonoBehaviour mb, FieldInfo f, int depth)
+	{
+		var attrs = f.GetCustomAttributes(true).Select(a => a.GetType().Name).ToList();
+		if (!(f.IsPublic || attrs.Contains("SerializeField")) || attrs.Contains("HideInInspector") || attrs.Contains("NonSerializedAttribute")) return;
+		if (f.FieldType.IsArray && f.FieldType.GetArrayRank() != 1) return;
+		Type e = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+		if (e != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(e) || typeof(Role).IsAssignableFrom(e)
+			|| e == typeof(Transform) || e == typeof(Camera))) return;
+		object cur = f.GetValue(mb);
+		if (cur is Object o && o != null || cur is Array a && a.Length > 0) return;
+		string spec = Spec(mb.GetType(), f.Name);
+		if (spec == "-") return;
+		if (spec.StartsWith("="))
+		{
+			GameObject found = GameObject.Find(spec.Substring(1));
+			f.SetValue(mb, e == typeof(GameObject) ? (object)found : found.GetComponent(e));
+			return;
+		}
+		Transform parent = mb.transform;
+		Match m = Regex.Match(spec, @"@(\w+)");
+		if (m.Success)
+		{
+			FieldInfo pf = mb.GetType().GetField(m.Groups[1].Value);
+			WireField(mb, pf, depth);
+			parent = ((Component)pf.GetValue(mb)).transform;
+		}
+		m = Regex.Match(spec, @"#(\d+)");
+		int n = f.FieldType.IsArray ? (m.Success ? int.Parse(m.Groups[1].Value) : 6) : 1;
+		bool pre = Regex.IsMatch(f.Name, "_pres?$");
+		Type[] comps = e == typeof(GameObject) ? new Type[0] : new[] {e};
+		Array arr = Array.CreateInstance(e, n);
+		for (int i = 0; i < n; i++)
+		{
+			string name = n > 1 ? f.Name + i : f.Name, key = mb.GetType().Name + "." + name;
+			GameObject g;
+			if (!pre) g = Make(name, spec.Contains("^") ? Make(name + "Box", parent, new[] {typeof(UIWidget)}, "", null, 99).transform : parent,
+				comps, spec, null, depth + 1);
+			else if (!prefabs.TryGetValue(key, out g)) g = Make(Regex.Replace(name, "_pres?", ""), null, comps, spec, key, depth + 1);
+			arr.SetValue(e == typeof(GameObject) ? (object)g : g.GetComponent(e), i);
+		}
+		f.SetValue(mb, f.FieldType.IsArray ? arr : arr.GetValue(0));
 	}
 
 	static string Spec(Type owner, string field)
@@ -269,10 +273,11 @@ public class Host
 		if (s != null && !string.IsNullOrEmpty(s.spriteName)) said.Add("[" + s.spriteName + "]");
 		UIProgressBar p = t.GetComponent<UIProgressBar>();
 		if (p != null) said.Add("value=" + p.value.ToString("0.##", CultureInfo.InvariantCulture));
-		if (said.Count > 0)
+		// Bare objects (a button's hit area, a panel) show by name alone.
+		if (said.Count > 0 || t.childCount == 0 && t.GetComponents<Component>().All(c => c is Transform || c is Collider || c is UIEventListener))
 		{
 			Collider c = t.GetComponent<Collider>();
-			sb.AppendLine(PathOf(t) + "  " + string.Join(" ", said) + (c != null && !c.enabled ? "  (no click)" : ""));
+			sb.AppendLine(PathOf(t) + (said.Count > 0 ? "  " + string.Join(" ", said) : "") + (c != null && !c.enabled ? "  (no click)" : ""));
 		}
 		foreach (Transform c in t) Dump(c, sb);
 	}

@@ -48,8 +48,7 @@ public class MainRole : Role {
 			SetDefense(Gamer.armor);
 		hpBar.SetProperty(attribute.property);
 		
-		// The same SkillConfig objects may be shared through Config, so these flags are set on
-		// every Start.
+		// GetSkillConfig hands out a copy, so the flags are set on every Start.
 		normalAttackSkill = Config.GetInstance().GetSkillConfig(1001);
 		normalAttackSkill.IsDestoryRock =false;
 		normalAttackSkill.playInTarget =true;

@@ -48,8 +48,7 @@ public class UIBaobaoView : UI {
 		expBar.width = (int)((float)(itemConfig.currentExp - Config.GetInstance().GetItemExp(itemConfig.level, itemConfig.star)) / (nowNeedExp) * 139);
 		if (attribute.skill > 0) {
 			SkillConfig skill = Config.GetInstance().GetSkillConfig(attribute.skill);
-			// Sets the range on the shared SkillConfig from the pet's attribute, which switchRange
-			// then reads back through sk.range.
+			// GetSkillConfig hands out a copy, so switchRange reads the pet's own range.
 			skill.range = attribute.skill_range;
 			skillDescLabel.text = skill.desc;
 			// Ranges are drawn as seen from grid point (3,4) facing up.
@@ -85,7 +84,7 @@ public class UIBaobaoView : UI {
         // Always reads level-1 config, whatever the pet's actual level.
         Attribute attribute = Config.GetInstance().GetCharacterConfig(baobaoInfo.charId, 1);
         SkillConfig sk = Config.GetInstance().GetSkillConfig(attribute.skill);
-        ArrayList range1 = AttRange.GetRangeByAttType(sk.attack_type, sk.range, 1, new Point(3, 4), MoveDirection.UP);
+        ArrayList range1 = AttRange.GetRangeByAttType(sk.attack_type, attribute.skill_range, 1, new Point(3, 4), MoveDirection.UP);
 		skillRange.isSwitch = true;
 		skillRange.ShowUIRanges(range1);
 		if (attribute.combo_skill > 0) {

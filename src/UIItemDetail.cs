@@ -131,8 +131,7 @@ public class UIItemDetail : MonoBehaviour {
                 if(itemConfig.skill > 0){
                     SkillConfig skillConfig = Config.GetInstance().GetSkillConfig(itemConfig.skill);
                     skillDescLabel.text = skillConfig.desc;                			
-                    // Writes the item's range into the shared SkillConfig, so switchRange and
-                    // other readers of it see this range.
+                    // GetSkillConfig hands out a copy, so switchRange reads the item's own range.
                     skillConfig.range = itemConfig.skill_range;
                     System.Collections.ArrayList ranges = AttRange.GetRangeByAttType(skillConfig.attack_type,
 								skillConfig.range, 1, new Point(3, 4), MoveDirection.UP);
@@ -170,7 +169,7 @@ public class UIItemDetail : MonoBehaviour {
     void switchRange() {
         SkillConfig skillConfig = Config.GetInstance().GetSkillConfig(itemConfig.skill);        
         System.Collections.ArrayList ranges = AttRange.GetRangeByAttType(skillConfig.attack_type, 
-            skillConfig.range, 1, new Point(3, 4), MoveDirection.UP);
+            itemConfig.skill_range, 1, new Point(3, 4), MoveDirection.UP);
         skillRange.isSwitch = true;
         skillRange.ShowUIRanges(ranges);
         

@@ -206,8 +206,7 @@ public class UIMix : UI {
 			SkillConfig skillConfig = Config.GetInstance().GetSkillConfig(itemConfig.skill);
 			skillDescLabel.text = skillConfig.desc;
 			
-			// The skill config's range is overwritten with the item's own range, so a later
-			// switchRange call reads the item value too.
+			// GetSkillConfig hands out a copy, so switchRange reads the item's own range.
 			skillConfig.range = itemConfig.skill_range;
 			
 			// The range preview centres on grid point (3,4) facing up.
@@ -252,7 +251,7 @@ public class UIMix : UI {
 		
 		ItemConfig itemConfig = Config.GetInstance().GetItemConfig(mixConfig.id,1);
 		SkillConfig skillConfig = Config.GetInstance().GetSkillConfig(itemConfig.skill);
-		ArrayList lrs = AttRange.GetRangeByAttType(skillConfig.attack_type,skillConfig.range,1,new Point(3,4),MoveDirection.UP);
+		ArrayList lrs = AttRange.GetRangeByAttType(skillConfig.attack_type,itemConfig.skill_range,1,new Point(3,4),MoveDirection.UP);
 		skillRange.isSwitch = true;
 		skillRange.ShowUIRanges(lrs);
 		
