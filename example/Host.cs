@@ -15,16 +15,18 @@ public class Host
 	// What the builder cannot guess. Key: "Type.field", "field" (trailing digits read as #), or a component
 	// type (extra components and flags whenever that type is built). Tokens: component types; off = starts
 	// inactive; #N = array size (default 6); /N:T+T = N children with those components; ^ = each element
-	// under its own holder object; - = leave null; =Name = the scene object of that name.
+	// under its own holder object; @f = under the object of field f; pre = a prefab (as *_pre fields are);
+	// x=v sets field x; - = leave null; =Name = the scene object of that name.
 	static readonly Dictionary<string, string> Table = new Dictionary<string, string>
 	{
 		// scene roots and singletons
-		{"erroPrompt_pre", "UILabel TweenPosition TweenAlpha"}, {"waiting_pre", "UIWaiting"}, {"relogin_pre", "UIRelogin"},
-		{"UILogin.input", "UIInput off"}, {"idInput", "UIInput"}, {"newNameInput", "UIInput"}, {"logoAndBtn", "off"},
-		{"loginBtn", "TweenAlpha"}, {"netErrorPrompt", "off"},
-		{"UITopBar.bg", "TweenAlpha"}, {"bgBack", "TweenAlpha"}, {"vitalityUI", "off"}, {"bagUI", "off"},
-		{"baobaoUI", "off"}, {"exitUI", "off"}, {"settingUI", "off"}, {"NumLabel", "UILabel"}, {"UISetting", "TweenAlpha"},
-		{"guildText", "TypewriterEffect off"}, {"Guid.mask", "off"}, {"hand", "off"}, {"hand2", "off"}, {"propGuid", "off"},
+		{"erroPrompt_pre", "UILabel TweenPosition TweenAlpha"}, {"waiting_pre", "UIWaiting"},
+		{"relogin_pre", "UIRelogin"}, {"UILogin.input", "UIInput off"}, {"idInput", "UIInput"},
+		{"newNameInput", "UIInput"}, {"logoAndBtn", "off"}, {"loginBtn", "TweenAlpha @logoAndBtn"},
+		{"netErrorPrompt", "off"}, {"UITopBar.bg", "TweenAlpha"}, {"bgBack", "TweenAlpha"}, {"vitalityUI", "off"},
+		{"bagUI", "off"}, {"baobaoUI", "off"}, {"exitUI", "off"}, {"settingUI", "off"}, {"NumLabel", "UILabel"},
+		{"UISetting", "TweenAlpha"}, {"guildText", "TypewriterEffect off"}, {"Guid.mask", "off"}, {"hand", "off"},
+		{"hand2", "off"}, {"propGuid", "off"},
 		// MainUI screens
 		{"fristUI_pre", "UIFristUI"}, {"chrapterList_pre", "UICharpterList"}, {"copyList_pre", "UICopyList"},
 		{"battleFriendList_pre", "UIBattleFriendList"}, {"battleReady_pre", "UIBattleReady"},
@@ -32,48 +34,61 @@ public class Host
 		{"mainUi_pre", "UIItemMenu"}, {"sellUi_pre", "UIBag"}, {"equipLevelupUi_pre", "UIEquipLevelup"},
 		{"changeitemUi_pre", "UIChangeItem"}, {"equipUpgradeList_pre", "UIEquipUpgradeList"},
 		{"equipUpgrade_pre", "UIEquipUpgrade"}, {"mixListUi_pre", "UIMixList SpringPanel"}, {"mixUi_pre", "UIMix"},
-		{"baobaoMainUi_pre", "UIBaobaoMain"}, {"baobaoListUi_pre", "UIBaobaoList"}, {"baobaoViewUi_pre", "UIBaobaoView"},
-		{"baobaoLevelupUi_pre", "UIBaobaoLevelUp"}, {"baobaoUpgradeListUi_pre", "UIBaobaoUpgradeList"},
-		{"baobaoUpgradeUi_pre", "UIBaobaoUpgrade"}, {"baobaoSellUi_pre", "UIBaobaoBag"}, {"mailUi_pre", "UIMail"},
-		{"friend_pre", "UIFriend"}, {"signUi_pre", "UISign"}, {"shop_pre", "UIShop"}, {"rmbShop_pre", "UIRMBShop"},
-		{"niuDan_pre", "UINiuDan"}, {"activity_pre", "UIActivity"},
+		{"baobaoMainUi_pre", "UIBaobaoMain"}, {"baobaoListUi_pre", "UIBaobaoList"},
+		{"baobaoViewUi_pre", "UIBaobaoView"}, {"baobaoLevelupUi_pre", "UIBaobaoLevelUp"},
+		{"baobaoUpgradeListUi_pre", "UIBaobaoUpgradeList"}, {"baobaoUpgradeUi_pre", "UIBaobaoUpgrade"},
+		{"baobaoSellUi_pre", "UIBaobaoBag"}, {"mailUi_pre", "UIMail"}, {"friend_pre", "UIFriend"},
+		{"signUi_pre", "UISign"}, {"shop_pre", "UIShop"}, {"rmbShop_pre", "UIRMBShop"}, {"niuDan_pre", "UINiuDan"},
+		{"activity_pre", "UIActivity"},
 		// screen parts, list items and popups
 		{"mailCountLabel", "off"}, {"friendCountLabel", "off"}, {"chrapterListItem_pre", "ChrapterListItem"},
-		{"copyListItem_pre", "UICopyListItem"}, {"ChrapterListItem", "UISprite TweenPosition"}, {"UICopyListItem", "UISprite TweenPosition"}, {"UIItemFromItem", "UISprite TweenPosition"},
+		{"copyListItem_pre", "UICopyListItem"}, {"ChrapterListItem", "UISprite TweenPosition"},
+		{"UICopyListItem", "UISprite TweenPosition"}, {"UIItemFromItem", "UISprite TweenPosition"},
 		{"UIBattleFriendList.friendItem_pre", "BattleFriendSelectItem"}, {"btn#", "UIButton TweenPosition"},
-		{"itemBlock_pre", "UIItemBlock TweenPosition"}, {"UIBag.itemBlock_pre", "UIItemSellBlock"}, {"itemblock_pre", "UIItemBlock"},
-		{"baobaoBlock_pre", "UIBaobaoBlock"}, {"UIBaobaoBag.baobaoBlock_pre", "UIbaobaoSellBlock UIBaobaoBlock"},
-		{"UIItemBlock", "UISprite"}, {"UIBaobaoBlock", "UISprite"}, {"star", "/6:UISprite"}, {"openLockUI", "off"},
-		{"itemDital_pre", "UIItemDetail"}, {"baobaoDital_pre", "UIBaobaoDetail"}, {"itemFromUi_pre", "UIItemFrom"},
-		{"UIItemFrom.item_pre", "UIItemFromItem"}, {"mixItem_pre", "UIMixItem"}, {"UIMixItem_pre", "UIMixItem"},
-		{"UIMail.item_pre", "UIMailItem"}, {"UIMailItem", "TweenAlpha"}, {"prompt_pre", "UILabel TweenPosition TweenAlpha"},
+		{"weaponBtn", "UIButton"}, {"armBtn", "UIButton"}, {"itemBtn", "UIButton"}, {"equipBtn", "UIButton"},
+		{"itemBlock_pre", "UIItemBlock TweenPosition"}, {"UIBag.itemBlock_pre", "UIItemSellBlock"},
+		{"itemblock_pre", "UIItemBlock"}, {"baobaoBlock_pre", "UIBaobaoBlock"},
+		{"UIBaobaoBag.baobaoBlock_pre", "UIbaobaoSellBlock UIBaobaoBlock"}, {"UIItemBlock", "UISprite"},
+		{"UISkillRangeBlock", "UIWidget"}, {"UIBaobaoBlock", "UISprite"}, {"star", "/6:UISprite"},
+		{"openLockUI", "off"}, {"itemDital_pre", "UIItemDetail"}, {"baobaoDital_pre", "UIBaobaoDetail"},
+		{"itemFromUi_pre", "UIItemFrom"}, {"UIItemFrom.item_pre", "UIItemFromItem"}, {"mixItem_pre", "UIMixItem"},
+		{"UIMixItem_pre", "UIMixItem"}, {"UIMail.item_pre", "UIMailItem"}, {"UIMailItem", "TweenAlpha"},
+		{"prompt_pre", "UILabel TweenPosition TweenAlpha"},
 		{"UIFriend.friendItem_pre", "BattleFriendSelectItem FriendItem"},
 		{"friendApplyItem_pre", "BattleFriendSelectItem FriendApplyItem"}, {"signGridItem_pre", "UISignGridItem"},
-		{"signSprite", "TweenAlpha TweenScale"}, {"UIShop.shopItem_pre", "ShopItem"}, {"UIRMBShop.shopItem_pre", "RMBShopItem"},
-		{"comboConditions#", "#3 ^ UILabel"}, {"comboConditions", "#3 ^ UILabel"}, {"UISkillRangeBlock.parent", "TweenAlpha"},
+		{"signSprite", "TweenAlpha TweenScale"}, {"UIShop.shopItem_pre", "ShopItem"},
+		{"UIRMBShop.shopItem_pre", "RMBShopItem"}, {"comboConditions#", "#3 ^ UILabel"},
+		{"comboConditions", "#3 ^ UILabel"}, {"UISkillRangeBlock.parent", "TweenAlpha"},
 		{"subGuang#", "TweenPosition"}, {"orgGuang", "TweenPosition"}, {"mixEffect", "off"}, {"upgradeEffect", "off"},
-		{"levelUpEffect", "TweenPosition off"}, {"UIMix.prompt", "off"}, {"giftUI", "UIGift off"}, {"numLabels", "#4"},
-		{"blocks", "#4"}, {"reward", "TweenAlpha TweenScale"}, {"subUI", "TweenPosition TweenPosition"},
-		{"UINiuDan.effect", "off"}, {"rewardPanel", "TweenAlpha"}, {"baobaoBlocks", "#10"}, {"dan", "TweenPosition"},
-		{"flash", "UISpriteAnimation"}, {"UICharpterList.grid", "@scrollView"},
-		{"atkLabel", "^"}, {"defLabel", "^"}, {"critLabel", "^"}, {"levelLabel", "^"}, {"skillLabel", "^"}, {"attackLabel", "^"},
-		{"atkLabel#", "^"}, {"defLabel#", "^"}, {"critLabel#", "^"}, {"UIInput", "UILabel"},
+		{"levelUpEffect", "TweenPosition off"}, {"UIMix.prompt", "off"}, {"giftUI", "UIGift off"},
+		{"UIChangeItem.equipUI", "UIEquipSelect"}, {"numLabels", "#4"}, {"blocks", "#4"},
+		{"reward", "TweenAlpha TweenScale off"}, {"subUI", "TweenPosition TweenPosition"}, {"UINiuDan.effect", "off"},
+		{"rewardPanel", "TweenAlpha"}, {"baobaoBlocks", "#10"}, {"dan", "TweenPosition"},
+		{"flash", "UISpriteAnimation"}, {"atlas", "-"}, {"UICharpterList.grid", "@scrollView"}, {"atkLabel", "^"},
+		{"UIItemDetail.levelLabel", "^"}, {"defLabel", "^"}, {"critLabel", "^"}, {"skillLabel", "^"},
+		{"attackLabel", "^"}, {"atkLabel#", "^"}, {"defLabel#", "^"}, {"critLabel#", "^"}, {"UIInput", "UILabel"},
 		// battle (scene 2)
 		{"Game.hero", "=Hero"}, {"block_pre", "Block"}, {"Block", "TweenPosition TweenScale AudioSource Animator"},
-		{"Block.renderer", "TweenScale"}, {"arrow_pres", "#2 SpriteRenderer"}, {"enemy_pre", "Enemy"}, {"baobao_pre", "BaoBao"},
-		{"MainRole", "TweenPosition AudioSource"}, {"Enemy", "TweenPosition AudioSource"}, {"BaoBao", "TweenPosition AudioSource"},
-		{"model", "SpriteRenderer TweenPosition TweenPosition"}, {"moveDirections", "#8 SpriteRenderer"},
-		{"addtionNum_pre", "AdditionNum"}, {"rock_pre", "Rock"}, {"Rock", "SpriteAnimation"}, {"hpBottle_pre", "HPBottle"},
-		{"HPBottle", "TweenPosition TweenScale"}, {"trap_pre", "Trap"}, {"skillAttackEffect_pre", "SpriteAnimation"},
-		{"rangeSprite_pre", "SpriteRenderer"}, {"animationMask", "TweenPosition"}, {"powBar", "/1:UISprite"},
-		{"bar", "/1:UISprite"}, {"baobaoIcons", "#5"}, {"UIBaoBaoIcon", "TweenPosition"}, {"UIBossEnter.bg", "TweenAlpha"},
-		{"UIBossEnter.boss", "TweenPosition"}, {"box#Sign", "/1:UILabel"}, {"roundSprite", "#2 TweenAlpha"},
+		{"Block.renderer", "TweenScale"}, {"bomb_pre", "SpriteAnimation destroyOnFinished=true"},
+		{"arrow_pres", "#2 SpriteRenderer"}, {"enemy_pre", "Enemy"}, {"baobao_pre", "BaoBao"},
+		{"MainRole", "TweenPosition AudioSource"}, {"Enemy", "TweenPosition AudioSource"},
+		{"BaoBao", "TweenPosition AudioSource"}, {"model", "SpriteRenderer TweenPosition TweenPosition"},
+		{"moveDirections", "#8 SpriteRenderer"}, {"addtionNum_pre", "AdditionNum"}, {"rock_pre", "Rock"},
+		{"Rock", "SpriteAnimation"}, {"hpBottle_pre", "HPBottle"}, {"HPBottle", "TweenPosition TweenScale"},
+		{"trap_pre", "Trap"}, {"skillAttackEffect_pre", "SpriteAnimation destroyOnFinished=true"},
+		{"exitEffect_pre", "SpriteAnimation destroyOnFinished=true"},
+		{"deadEffect", "pre SpriteAnimation destroyOnFinished=true"},
+		{"enterExitEffect", "pre SpriteAnimation destroyOnFinished=true"}, {"rangeSprite_pre", "SpriteRenderer"},
+		{"animationMask", "TweenPosition"}, {"powBar", "/1:UISprite"}, {"bar", "/1:UISprite"}, {"baobaoIcons", "#5"},
+		{"UIBaoBaoIcon", "TweenPosition"}, {"UIBossEnter.bg", "TweenAlpha"}, {"UIBossEnter.boss", "TweenPosition"},
+		{"box#Sign", "/1:UILabel"}, {"roundSprite", "#2 TweenAlpha"},
 		{"box_pre", "UISprite TweenPosition TweenPosition TweenScale"}, {"copyNameLabel", "TweenPosition"},
-		{"UIWin", "TweenScale off"}, {"UIHeroDead", "off"}, {"UIBigBoss", "off"}, {"SkillObject", "AudioSource"}, {"SpriteAnimation", "SpriteRenderer"},
-		{"Trap", "SpriteRenderer"},
+		{"UIWin", "TweenScale off"}, {"UIHeroDead", "off"}, {"UIBigBoss", "off"}, {"SkillObject", "AudioSource"},
+		{"SpriteAnimation", "SpriteRenderer"}, {"Trap", "SpriteRenderer"},
 		// rewards (scene 4)
-		{"baobaoGrid", "/10:UIRewardBlock"}, {"itemGrid", "/10:UIRewardBlock"}, {"UIBattleReward.items", "off"},
-		{"baobaos", "off"}, {"title", "off"}, {"levelUpUI", "off"}, {"addFriend", "off"},
+		{"UIBattleReward.baobaoGrid", "/10:UIRewardBlock"}, {"itemGrid", "/10:UIRewardBlock"},
+		{"UIBattleReward.items", "off"}, {"baobaos", "off"}, {"title", "off"}, {"levelUpUI", "off"},
+		{"addFriend", "off"},
 	};
 
 	// Root objects per scene: "name:components" (the table applies to them too).
@@ -97,6 +112,10 @@ public class Host
 		this.serverUrl = serverUrl;
 		Engine.Reset();
 		prefabs.Clear();
+		// As in a fresh process, no singleton or selection left by an earlier run (game-typed statics of the behaviours).
+		foreach (FieldInfo f in GameAsm.GetTypes().Where(typeof(MonoBehaviour).IsAssignableFrom)
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
+			if (!f.IsInitOnly && f.FieldType.Assembly == GameAsm && f.FieldType.IsClass && !f.FieldType.IsArray) f.SetValue(null, null);
 		UCGameSdk.sid = sid;
 		foreach (int n in Scenes.Keys) Engine.RegisterScene(n, () => BuildScene(n));
 		Resources.Register("Prefabs/SkillEffect", Make("SkillEffect", null, new[] {TypeOf("SkillObject")}, "", "skill", 0));
@@ -144,7 +163,11 @@ public class Host
 			Component c = go.AddComponent(t);
 			if (c is UITweener tw) tw.enabled = false;
 		}
-		if (go.GetComponent<Collider>() == null) go.AddComponent(TypeOf("BoxCollider") ?? typeof(Collider));
+		foreach (Match m in flags.Select(f => Regex.Match(f, @"^(\w+)=(.+)$")).Where(m => m.Success))
+			foreach (Component c in go.GetComponents<Component>())
+				if (c.GetType().GetField(m.Groups[1].Value) is FieldInfo fi)
+					fi.SetValue(c, Convert.ChangeType(m.Groups[2].Value, fi.FieldType, CultureInfo.InvariantCulture));
+		if (go.GetComponent<Collider>() == null) go.AddComponent<BoxCollider>();
 		foreach (string f in flags.Where(f => f.StartsWith("/")))
 		{
 			string[] p = f.Substring(1).Split(':');
@@ -199,11 +222,12 @@ public class Host
 		{
 			FieldInfo pf = mb.GetType().GetField(m.Groups[1].Value);
 			WireField(mb, pf, depth);
-			parent = ((Component)pf.GetValue(mb)).transform;
+			object v = pf.GetValue(mb);
+			parent = v is GameObject pg ? pg.transform : ((Component)v).transform;
 		}
 		m = Regex.Match(spec, @"#(\d+)");
 		int n = f.FieldType.IsArray ? (m.Success ? int.Parse(m.Groups[1].Value) : 6) : 1;
-		bool pre = Regex.IsMatch(f.Name, "_pres?$");
+		bool pre = Regex.IsMatch(f.Name, "_pres?$") || spec.Split(' ').Contains("pre");
 		Type[] comps = e == typeof(GameObject) ? new Type[0] : new[] {e};
 		Array arr = Array.CreateInstance(e, n);
 		for (int i = 0; i < n; i++)
@@ -242,44 +266,92 @@ public class Host
 		for (int i = 0; i < Mathf.Max(1, (int)Math.Round(seconds / frame)); i++) Engine.Step(frame);
 	}
 
-	public static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	// The hierarchy path; "#k" marks the k-th of siblings that share a name.
+	public static string PathOf(Transform t)
+	{
+		string name = t.name;
+		if (t.parent != null)
+		{
+			List<Transform> same = t.parent.Cast<Transform>().Where(c => c.name == t.name && c.gameObject.activeInHierarchy).ToList();
+			if (same.Count > 1) name += "#" + same.IndexOf(t);
+		}
+		return t.parent == null ? name : PathOf(t.parent) + "/" + name;
+	}
 
-	static IEnumerable<Transform> Live() =>
-		Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Where(t => t.gameObject.activeInHierarchy);
+	// Live objects, roots in creation order, each followed by its subtree.
+	static IEnumerable<Transform> Tree() => Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).SelectMany(Sub);
+	static IEnumerable<Transform> Sub(Transform t) =>
+		t.gameObject.activeInHierarchy ? new[] {t}.Concat(t.Cast<Transform>().SelectMany(Sub)) : new Transform[0];
 
-	// GameObject.Find, then any live object whose name or path ends with the given path.
+	// GameObject.Find, then the live object whose path (as show prints it) is or ends with the given one.
 	public GameObject Find(string path)
 	{
-		GameObject go = GameObject.Find(path);
-		if (go != null) return go;
-		Transform hit = Live().FirstOrDefault(t => t.name == path || PathOf(t).EndsWith("/" + path));
+		GameObject go = path.Contains("#") ? null : GameObject.Find(path);
+		Transform hit = go != null ? go.transform : Tree().FirstOrDefault(t => PathOf(t) == path || PathOf(t).EndsWith("/" + path));
 		return hit == null ? null : hit.gameObject;
 	}
 
 	public string Show()
 	{
 		StringBuilder sb = new StringBuilder();
-		foreach (Transform t in Live().Where(t => t.parent == null)) Dump(t, sb);
+		foreach (Transform t in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)) Dump(t, sb);
+		// Runs of lines alike but for the sibling index collapse into the first one with a count.
+		List<string> lines = new List<string>();
+		string last = null;
+		int run = 0;
+		foreach (string line in sb.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries).Append(null))
+		{
+			string key = line == null ? null : Regex.Replace(line, @"#\d+", "");
+			if (key != null && key == last) { run++; continue; }
+			if (run > 0) lines[^1] += "  (x" + (run + 1) + ")";
+			run = 0;
+			last = key;
+			if (line != null) lines.Add(line);
+		}
+		sb.Clear().AppendLine(string.Join(Environment.NewLine, lines).TrimEnd());
+		// The battle board, one letter a cell (w b r g y by colour), H the hero, E an enemy, # a hole.
+		Block[] blocks = Object.FindObjectsOfType<Block>();
+		if (blocks.Length == 0) return sb.ToString();
+		char[,] board = new char[9, 7];
+		for (int y = 0; y < 9; y++) for (int x = 0; x < 7; x++) board[y, x] = '#';
+		foreach (Block b in blocks) if (b.x >= 0 && b.x < 7 && b.y >= 0 && b.y < 9) board[b.y, b.x] = "wbrgy"[(int)b.property];
+		foreach (Role r in Object.FindObjectsOfType<Role>())
+			if (!(r is BaoBao) && r.currentPoint.x >= 0 && r.currentPoint.x < 7 && r.currentPoint.y >= 0 && r.currentPoint.y < 9)
+				board[r.currentPoint.y, r.currentPoint.x] = r is MainRole ? 'H' : 'E';
+		FieldInfo state = typeof(GameState).GetFields(BindingFlags.Public | BindingFlags.Static).First(f => (GameState)f.GetValue(null) == Game.state);
+		sb.AppendLine("board (" + state.Name + "), columns 0-6 by rows 0-8:");
+		for (int y = 0; y < 9; y++) sb.AppendLine(y + " " + new string(Enumerable.Range(0, 7).Select(x => board[y, x]).ToArray()));
+		foreach (Role r in Object.FindObjectsOfType<Role>())
+			if (r.GetAttribute() != null)
+				sb.AppendLine(r.name + " at " + r.currentPoint.x + "," + r.currentPoint.y + " hp " + (int)r.GetAttribute().hp + "/" + (int)r.GetAttribute().maxHp);
 		return sb.ToString();
 	}
 
+	// One line per object with a text (label, sprite name, bar value); a list item (a grid's child) on one line.
 	static void Dump(Transform t, StringBuilder sb)
 	{
 		if (!t.gameObject.activeInHierarchy) return;
-		List<string> said = new List<string>();
-		UILabel l = t.GetComponent<UILabel>();
-		if (l != null && !string.IsNullOrEmpty(l.text)) said.Add("\"" + l.text.Replace("\n", "\\n") + "\"");
-		UISprite s = t.GetComponent<UISprite>();
-		if (s != null && !string.IsNullOrEmpty(s.spriteName)) said.Add("[" + s.spriteName + "]");
-		UIProgressBar p = t.GetComponent<UIProgressBar>();
-		if (p != null) said.Add("value=" + p.value.ToString("0.##", CultureInfo.InvariantCulture));
-		// Bare objects (a button's hit area, a panel) show by name alone.
-		if (said.Count > 0 || t.childCount == 0 && t.GetComponents<Component>().All(c => c is Transform || c is Collider || c is UIEventListener))
+		bool item = t.parent != null && t.parent.GetComponent<UIGrid>() != null;
+		List<string> said = item ? t.GetComponentsInChildren<Transform>().SelectMany(Said).ToList() : Said(t).ToList();
+		// Screens and bare leaves (a button's hit area, a popup) show by name alone.
+		if (said.Count > 0 || item || t.GetComponent<UI>() != null || t.parent != null && t.childCount == 0
+			&& t.GetComponent<Renderer>() == null && t.GetComponent<UIWidget>() == null && t.GetComponent<UIGrid>() == null
+			&& t.GetComponentInParent<Role>() == null && t.GetComponentInParent<Block>() == null)
 		{
 			Collider c = t.GetComponent<Collider>();
 			sb.AppendLine(PathOf(t) + (said.Count > 0 ? "  " + string.Join(" ", said) : "") + (c != null && !c.enabled ? "  (no click)" : ""));
 		}
-		foreach (Transform c in t) Dump(c, sb);
+		if (!item) foreach (Transform c in t) Dump(c, sb);
+	}
+
+	static IEnumerable<string> Said(Transform t)
+	{
+		UILabel l = t.GetComponent<UILabel>();
+		if (l != null && !string.IsNullOrEmpty(l.text)) yield return "\"" + l.text.Replace("\n", "\\n") + "\"";
+		UISprite s = t.GetComponent<UISprite>();
+		if (s != null && !string.IsNullOrEmpty(s.spriteName)) yield return "[" + s.spriteName + "]";
+		UIProgressBar p = t.GetComponent<UIProgressBar>();
+		if (p != null) yield return "value=" + p.value.ToString("0.##", CultureInfo.InvariantCulture);
 	}
 
 	GameObject Need(string path) => Find(path) ?? throw new ArgumentException("no active object " + path);
@@ -289,10 +361,11 @@ public class Host
 		GameObject go = Need(path);
 		Collider c = go.GetComponent<Collider>();
 		if (c != null && !c.enabled) return "ignored: " + path + " is not clickable (collider disabled)";
+		string where = PathOf(go.transform);
 		go.SendMessage("OnPress", true);
 		go.SendMessage("OnPress", false);
 		go.SendMessage("OnClick");
-		return "clicked " + PathOf(go.transform);
+		return "clicked " + where;
 	}
 
 	public string Hold(string path)
@@ -310,24 +383,32 @@ public class Host
 	public string Call(string type, string method, string arg = null)
 	{
 		Type t = TypeOf(type) ?? throw new ArgumentException("no type " + type);
-		Component c = Object.FindObjectsOfType(t).Cast<Component>().FirstOrDefault(x => x.gameObject.activeInHierarchy)
-			?? throw new ArgumentException("no active " + type);
+		// An active one first, else one inside a live object (a wired button may call a hidden panel).
+		Component c = Object.FindObjectsOfType(t).Cast<Component>().FirstOrDefault()
+			?? Object.FindObjectsOfType<Transform>().SelectMany(r => r.GetComponentsInChildren<Component>(true)).FirstOrDefault(t.IsInstanceOfType)
+			?? throw new ArgumentException("no live " + type);
 		MethodInfo mi = null;
 		for (Type k = t; mi == null && k != null; k = k.BaseType)
 			mi = k.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 				.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1)
 					|| x.Name == method && arg == null && x.GetParameters().All(p => p.IsOptional));
 		if (mi == null) throw new ArgumentException("no method " + type + "." + method);
-		object[] args = mi.GetParameters().Select(p => arg == null ? p.DefaultValue : Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+		object[] args = mi.GetParameters().Select(p => arg == null ? p.DefaultValue : Arg(arg, p.ParameterType)).ToArray();
 		object r = mi.Invoke(mi.IsStatic ? null : c, args);
 		return "called " + type + "." + method + (r != null ? " -> " + r : "");
 	}
+
+	// A number, bool or text; for an object parameter, the path of the object.
+	object Arg(string arg, Type t) => t == typeof(GameObject) ? Need(arg) : typeof(Component).IsAssignableFrom(t) ? Need(arg).GetComponent(t)
+		: Convert.ChangeType(arg, t, CultureInfo.InvariantCulture);
 
 	public string Type(string path, string text)
 	{
 		GameObject go = Need(path);
 		UIInput input = go.GetComponent<UIInput>();
+		UIProgressBar bar = go.GetComponent<UIProgressBar>();
 		if (input != null) input.value = text;
+		else if (bar != null) bar.value = float.Parse(text, CultureInfo.InvariantCulture);
 		else go.GetComponent<UILabel>().text = text;
 		return "typed \"" + text + "\" into " + path;
 	}

@@ -62,7 +62,7 @@ namespace UnityEngine
 				if (inv.time > Time.time + 1e-4f || !invokes.Contains(inv)) continue;
 				if (inv.repeat < 0 || inv.owner.destroyed) invokes.Remove(inv);
 				else inv.time += Math.Max(inv.repeat, 1e-3f);
-				if (!inv.owner.destroyed && inv.owner.gameObject.Live) Call(inv.owner, inv.method);
+				if (!inv.owner.destroyed) Call(inv.owner, inv.method);	// as in Unity, Invoke fires on inactive objects too
 			}
 			foreach (Coroutine c in coroutines.ToArray())
 				if (!c.done && c.owner.gameObject.Live && c.Ready) c.Advance();
