@@ -54,6 +54,8 @@ public class UIActivity : UI
 
         //本月签到
         signLabel.text = string.Format("本月已经签到{0}次", Gamer.signTime); 
+        // The month card state came with the player (GetGamer).
+        MonthCardResponse(null, 0);
 	}
 
     /// <summary>
@@ -102,7 +104,7 @@ public class UIActivity : UI
         {
             
             WWWForm form = new WWWForm();
-            Net.Send("SignMonthCard", form, null);
+            Net.Send("SignMonthCard", form, MonthCardResponse);
         }
         else
         {
