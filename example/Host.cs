@@ -51,13 +51,15 @@ public class Host
 		{"UIBaobaoBag.baobaoBlock_pre", "UIbaobaoSellBlock UIBaobaoBlock"}, {"UIItemBlock", "UISprite"},
 		{"UISkillRangeBlock", "UIWidget"}, {"UIBaobaoBlock", "UISprite"}, {"star", "/6:UISprite"},
 		{"openLockUI", "off"}, {"itemDital_pre", "UIItemDetail"}, {"baobaoDital_pre", "UIBaobaoDetail"},
+		{"sellSign", "spriteName=sell"}, {"targetGameObject", "-"},
 		{"itemFromUi_pre", "UIItemFrom"}, {"UIItemFrom.item_pre", "UIItemFromItem"}, {"mixItem_pre", "UIMixItem"},
 		{"UIMixItem_pre", "UIMixItem"}, {"UIMail.item_pre", "UIMailItem"}, {"UIMailItem", "TweenAlpha"},
 		{"prompt_pre", "UILabel TweenPosition TweenAlpha"},
 		{"UIFriend.friendItem_pre", "BattleFriendSelectItem FriendItem"},
 		{"friendApplyItem_pre", "BattleFriendSelectItem FriendApplyItem"}, {"signGridItem_pre", "UISignGridItem"},
 		{"signSprite", "TweenAlpha TweenScale"}, {"UIShop.shopItem_pre", "ShopItem"},
-		{"UIRMBShop.shopItem_pre", "RMBShopItem"}, {"comboConditions#", "#3 ^ UILabel"},
+		{"UIRMBShop.shopItem_pre", "RMBShopItem"}, {"soldOutSprite", "UISprite spriteName=soldOut"},
+		{"limitSign", "spriteName=limit"}, {"monthBtnLabel", "^"}, {"comboConditions#", "#3 ^ UILabel"},
 		{"comboConditions", "#3 ^ UILabel"}, {"UISkillRangeBlock.parent", "TweenAlpha"},
 		{"subGuang#", "TweenPosition"}, {"orgGuang", "TweenPosition"}, {"mixEffect", "off"}, {"upgradeEffect", "off"},
 		{"levelUpEffect", "TweenPosition off"}, {"UIMix.prompt", "off"}, {"giftUI", "UIGift off"},
@@ -67,6 +69,12 @@ public class Host
 		{"flash", "UISpriteAnimation"}, {"atlas", "-"}, {"UICharpterList.grid", "@scrollView"}, {"atkLabel", "^"},
 		{"UIItemDetail.levelLabel", "^"}, {"defLabel", "^"}, {"critLabel", "^"}, {"skillLabel", "^"},
 		{"attackLabel", "^"}, {"atkLabel#", "^"}, {"defLabel#", "^"}, {"critLabel#", "^"}, {"UIInput", "UILabel"},
+		{"UIItemDetail.skillRange", "@skillBox"}, {"UIItemDetail.comboSkillRange", "@comboSkillBox"},
+		{"UIMix.skillRange", "@skillBox"}, {"UIMix.skillDescLabel", "@skillBox"}, {"UIMix.comboSkillRange", "@comboSkillBox"},
+		{"UIMix.comboSkillDescLabel", "@comboSkillBox"}, {"UIMix.comboConditions", "#3 ^ UILabel @comboSkillBox"},
+		{"UIMix.critLabel", "@atkLabel"}, {"buyItemNeenRmbLabel", "@prompt"}, {"heroWeaponBlock", "@grid"},
+		{"heroAromrBlock", "@grid"}, {"UIEquipUpgradeList.weaponBlock", "@grid"}, {"UIEquipUpgradeList.armorBlock", "@grid"},
+		{"blankBlock", "@baobaoGrid"}, {"UIChangeItem.ui", "-"},
 		// battle (scene 2)
 		{"Game.hero", "=Hero"}, {"block_pre", "Block"}, {"Block", "TweenPosition TweenScale AudioSource Animator"},
 		{"Block.renderer", "TweenScale"}, {"bomb_pre", "SpriteAnimation destroyOnFinished=true"},
@@ -309,21 +317,24 @@ public class Host
 			if (line != null) lines.Add(line);
 		}
 		sb.Clear().AppendLine(string.Join(Environment.NewLine, lines).TrimEnd());
-		// The battle board, one letter a cell (w b r g y by colour), H the hero, E an enemy, # a hole.
+		// The battle board, one letter a cell (w b r g y by colour), H the hero, E a cell an enemy holds, # a hole.
 		Block[] blocks = Object.FindObjectsOfType<Block>();
 		if (blocks.Length == 0) return sb.ToString();
 		char[,] board = new char[9, 7];
 		for (int y = 0; y < 9; y++) for (int x = 0; x < 7; x++) board[y, x] = '#';
 		foreach (Block b in blocks) if (b.x >= 0 && b.x < 7 && b.y >= 0 && b.y < 9) board[b.y, b.x] = "wbrgy"[(int)b.property];
-		foreach (Role r in Object.FindObjectsOfType<Role>())
-			if (!(r is BaoBao) && r.currentPoint.x >= 0 && r.currentPoint.x < 7 && r.currentPoint.y >= 0 && r.currentPoint.y < 9)
-				board[r.currentPoint.y, r.currentPoint.x] = r is MainRole ? 'H' : 'E';
+		foreach (KeyValuePair<Vector2, System.Collections.ArrayList> kv in Game.positionObjectTable)
+			foreach (Role r in kv.Value)
+				if (!(r is BaoBao) && kv.Key.x >= 0 && kv.Key.x < 7 && kv.Key.y >= 0 && kv.Key.y < 9) board[(int)kv.Key.y, (int)kv.Key.x] = r is MainRole ? 'H' : 'E';
 		FieldInfo state = typeof(GameState).GetFields(BindingFlags.Public | BindingFlags.Static).First(f => (GameState)f.GetValue(null) == Game.state);
 		sb.AppendLine("board (" + state.Name + "), columns 0-6 by rows 0-8:");
 		for (int y = 0; y < 9; y++) sb.AppendLine(y + " " + new string(Enumerable.Range(0, 7).Select(x => board[y, x]).ToArray()));
 		foreach (Role r in Object.FindObjectsOfType<Role>())
 			if (r.GetAttribute() != null)
 				sb.AppendLine(r.name + " at " + r.currentPoint.x + "," + r.currentPoint.y + " hp " + (int)r.GetAttribute().hp + "/" + (int)r.GetAttribute().maxHp);
+		// Rocks, HP bottles and traps on the board.
+		foreach (KeyValuePair<Vector3, GameObject> o in Game.objects)
+			if (o.Value != null) sb.AppendLine(o.Value.name + " at " + (int)Math.Round(o.Key.x / 0.9f) + "," + (int)Math.Round(-o.Key.z / 0.9f));
 		return sb.ToString();
 	}
 

@@ -11,7 +11,7 @@ public class ChrapterListItem : MonoBehaviour {
 		config = chrapterConfig;
 		GetComponent<UISprite>().spriteName = "bg"+((int)chrapterConfig.property);
 		nameLabel.text = chrapterConfig.name;
-		titleLabel.text = "第" + chrapterConfig.index + "章";
+		titleLabel.text = "第" + (chrapterConfig.index + 1) + "章";
 		newLabel.gameObject.SetActive(false);
 	}
 

@@ -26,6 +26,7 @@ public class ExpParse : Parse
 			Gamer.levelConfig = config;
 			Gamer.vitality = config.vitality;
 			Gamer.friendCount = config.friends;
+			EventDispather.DispatchEvent(new GameEvent(EventName.VITALITY_CHANGED));
 		}
 
 		Umeng.GA.SetUserLevel(Gamer.level);

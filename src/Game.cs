@@ -1684,6 +1684,10 @@ public class Game : MonoBehaviour
 	private void HideGuidPathHand()
 	{
 		guidHand.Stop();
+		// Frees the tiles FixGuidBlock locked off the guide's path, so rounds without a path play freely.
+		foreach(Block b in blocks)
+			if(!selectedList.Contains(b))
+				b.selected = false;
 	}
 	
 	private void FixGuidBlock()

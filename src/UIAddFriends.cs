@@ -34,6 +34,7 @@ public class UIAddFriends : MonoBehaviour
 
     public void Close()
     {
+        GetComponentInParent<UIBattleReward>().OnAddFriendClose();
         gameObject.SetActive(false);
     }
 }

@@ -50,13 +50,13 @@ public class UIBaobaoDetail : MonoBehaviour {
 		hpLabel.text = attr.maxHp.ToString();
 
 		ItemConfig config = Config.GetInstance().GetItemConfigByBoabaoId(baobaoInfo.charId); 
-		int maxExp = Config.GetInstance().GetItemExp(config.level+1,config.star);
-		int minExp = Config.GetInstance().GetItemExp(config.level,config.star);
-		remainExpLabel.text = "剩余"+(maxExp-config.currentExp)+"经验值升级";
+		int maxExp = Config.GetInstance().GetItemExp(baobaoInfo.level+1,config.star);
+		int minExp = Config.GetInstance().GetItemExp(baobaoInfo.level,config.star);
+		remainExpLabel.text = "剩余"+(maxExp-baobaoInfo.exp)+"经验值升级";
 
 		// Fills the 139-wide bar by progress within the current level, e.g. exp 150 between 100
 		// and 200 gives 69.
-		expBar.width = (int)((config.currentExp - minExp) / (float)(maxExp - minExp) * 139);
+		expBar.width = (int)((baobaoInfo.exp - minExp) / (float)(maxExp - minExp) * 139);
 
 		if (attr.skill > 0) {
 

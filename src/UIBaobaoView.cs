@@ -40,12 +40,12 @@ public class UIBaobaoView : UI {
 		hpLabel.text = attribute.maxHp.ToString();
 		ItemConfig itemConfig = Config.GetInstance().GetItemConfigByBoabaoId(baobaoInfo.charId);
 		// Experience still needed to reach the next level.
-		int remainExp = Config.GetInstance().GetItemExp(itemConfig.level + 1, itemConfig.star) - itemConfig.currentExp;
-		int nowNeedExp = Config.GetInstance().GetItemExp(itemConfig.level + 1, itemConfig.star) - Config.GetInstance().GetItemExp(itemConfig.level, itemConfig.star);
+		int remainExp = Config.GetInstance().GetItemExp(baobaoInfo.level + 1, itemConfig.star) - baobaoInfo.exp;
+		int nowNeedExp = Config.GetInstance().GetItemExp(baobaoInfo.level + 1, itemConfig.star) - Config.GetInstance().GetItemExp(baobaoInfo.level, itemConfig.star);
 		remainExpLabel.text = "剩余" + remainExp + "经验值升级";
 		// Fraction of the current level already earned, scaled to a 139-pixel bar; e.g. 50 of 200
 		// experience gives 34.
-		expBar.width = (int)((float)(itemConfig.currentExp - Config.GetInstance().GetItemExp(itemConfig.level, itemConfig.star)) / (nowNeedExp) * 139);
+		expBar.width = (int)((float)(baobaoInfo.exp - Config.GetInstance().GetItemExp(baobaoInfo.level, itemConfig.star)) / (nowNeedExp) * 139);
 		if (attribute.skill > 0) {
 			SkillConfig skill = Config.GetInstance().GetSkillConfig(attribute.skill);
 			// GetSkillConfig hands out a copy, so switchRange reads the pet's own range.

@@ -119,6 +119,7 @@ public class UIBattleReward : MonoBehaviour {
 		toExp = Gamer.exp;
 
 		toGold = Gamer.money;
+		toRmb = Gamer.rmb;
 		// Example: gold 1200 before and 1350 after gives addGold 150.
 		addGold = (int)(toGold - currentGold);
 		

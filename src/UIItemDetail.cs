@@ -33,8 +33,9 @@ public class UIItemDetail : MonoBehaviour {
     public GameObject mixItem_pre;
 	// Use this for initialization
 	void Start () {	
-        // Recurring call by name; CancelInvoke in SetItemConfig stops it for UPGRADE items.
-        InvokeRepeating("switchRange", 0.5f, 3);
+        // Recurring call by name for items with a skill, unless SetItemConfig (run before Start)
+        // already started it for UPGRADE items.
+        if (itemConfig.skill > 0 && !IsInvoking("switchRange")) InvokeRepeating("switchRange", 0.5f, 3);
 
         // Disables colliders of every other grid so tiles behind the popup get no input until
         // Close.

@@ -274,7 +274,11 @@ public class UIMix : UI {
 	
 	// equip mix
 	public void TryMix() {
-		
+		// Short of materials: the prompt offers the diamond price instead (TryMixUseRMB).
+		if(!isItemEnough){
+			prompt.SetActive(true);
+			return;
+		}
 		WWWForm form = new WWWForm();
 		form.AddField("id",mixConfig.id);
 		
@@ -304,8 +308,8 @@ public class UIMix : UI {
 	
 	public override void EnterTransition()
 	{
-
-		InvokeRepeating ("switchRange", 0.5f, 3f);
+		// SetMixConfig has already started the cycle for type 2.
+		if(!IsInvoking("switchRange")) InvokeRepeating ("switchRange", 0.5f, 3f);
 		GetComponent<TweenAlpha>().PlayForward();
 	}
 	

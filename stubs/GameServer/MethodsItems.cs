@@ -193,7 +193,7 @@ namespace GameServer
 			return L(pets.Commit(p));
 		}
 
-		// BaobaoUpgrade: monsterup recipe of the pet; slot 1 takes spare pets when item1 is a pet card, else bag items.
+		// BaobaoUpgrade: monsterup recipe of the pet; slot 1 takes spare pets of item1's baobaoId (as UIBaobaoUpgrade counts them), 2-5 bag items.
 		List<object> BaobaoUpgrade(Req r)
 		{
 			Player p = r.P;
@@ -209,7 +209,7 @@ namespace GameServer
 				if (rc.Nums[k] <= 0) continue;
 				ItemRow mr = T.Item(rc.Items[k]);
 				int have = 0;
-				if (k == 0 && mr.BaobaoId != 0)
+				if (k == 0)
 				{
 					for (int i = 0; i < p.Pets.Count && have < rc.Nums[k]; i++)
 						if (i != o && p.Pets[i].TeamIndex < 0 && p.Pets[i].CharId == mr.BaobaoId) { petTaken.Add(i); have++; }

@@ -233,6 +233,8 @@ namespace GameServer
 			bool friendly = pool.currency == "friendly";
 			bool daily = pool.firstPrice >= 0;
 			int cost = daily && Today > (friendly ? p.LastFriendNiuDanDay : p.LastNiuDanDay) ? pool.firstPrice : pool.price;
+			// Short of the currency is told before the random draw could overflow a bag.
+			if ((friendly ? p.Friendly : p.Rmb) < cost) throw new Fail(friendly ? 112 : 105);
 			List<int> ids = Enumerable.Range(0, pool.count).Select(_ => pool.pool[Rng.Next(pool.pool.Count)]).ToList();
 			BagOp bag = new BagOp();
 			PetOp pets = new PetOp();
