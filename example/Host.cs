@@ -16,7 +16,7 @@ public class Host
 	// type (extra components and flags whenever that type is built). Tokens: component types; off = starts
 	// inactive; #N = array size (default 6); /N:T+T = N children with those components; ^ = each element
 	// under its own holder object; @f = under the object of field f; pre = a prefab (as *_pre fields are);
-	// x=v sets field x; - = leave null; =Name = the scene object of that name.
+	// x=v sets field x; - = leave null; =Name = the scene object of that name (= alone: this object).
 	static readonly Dictionary<string, string> Table = new Dictionary<string, string>
 	{
 		// scene roots and singletons
@@ -48,7 +48,7 @@ public class Host
 		{"weaponBtn", "UIButton"}, {"armBtn", "UIButton"}, {"itemBtn", "UIButton"}, {"equipBtn", "UIButton"},
 		{"itemBlock_pre", "UIItemBlock TweenPosition"}, {"UIBag.itemBlock_pre", "UIItemSellBlock"},
 		{"itemblock_pre", "UIItemBlock"}, {"baobaoBlock_pre", "UIBaobaoBlock"},
-		{"UIBaobaoBag.baobaoBlock_pre", "UIbaobaoSellBlock UIBaobaoBlock"}, {"UIItemBlock", "UISprite"},
+		{"UIBaobaoBag.baobaoBlock_pre", "UIbaobaoSellBlock UIBaobaoBlock"}, {"UIbaobaoSellBlock.block", "="}, {"UIItemBlock", "UISprite"},
 		{"UISkillRangeBlock", "UIWidget"}, {"UIBaobaoBlock", "UISprite"}, {"star", "/6:UISprite"},
 		{"openLockUI", "off"}, {"itemDital_pre", "UIItemDetail"}, {"baobaoDital_pre", "UIBaobaoDetail"},
 		{"sellSign", "spriteName=sell"}, {"targetGameObject", "-"},
@@ -89,7 +89,7 @@ public class Host
 		{"enterExitEffect", "pre SpriteAnimation destroyOnFinished=true"}, {"rangeSprite_pre", "SpriteRenderer"},
 		{"animationMask", "TweenPosition"}, {"powBar", "/1:UISprite"}, {"bar", "/1:UISprite"}, {"baobaoIcons", "#5"},
 		{"UIBaoBaoIcon", "TweenPosition"}, {"UIBossEnter.bg", "TweenAlpha"}, {"UIBossEnter.boss", "TweenPosition"},
-		{"box#Sign", "/1:UILabel"}, {"roundSprite", "#2 TweenAlpha"},
+		{"box1Sign", "/1:UILabel"}, {"box2Sign", "/1:UILabel"}, {"box3Sign", "/1:UILabel"}, {"roundSprite", "#2 TweenAlpha"},
 		{"box_pre", "UISprite TweenPosition TweenPosition TweenScale"}, {"copyNameLabel", "TweenPosition"},
 		{"UIWin", "TweenScale off"}, {"UIHeroDead", "off"}, {"UIBigBoss", "off"}, {"SkillObject", "AudioSource"},
 		{"SpriteAnimation", "SpriteRenderer"}, {"Trap", "SpriteRenderer"},
@@ -127,6 +127,9 @@ public class Host
 		UCGameSdk.sid = sid;
 		foreach (int n in Scenes.Keys) Engine.RegisterScene(n, () => BuildScene(n));
 		Resources.Register("Prefabs/SkillEffect", Make("SkillEffect", null, new[] {TypeOf("SkillObject")}, "", "skill", 0));
+		// Skills keep that prefab (loaded once a process) and the running skills in statics of their own.
+		typeof(Skill).GetField("SkillObject_pre", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Resources.Load("Prefabs/SkillEffect"));
+		SkillManager.runningSkill = new System.Collections.ArrayList();
 		Engine.LoadLevelNow(0);
 	}
 
@@ -211,6 +214,8 @@ public class Host
 		var attrs = f.GetCustomAttributes(true).Select(a => a.GetType().Name).ToList();
 		if (!(f.IsPublic || attrs.Contains("SerializeField")) || attrs.Contains("HideInInspector") || attrs.Contains("NonSerializedAttribute")) return;
 		if (f.FieldType.IsArray && f.FieldType.GetArrayRank() != 1) return;
+		// A sprite asset (e.g. BattleRange's move, attack and unable marks) is named after its field.
+		if (f.FieldType == typeof(Sprite) && f.GetValue(mb) == null) f.SetValue(mb, new Sprite { name = f.Name });
 		Type e = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
 		if (e != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(e) || typeof(Role).IsAssignableFrom(e)
 			|| e == typeof(Transform) || e == typeof(Camera))) return;
@@ -220,7 +225,7 @@ public class Host
 		if (spec == "-") return;
 		if (spec.StartsWith("="))
 		{
-			GameObject found = GameObject.Find(spec.Substring(1));
+			GameObject found = spec == "=" ? mb.gameObject : GameObject.Find(spec.Substring(1));
 			f.SetValue(mb, e == typeof(GameObject) ? (object)found : found.GetComponent(e));
 			return;
 		}
@@ -352,7 +357,10 @@ public class Host
 			Collider c = t.GetComponent<Collider>();
 			sb.AppendLine(PathOf(t) + (said.Count > 0 ? "  " + string.Join(" ", said) : "") + (c != null && !c.enabled ? "  (no click)" : ""));
 		}
-		if (!item) foreach (Transform c in t) Dump(c, sb);
+		// A grid's items in their laid-out order (top row first), as the player sees them.
+		IEnumerable<Transform> kids = t.Cast<Transform>();
+		if (t.GetComponent<UIGrid>() != null) kids = kids.OrderBy(c => -c.localPosition.y).ThenBy(c => c.localPosition.x);
+		if (!item) foreach (Transform c in kids.ToList()) Dump(c, sb);
 	}
 
 	static IEnumerable<string> Said(Transform t)
