@@ -96,7 +96,7 @@ public class Host
 		// rewards (scene 4)
 		{"UIBattleReward.baobaoGrid", "/10:UIRewardBlock"}, {"itemGrid", "/10:UIRewardBlock"},
 		{"UIBattleReward.items", "off"}, {"baobaos", "off"}, {"title", "off"}, {"levelUpUI", "off"},
-		{"addFriend", "off"},
+		{"addFriend", "off"}, {"UIBattleReward.rmbLabel", "off"},
 	};
 
 	// Root objects per scene: "name:components" (the table applies to them too).

@@ -674,7 +674,7 @@ public class RangeAttackSkill : Skill
             {
                 Game.hit++;
             }
-            float demage = Game.Attack(attackOne.GetAttribute(), role.GetAttribute(), crit) * (skillConfig.demageratio / 10000f) * (skillConfig.demageratio / 10000f);
+            float demage = Game.Attack(attackOne.GetAttribute(), role.GetAttribute(), crit) * (skillConfig.demageratio / 10000f);
             role.ChangeHP(demage, crit, attackOne.GetAttribute().property);
             role.PlayAttacked();
             if (skillConfig.buff != 0 && skillConfig.buff_odds > buffOdds)
