@@ -102,11 +102,7 @@ public class ItemJobTests
 		using (Session s = new Session())
 		{
 			s.server.Data.newPlayer.weapon = new GameServer.Item(10001, 4, 140);
-			s.host.Run("call UILogin StarGame");
-			s.host.Frames(2);
-			s.host.Run("type input Tester");
-			s.host.Run("call UILogin CreateGamer");
-			s.host.Frames(2);
+			s.LogIn();
 			s.host.Run("call UIBottomBar ToEquip");
 			s.host.Run("click btn2");
 			s.host.Run("click heroWeaponBlock");

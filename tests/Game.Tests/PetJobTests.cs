@@ -20,11 +20,7 @@ public class PetJobTests
 			s.server.Data.newPlayer.baobaos[0].Exp = 150;
 			s.server.Data.newPlayer.baobaos.Add(new GameServer.Pet { CharId = 101 });
 			s.server.Data.newPlayer.baobaos.Add(new GameServer.Pet { CharId = 101 });
-			s.host.Run("call UILogin StarGame");
-			s.host.Frames(2);
-			s.host.Run("type input Tester");
-			s.host.Run("call UILogin CreateGamer");
-			s.host.Frames(2);
+			s.LogIn();
 
 			// detail (long press) and view read the pet's own level and exp: 50 short of level 5 (200)
 			s.host.Run("call UIBottomBar ToBaobao");

@@ -30,17 +30,23 @@ public class Session : IDisposable
 
 	public GameServer.Player Player => server.Players[Net.userId];
 
-	// a known player on the main menu
+	// a new player on the main menu
 	public static Session LoggedIn(string sid = "player-1", int guidStep = 999)
 	{
 		Session s = new Session(sid, guidStep);
-		s.host.Run("call UILogin StarGame");
-		s.host.Frames(2);
-		s.host.Run("type input Tester");
-		s.host.Run("call UILogin CreateGamer");
-		s.host.Frames(2);
-		Assert.Equal(3, Engine.loadedLevel);
+		s.LogIn();
 		return s;
+	}
+
+	// start, the name prompt, then the main menu
+	public void LogIn()
+	{
+		host.Run("call UILogin StarGame");
+		host.Frames(2);
+		host.Run("type input Tester");
+		host.Run("call UILogin CreateGamer");
+		host.Frames(2);
+		Assert.Equal(3, Engine.loadedLevel);
 	}
 
 	public void Dispose()

@@ -9,11 +9,7 @@ public class TutorialJobTests
 	{
 		using (Session s = new Session("sid-new", guidStep: 1))
 		{
-			s.host.Run("call UILogin StarGame");
-			s.host.Frames(2);
-			s.host.Run("type input Tester");
-			s.host.Run("call UILogin CreateGamer");
-			s.host.Frames(2);
+			s.LogIn();
 			Assert.Equal(1, Gamer.guildStep);
 			Assert.Contains("Guid/guildText  \"欢迎来到冒险的世界！点击屏幕继续。\"", s.host.Show());
 			s.host.Run("call Guid OnMaskClick");
