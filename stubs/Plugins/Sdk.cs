@@ -56,7 +56,6 @@ public static class UCGameSdk
 	// answerPaid, which changes just the logged answer (crediting is the game server's notify URL, absent here).
 	public static bool answerPaid;
 	public static readonly List<string> payRequests = new List<string>();
-	public static string lastPay;
 
 	public static string getSid() { return sid; }
 
@@ -74,8 +73,8 @@ public static class UCGameSdk
 
 	public static void pay(bool allowContinuousPay, float amount, int serverId, string roleId, string roleName, string grade, string customInfo, string notifyUrl)
 	{
-		lastPay = amount + " " + serverId + " " + roleId + " " + roleName + " " + grade + " " + customInfo + " " + notifyUrl;
-		payRequests.Add(lastPay);
-		Debug.Log("UCGameSdk.pay " + lastPay + " -> " + (answerPaid ? "paid" : "unpaid, nothing credited"));
+		string request = amount + " " + serverId + " " + roleId + " " + roleName + " " + grade + " " + customInfo + " " + notifyUrl;
+		payRequests.Add(request);
+		Debug.Log("UCGameSdk.pay " + request + " -> " + (answerPaid ? "paid" : "unpaid, nothing credited"));
 	}
 }
