@@ -23,6 +23,7 @@ public class ArmorChangeParse : Parse
 		if( Gamer.armor == null)
 		{
 			Gamer.armor = Config.GetInstance().GetItemConfig(itemId, level);
+			Gamer.armor.currentExp = exp;
 		}
 		else if(Gamer.armor.id == itemId)
 		{

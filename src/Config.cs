@@ -712,6 +712,8 @@ public class Config
 		for(int i = 0; i < lines.Length; i++)
 		{
 			string[] values = lines[i].Split('\t');
+			if (values[0] == string.Empty)
+				continue;
 			if(i%9==0)
 			{
 				config=new TerrainConfig();

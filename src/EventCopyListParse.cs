@@ -34,6 +34,10 @@ public class EventCopyListParse : Parse
 			info.name = copyName;
 			info.cost = cost;
 			info.maps = new int[maps.Count];
+			for(int i = 0; i < maps.Count; ++i)
+			{
+				info.maps[i] = int.Parse(maps[i].ToString());
+			}
 
 			ChrapterConfig config = null;
 			if(! chrapterMap.ContainsKey(chrapterId))

@@ -63,6 +63,7 @@ public class GamerParse : Parse {
 		Gamer.weapon.currentExp = ( int)weapon["exp"];
 
 		List<object> friends = gamer["friends"] as List<object>;
+		Gamer.friendIds = new ArrayList();
 		foreach (object id in friends) {
 			Gamer.friendIds.Add(id.ToString());
 		}

@@ -111,9 +111,10 @@ public class Guid : MonoBehaviour
             }
             else
             {
-                // Target not in the scene yet, so poll every 0.1 s. The text branch below still
-                // runs in this same call.
+                // Target not in the scene yet, so poll every 0.1 s. The text is shown once the
+                // target is there.
                 Invoke("PlayStep", 0.1f);
+                return;
             }
         }
         if (!string.IsNullOrEmpty(currentStep.text))
@@ -177,12 +178,12 @@ public class Guid : MonoBehaviour
     }
 
     /// <summary>
-    /// For a "Round" step, the target is put back under lastParent and both hands are hidden before
-    /// moving on.
+    /// For a "Round" step whose target is still lifted (the mask was tapped), the target is put back
+    /// under lastParent and both hands are hidden before moving on.
     /// </summary>
     private void ToNextStep()
     {
-        if (currentStep.pointObjectName == "Round")
+        if (currentStep.pointObjectName == "Round" && newListener != null)
         {
             GameObject go = GameObject.Find(currentStep.pointObjectName);
 
@@ -236,6 +237,7 @@ public class Guid : MonoBehaviour
         go.SetActive(true);
 
         hand.SetActive(false);
+        hand2.SetActive(false);
 
         newListener = null;
         lastParent = null;

@@ -108,6 +108,7 @@ level=1,
         this.type = itemConfig.type;
         this.star = itemConfig.star;
         this.property = itemConfig.property;
+        this.crit = itemConfig.crit;
         this.atk = itemConfig._atk;
         this.def = itemConfig._def;
         this.addatk = itemConfig.addatk;
@@ -126,6 +127,7 @@ level=1,
         this.baobaoId = itemConfig.baobaoId;
         this.exp = itemConfig.exp;
         this.currentExp = itemConfig.currentExp;
+        this.subType = itemConfig.subType;
         this.rmb = itemConfig.rmb;
     }
 }

@@ -81,6 +81,7 @@ public class Net : MonoBehaviour
 	IEnumerator WaitResponse(WWW www)
 	{
 		yield return www;
+		formMap.Remove(www);
 		if(string.IsNullOrEmpty(www.error))
 		{
 			try
@@ -101,17 +102,17 @@ public class Net : MonoBehaviour
 	void OnNetError(WWW www)
 	{
 		NetCallBack callBack = null;
+		HideWaiting();
 		callBackMap.TryGetValue(www,out callBack);
+		callBackMap.Remove(www);
 		if(callBack != null && callBack.Target != null)
 		{
-			callBackMap.Remove(www);
 			callBack( null , -1);
 		}
 		
 		switch(www.error)
 		{
 			case "couldn't connect to host":			
-				HideWaiting();				
 				ShowErrorString("无法连接到服务器");
 				break;
 		}

@@ -42,6 +42,7 @@ public class UIWaiting : MonoBehaviour
     {
         // Cancelling the pending call stops the mask from appearing after Hide.
         CancelInvoke();
+        mask.SetActive(false);
         gameObject.SetActive(false);
     }
 }

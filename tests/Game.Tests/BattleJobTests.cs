@@ -119,6 +119,8 @@ public class BattleJobTests
 			Assert.Contains("grid/copy9001  [bg3] \"金币试炼\" \"5\" \"1\"", events);
 			Assert.Contains("grid/copy9002  [bg3] \"材料试炼\" \"6\" \"1\"", events);
 			Assert.DoesNotContain("copy9003", events);
+			CopyInfo gold = (CopyInfo)((ChrapterConfig)UIEventCharpterList.chrapters[0]).copyConfigs[0];
+			Assert.Equal(new[] { 10021 }, gold.maps);
 		}
 	}
 

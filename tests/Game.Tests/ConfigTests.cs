@@ -42,6 +42,9 @@ public class ConfigTests
 		Assert.Equal(new[] { new Point(1, 1), new Point(5, 1) }, terrain.enemyPoints.Cast<Point>());
 		Assert.Equal(new[] { new Point(1, 4), new Point(5, 4) }, terrain.unmovable.Cast<Point>());
 		Assert.Null(config.GetTerrainConfig(10011));
+		// a terrain text that ends in a newline
+		config.BuildTerrainConfig(string.Concat(Enumerable.Repeat("10031\t1\t1\t1\t0\t1\t1\t1\n", 9)));
+		Assert.Equal(9, config.GetTerrainConfig(10031).unmovable.Count);
 
 		BattleGuidDefind guide = config.GetBattleGuildDefind(10011);
 		Assert.Equal(3, guide.enemy.Count);

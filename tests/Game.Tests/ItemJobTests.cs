@@ -93,6 +93,28 @@ public class ItemJobTests
 			Assert.Equal(10001, ((ItemConfig)Gamer.bag[Gamer.bag.Count - 1]).id);
 			Assert.Equal(0, Count(10004));
 			Assert.Contains("atkLabelBox/atkLabel  \"28\"", s.host.Show());
+			// the bow's own crit and kind, not the sword's
+			Assert.Equal(600, Gamer.weapon.crit);
+			Assert.Equal(3, Gamer.weapon.subType);
+		}
+	}
+
+	[Fact]
+	public void J12_ArmourIntoTheEmptySlotKeepsItsLevelAndExp()
+	{
+		using (Session s = new Session())
+		{
+			s.server.Data.newPlayer.armor = null;
+			s.server.Data.newPlayer.bag.Add(new GameServer.Item(10003, 2, 7));
+			s.LogIn();
+			s.host.Run("call UIBottomBar ToEquip");
+			s.host.Run("click btn4");
+			s.host.Run("call UIEquipSelect ShowArmorList");
+			s.host.Run("click bagGrid/item10003");
+			s.host.Frames(1);
+			Assert.Equal(10003, s.Player.Armor.Id);
+			Assert.Equal(2, Gamer.armor.level);
+			Assert.Equal(7, Gamer.armor.currentExp);
 		}
 	}
 

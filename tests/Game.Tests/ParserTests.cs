@@ -29,6 +29,11 @@ public class ParserTests
 		Assert.Equal(2, Gamer.weapon.level);
 		Assert.Equal(15, Gamer.weapon.currentExp);
 		Assert.True(Gamer.friendIds.Contains("P1"));
+		// a second log-in in the same process: the list is the server's, not appended to
+		new GamerParse().Parse(D("{\"Gamer\":{\"id\":\"G1\",\"name\":\"Hero\",\"level\":1,\"exp\":90,\"money\":5,\"rmb\":6,\"vitality\":3,"
+			+ "\"bagCount\":20,\"baobaoCount\":10,\"friendly\":7,\"guidStep\":999,\"timeToVitality\":120,"
+			+ "\"weapon\":{\"id\":10001,\"level\":2,\"exp\":15},\"friends\":[\"P2\"],\"bag\":[],\"baobaos\":[]}}"));
+		Assert.Equal(new object[] { "P2" }, Gamer.friendIds.ToArray());
 		Assert.Equal(120, GameTimer.vitalityTime);
 	}
 

@@ -15,6 +15,30 @@ public class StartJobTests
 	}
 
 	[Fact]
+	public void J1_TheWaitingMaskComesOnlyForLongWaitsAndGoesOnAnyNetworkError()
+	{
+		using (Session s = new Session())
+		{
+			Net net = Object.FindObjectsOfType<Net>()[0];
+			net.ShowWaiting();
+			s.host.Frames(3);
+			Assert.Contains("waiting(Clone)/mask", s.host.Show());
+			net.HideWaiting();
+			net.ShowWaiting();
+			s.host.Frames(1);
+			Assert.DoesNotContain("waiting(Clone)/mask", s.host.Show());
+			net.HideWaiting();
+
+			// an HTTP error, not a refused connection
+			net.host = s.url.Replace("/game/", "/none/");
+			s.host.Run("call UILogin StarGame");
+			s.host.Frames(4);
+			Assert.DoesNotContain("waiting(Clone)/mask", s.host.Show());
+			Assert.Empty(net.formMap);
+		}
+	}
+
+	[Fact]
 	public void J2_NewPlayerTakesANameThenComesStraightIn()
 	{
 		using (Session s = new Session("sid-new"))

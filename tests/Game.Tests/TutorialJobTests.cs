@@ -71,4 +71,35 @@ public class TutorialJobTests
 			Assert.DoesNotContain("Guid", s.host.Show());
 		}
 	}
+
+	[Fact]
+	public void J10_AStepWithTextWaitsQuietlyForItsTargetAndTheRoundTapGoesOn()
+	{
+		using (Session s = new Session("sid-new", guidStep: 6))
+		{
+			// step 6 also has a line of text, step 7 points at the round counter
+			Config.GetInstance().GetGuildStep(6).text = "选择第一个关卡开始战斗。";
+			Config.GetInstance().GetGuildStep(7).pointObjectName = "Round";
+			s.LogIn();
+			s.host.Run("call UIBottomBar ToGuan");
+			s.host.Frames(2);
+			s.host.Run("click charpter1001");
+			s.host.Frames(2);
+			// shown and reported once, when its target is there
+			Assert.Equal(new[] {6, 6}, s.Player.GuidLog);
+			Assert.Contains("Guid/objectParet/copy1001", s.host.Show());
+
+			s.host.Run("click copy1001");
+			// the round counter sits in the battle's top bar
+			GameObject.Find("Round").transform.parent = GameObject.Find("Top").transform;
+			s.host.Frames(8);
+			Assert.Contains("Guid/hand2", s.host.Show());
+			s.host.Run("click Round");
+			Assert.Equal(8, Gamer.guildStep);
+			string board = s.host.Show();
+			Assert.DoesNotContain("Guid/hand2", board);
+			Assert.DoesNotContain("Guid/objectParet/Round", board);
+			Assert.Equal("Top", GameObject.Find("Round").transform.parent.name);
+		}
+	}
 }
