@@ -181,10 +181,10 @@ public class Astar {
 	{
 		get
 		{
-			// This appends the open nodes into the closed list itself, so closedArray changes too
-			// and each later read adds them again.
-			_closed.AddRange(_open);
-			return _closed;
+			// A new list of the closed nodes then the open ones; closedArray is left as it is.
+			ArrayList visited = new ArrayList(_closed);
+			visited.AddRange(_open);
+			return visited;
 		}
 	}
 

@@ -507,10 +507,20 @@ public class BattleUtils
             }
         }
 
-        // Unlike CloseTo, the board-edge rows and columns are not blocked here before pathfinding.
-        astar.findPath(grid);
-        ArrayList path = astar.path;
-        // A null path yields an empty list, while an empty path yields just the start node.
+        // Origins in the last volume-1 columns and rows would push the footprint off the board.
+        for (int x = 0; x < grid.numCols; x++)
+        {
+            for (int y = 0; y < grid.numRows; y++)
+            {
+                if (x >= grid.numCols - (volume - 1) || y >= grid.numRows - (volume - 1))
+                {
+                    grid.setWalkable(x, y, false);
+                }
+            }
+        }
+
+        ArrayList path = astar.findPath(grid) ? astar.path : null;
+        // No path yields an empty list, while an empty path yields just the start node.
         if (path == null)
         {
             return new ArrayList();
@@ -608,13 +618,15 @@ public class BattleUtils
             }
         }
 
-        // Only the corner square of edge cells is added, and then widened by the footprint loop
-        // below.
-        for (int x = grid.numCols - (volume-1); x < grid.numCols; x++)
+        // Origins in the last volume-1 columns and rows would push the footprint off the board.
+        for (int x = 0; x < grid.numCols; x++)
         {
-            for (int y = grid.numRows - (volume - 1); y < grid.numRows; y++)
+            for (int y = 0; y < grid.numRows; y++)
             {
-                nodesC.Add(new Point(x, y));
+                if (x >= grid.numCols - (volume - 1) || y >= grid.numRows - (volume - 1))
+                {
+                    grid.setWalkable(x, y, false);
+                }
             }
         }
 
@@ -632,8 +644,7 @@ public class BattleUtils
         // Added after the walkability pass, so the hero cell has no effect on the grid.
         nodesC.Add(hero.currentPoint);
 
-        astar.findPath(grid);
-        ArrayList path = astar.path;
+        ArrayList path = astar.findPath(grid) ? astar.path : new ArrayList();
         Node endNode = grid.getNode(end.x, end.y);
         ArrayList endNodes = new ArrayList();
         for (int offset = volume - 1; offset >= 0; offset--)
@@ -647,7 +658,7 @@ public class BattleUtils
                 endNodes.Add(grid.getNode(endNode.x - offset, endNode.y - offset2));
             }
         }
-        // An empty path becomes a one-node path at the start, meaning no move.
+        // No path becomes a one-node path at the start, meaning no move.
         if (path.Count > 0)
         {
             while (endNodes.Contains(path[path.Count - 1]))

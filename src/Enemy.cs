@@ -371,8 +371,7 @@ public class Enemy : Role
 
         this.currentPoint.x = moveTo.x;
         this.currentPoint.y = moveTo.y;
-        // The occupancy update passes volume 1 here, unlike MoveEnd, which passes the full volume.
-        Game.UpdatePosition(this, currentPoint.x, currentPoint.y, 1);
+        Game.UpdatePosition(this, currentPoint.x, currentPoint.y, attribute.volume);
     }
 
     private bool IsBlocked(Point testBlock, ArrayList roleBlocks)
@@ -410,9 +409,8 @@ public class Enemy : Role
                 }
                 foreach (Trap trap in Trap.traps)
                 {
-                    // Only the footprint's corner cell is checked against traps, but this runs
-                    // once per footprint cell, so the first match still triggers.
-                    if (trap.currentPoint.x == testBlock.x && trap.currentPoint.y == testBlock.y)
+                    // Every new cell of the footprint is checked against traps, as in IsOnTrap.
+                    if (trap.currentPoint.x == pp.x && trap.currentPoint.y == pp.y)
                     {
                         trap.PlayDestroy();
                         this.AddBuff(trap.buffConfig);
@@ -536,8 +534,8 @@ public class Enemy : Role
         if (hp > 0)
         {
             // The shield absorbs a hit it can fully cover and HP stays untouched. Otherwise the
-            // shield effect is removed and only the excess reaches HP, e.g. shield 5, hit 12 gives
-            // 7 damage.
+            // shield is used up, its effect is removed and only the excess reaches HP, e.g.
+            // shield 5, hit 12 gives 7 damage.
             if (this.attribute.sheild >= hp)
             {
                 this.attribute.sheild -= (int)hp;
@@ -545,6 +543,7 @@ public class Enemy : Role
             }
             this.RemoveEffect(CharactorEffectType.SHIELD);
             hp -= this.attribute.sheild;
+            this.attribute.sheild = 0;
         }
         // A negative or zero hp skips the shield and goes straight to HP, so it raises health.
         this.attribute.hp -= hp;

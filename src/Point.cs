@@ -16,9 +16,9 @@ public class Point  {
 	}
 	
 	public static Point ToPoint(Vector3 v3){
-		// Ceil rounds up, so only positions on exact cell centres map back to their own cell.
-		int x = (int)Mathf.Ceil(v3.x/0.9f);
-		int y = (int)Mathf.Ceil(-v3.z/0.9f);
+		// Rounds to the nearest cell centre.
+		int x = (int)Mathf.Round(v3.x/0.9f);
+		int y = (int)Mathf.Round(-v3.z/0.9f);
 		Point p = new Point(x,y);
 		return p;
 	}
