@@ -291,6 +291,7 @@ public class BaoBao : Role {
         // turns to face the way it was walking.
         if (currentStep < movePath.Count - moveIndex - 1) {
             isMoving = false;
+            model.Idle();
             maxStep = currentStep;
             // Adding 2 mod 4 reverses the direction; this relies on the MoveDirection values going
             // round in order so that opposites are two apart.
@@ -358,11 +359,9 @@ public class BaoBao : Role {
 
                     ArrayList points = AttRange.GetRangeByAttType(comboSkill.attack_type, range, 1, hero.currentPoint, hero.model.direction);
 
-                    // 63 points is the full 7x9 board; a whole-board combo leaves rocks standing.
-                    if(points.Count == 63)
-                    {
-                        comboSkill.IsDestoryRock = false;
-                    }
+                    // 63 points is the full 7x9 board; a whole-board combo leaves rocks standing,
+                    // any smaller one breaks them.
+                    comboSkill.IsDestoryRock = points.Count != 63;
 
                     foreach (Point p in points)
                     {

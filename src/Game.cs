@@ -251,7 +251,7 @@ public class Game : MonoBehaviour
 			hit = 0;
 			if(hero.IsDizzy())
 			{
-				state = GameState.STATE_ENEMY_MOVE;
+				state = GameState.STATE_EXECUTE_ENEMY_BUFF;
 			}
 			else
 			{
@@ -980,7 +980,7 @@ public class Game : MonoBehaviour
 						Block b1 = blocks[lastBlock.y + j,lastBlock.x + i];
 						
 						if(b1.property == prop 
-						    && Vector3.Distance(b1.transform.position,v) < 0.9F
+						    && Vector3.Distance(b1.transform.position,new Vector3(v.x - 0.45f,0,v.z + 0.45f)) < 0.9F
 							)
 						{
 							return b1;
@@ -1231,7 +1231,12 @@ public class Game : MonoBehaviour
 		HPBottle h = go.GetComponent<HPBottle>();
 		h.currentPoint = point ;
 		// Remove before Add so a fixed guide point may replace an object already there rather than
-		// throw on a duplicate key.
+		// throw on a duplicate key. An earlier bottle there goes; a breaking rock removes itself.
+		GameObject old;
+		if(objects.TryGetValue(point.ToVector3(),out old) && old.GetComponent<HPBottle>() != null)
+		{
+			Destroy(old);
+		}
 		objects.Remove(point.ToVector3());
 		objects.Add(point.ToVector3(),go);
 	}

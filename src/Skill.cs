@@ -112,7 +112,7 @@ public class CrossFlyObjectSkill : Skill
             }
         }
         // When the flight is over, every target not yet reached is hit now, so each target in the
-        // area takes damage exactly once.
+        // area takes damage exactly once, even one listed for several tiles.
         if (t > 0.9f * skillConfig.range)
         {
             for (int i = 0; i < 4; i++)
@@ -127,10 +127,11 @@ public class CrossFlyObjectSkill : Skill
             for (int j = 0; j < _attackeds.Count; j++)
             {
                 Role role = _attackeds[j] as Role;
-                if (role == null)
+                if (role == null || attackededs.Contains(role))
                 {
                     continue;
                 }
+                attackededs.Add(role);
                 if (!skillConfig.spec && attackOne.GetType() == ObjectType.MY)
                 {
                     Game.hit++;
@@ -249,7 +250,7 @@ public class DirectionFlyObjectSkill : Skill
                     continue;
                 }
                 attackedList.Add(role);
-                if (attackOne.GetType() == ObjectType.MY)
+                if (!skillConfig.spec && attackOne.GetType() == ObjectType.MY)
                 {
                     Game.hit++;
                 }
@@ -284,14 +285,14 @@ public class DirectionFlyObjectSkill : Skill
                 {
                     continue;
                 }
+                attackedList.Add(role);
                 if (!skillConfig.spec && attackOne.GetType() == ObjectType.MY)
                 {
                     Game.hit++;
                 }
-                // Targets not touched during the flight are hit when it ends. Here the damage is
-                // not scaled by demageratio, and the buff chance is rolled anew for each target
-                // rather than using the per-cast buffOdds.
-                float demage = Game.Attack(attackOne.GetAttribute(), role.GetAttribute(), crit);
+                // Targets not touched during the flight are hit once when it ends. The buff chance
+                // is rolled anew for each target rather than using the per-cast buffOdds.
+                float demage = Game.Attack(attackOne.GetAttribute(), role.GetAttribute(), crit) * (skillConfig.demageratio / 10000f);
                 role.ChangeHP(demage, crit, attackOne.GetAttribute().property);
                 role.PlayAttacked();
                 role.PlayAttackedAudio(skillConfig);
@@ -338,7 +339,8 @@ public class FlyObjectSkill : Skill
         if (attackOne.IsInAttIndex())
         {
             // The nearest target is chosen by grid distance. It starts at 99, so only targets
-            // closer than 99 tiles can be picked.
+            // closer than 99 tiles can be picked. With no target the projectile ends on the caster.
+            nearestOne = attackOne;
             int distance = 99;
             foreach (Role role in attackeds)
             {
@@ -446,6 +448,11 @@ public class HealSkill : Skill
         for (int i = 0; i < attackeds.Count; i++)
         {
             Role role = (Role)attackeds[i];
+            // A role listed for several tiles of the area is healed once.
+            if (attackeds.IndexOf(role) < i)
+            {
+                continue;
+            }
             float hpChange = 0;
             // For Heal, demageratio is a share of the target's max HP in ten-thousandths: 2000 on
             // 500 max HP heals 100. For Heal2 it is a flat amount of HP.
@@ -1048,6 +1055,7 @@ public class SkillManager
             if (skill.IsEnd())
             {
                 runningSkill.Remove(skill);
+                i--;
                 skill.Clean();
             }
             skill.Update();

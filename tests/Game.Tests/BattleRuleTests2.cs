@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -93,6 +94,149 @@ public class BattleRuleTests2
 			}
 			// a turn takes it no further than its speed
 			Assert.Equal(Math.Min(path.Count, king.GetAttribute().speed + 1), BattleUtils.CloseTo(king, Fight.Hero, king.GetAttribute().speed).Count);
+		}
+	}
+
+	// Only the enemies given stand on the board (the stage's own are taken off), each started by a frame.
+	static Enemy[] Place(Session s, params (int id, int x, int y, int def)[] enemies)
+	{
+		foreach (Enemy e in Object.FindObjectsOfType<Enemy>()) { Game.RmoveEnemy(e); Object.Destroy(e.gameObject); }
+		foreach (var (id, x, y, def) in enemies) Game.AddEnemy(new MapEnemyInfo { id = id, hp = 300, atk = 5, def = def, point = new Point(x, y) });
+		s.host.Frames(0.1f);
+		return Game.GetEnemys().Cast<Enemy>().ToArray();
+	}
+
+	[Fact]
+	public void EnemiesThatKeepInLineOrFleeStayOnTheBoardOrStayPut()
+	{
+		using (Session s = Session.LoggedIn())
+		{
+			s.server.Data.mapItems["0"].hpBottle = 0;
+			Fight.Enter(s, 1001, Fight.Helper);
+			// a 2x2 slime king at 5,5 under a slime at 5,4; two slimes in the top left corner
+			Enemy[] e = Place(s, (301, 5, 5, 0), (201, 5, 4, 0), (201, 0, 1, 0), (201, 0, 0, 0));
+			MainRole hero = Fight.Hero;
+			void OnBoard(ArrayList path)
+			{
+				Assert.True(path.Count > 1);
+				Assert.All(path.Cast<Node>(), n => Assert.True(n.x + 1 < 7 && n.y + 1 < 9, n.x + "," + n.y));
+			}
+			// fleeing the hero at 3,8, or lining up with him at 0,2, the king goes up round the slime's left:
+			// round its right is shorter but half off the board
+			OnBoard(BattleUtils.LeaveMeAlong(e[0], hero, 3));
+			hero.currentPoint = new Point(0, 2);
+			OnBoard(BattleUtils.KeepInLine(e[0], hero, 3, 5));
+			hero.currentPoint = new Point(3, 8);
+			// the slime at 0,1 would flee to 0,0, where the other one stands: with no way there it stays put
+			Node stay = Assert.Single(BattleUtils.LeaveMeAlong(e[2], hero, 1).Cast<Node>());
+			Assert.Equal((0, 1), (stay.x, stay.y));
+		}
+	}
+
+	[Fact]
+	public void AKnockedBackKingHoldsAllItsCellsAndAShieldIsUsedUp()
+	{
+		using (Session s = Session.LoggedIn())
+		{
+			Fight.Enter(s, 1001, Fight.Helper);
+			Enemy king = Place(s, (301, 2, 2, 0))[0];
+			// knocked back 2 by the hero below its columns, it slides up to 2,0 and holds 2..3 by 0..1
+			king.HitBack(Fight.Hero.gameObject, 2);
+			Assert.Equal(new Point(2, 0), king.currentPoint);
+			for (int x = 2; x < 4; x++)
+				for (int y = 0; y < 4; y++)
+					Assert.Equal(y < 2, Game.GetGameObjectsByPosition(x, y).Contains(king));
+			// a shield of 5 takes 5 of a 12 hit and is used up: the next 10 land in full
+			king.GetAttribute().sheild = 5;
+			king.ChangeHP(12, false, Property.white);
+			king.ChangeHP(10, false, Property.white);
+			Assert.Equal(283, king.GetAttribute().hp);
+		}
+	}
+
+	[Fact]
+	public void EveryEnemyActsInTheRoundTheHeroIsDizzy()
+	{
+		using (Session s = Session.LoggedIn())
+		{
+			s.server.Data.mapItems["0"].hpBottle = 0;
+			Fight.Enter(s, 1001, Fight.Helper);
+			Enemy[] enemies = Object.FindObjectsOfType<Enemy>();
+			Point[] start = enemies.Select(e => e.currentPoint.Clone()).ToArray();
+			// the first round starts with the hero stunned (the buff of the slime king's skill): the enemies come on
+			BuffConfig stun = Config.GetInstance().GetBuffConfig(101).Clone();
+			stun.round = 1;
+			Fight.Hero.AddBuff(stun);
+			Game.state = GameState.STATE_GAMER_OPERAT_PRE;
+			Fight.Until(s, Fight.Ready);
+			Assert.Equal(new Point(3, 8), Fight.Hero.currentPoint);
+			Assert.All(enemies.Select((e, i) => e.currentPoint.Equals(start[i])), Assert.False);
+		}
+	}
+
+	[Fact]
+	public void SkillsHitOrHealARoleOnSeveralTilesOnce()
+	{
+		using (Session s = Session.LoggedIn())
+		{
+			s.server.Data.mapItems["0"].hpBottle = 0;
+			Fight.Enter(s, 1001, Fight.Helper);
+			MainRole hero = Fight.Hero;   // at 3,8 facing up
+			hero.GetAttribute().crit = 0;
+			SkillConfig Config(AttRangeType type, int range, int ratio)
+			{
+				SkillConfig c = global::Config.GetInstance().GetSkillConfig(2002);
+				c.attack_type = type; c.range = range; c.demageratio = ratio; c.spec = true;
+				return c;
+			}
+			void Play(Role caster, SkillConfig c)
+			{
+				Skill skill = SkillManager.PlaySkill(caster, c);
+				skill.SetOnFinishListener(() => { });
+				Fight.Until(s, skill.IsEnd, 5);
+			}
+			// the cross's upper arm (3,7 to 3,5) meets a king at 3,5 on two tiles; its defence makes each hit 1
+			Enemy king = Place(s, (301, 3, 5, 10000))[0];
+			Play(hero, Config(AttRangeType.CrossFly, 3, 10000));
+			Assert.Equal(299, king.GetAttribute().hp);
+			// a king at 2,4 is on the shot's line (3,7 to 3,4) twice but off its track: it is hit once as the
+			// shot ends, at the skill's 3 times
+			king = Place(s, (301, 2, 4, 0))[0];
+			float one = Game.Attack(hero.GetAttribute(), king.GetAttribute());
+			Play(hero, Config(AttRangeType.HoldFlyObject, 4, 30000));
+			Assert.InRange(300 - king.GetAttribute().hp, 2.8f * one, 3.2f * one);
+			// a slime's heal (a fifth of the max HP) over all four tiles of a wounded king heals it once
+			Enemy[] e = Place(s, (301, 2, 2, 0), (201, 1, 1, 0));
+			e[0].GetAttribute().hp = 100;
+			SkillConfig heal = global::Config.GetInstance().GetSkillConfig(2003);
+			heal.isSkill = false;
+			Play(e[1], heal);
+			Assert.Equal(160, e[0].GetAttribute().hp);
+			// a shot at the nearest target, played with none in front, ends
+			Place(s);
+			SkillConfig shot = Config(AttRangeType.FlyObject, 2, 10000);
+			shot.playInTarget = false;
+			Play(hero, shot);
+		}
+	}
+
+	[Fact]
+	public void APetsComboBreaksRocksAgainAfterAWholeBoardOne()
+	{
+		using (Session s = Session.LoggedIn())
+		{
+			Fight.Enter(s, 1001, Fight.Helper);
+			Fight.Turn(s, false);
+			BaoBao pet = Fight.Hero.nextBaoBao;
+			pet.comboSkill.attack_type = AttRangeType.Rect;
+			pet.GetAttribute().combo_skill_condition = new[] { -1 };
+			// a square of range 9 around the hero is the whole board: it leaves the rocks; a square of 1 breaks them
+			pet.GetAttribute().combo_skill_range = new[] { 9 };
+			pet.ComboSkill();
+			Assert.False(pet.comboSkill.IsDestoryRock);
+			pet.GetAttribute().combo_skill_range = new[] { 1 };
+			pet.ComboSkill();
+			Assert.True(pet.comboSkill.IsDestoryRock);
 		}
 	}
 
