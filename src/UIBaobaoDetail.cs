@@ -70,7 +70,7 @@ public class UIBaobaoDetail : MonoBehaviour {
 			skillRange.gameObject.SetActive(true);
 
 			SkillConfig comboSkillConfig = Config.GetInstance().GetSkillConfig(attr.combo_skill);
-			comboSkillDescLabel.text = comboSkillConfig.desc; 
+			comboSkillDescLabel.text = comboSkillConfig != null ? comboSkillConfig.desc : string.Empty; 
 			for (int i=0;i<comboConditions.Length;i++) {
 				if (attr.combo_skill_condition.Length > i) {
 					comboConditions[i].SetActive(true);
@@ -100,10 +100,12 @@ public class UIBaobaoDetail : MonoBehaviour {
 
 		// Reads level 1 config, so the previews ignore the pet's current level.
 		Attribute attr = Config.GetInstance().GetCharacterConfig(baobaoInfo.charId,1);
-		SkillConfig skillConfig = Config.GetInstance().GetSkillConfig(attr.skill);
-		ArrayList skillRanges = AttRange.GetRangeByAttType(skillConfig.attack_type,attr.skill_range,1,new Point(3,4),MoveDirection.UP);
-		skillRange.isSwitch = true;
-		skillRange.ShowUIRanges(skillRanges);
+		if (attr.skill > 0) {
+			SkillConfig skillConfig = Config.GetInstance().GetSkillConfig(attr.skill);
+			ArrayList skillRanges = AttRange.GetRangeByAttType(skillConfig.attack_type,attr.skill_range,1,new Point(3,4),MoveDirection.UP);
+			skillRange.isSwitch = true;
+			skillRange.ShowUIRanges(skillRanges);
+		}
 		if (attr.combo_skill > 0) {
 			SkillConfig comboSkillConfig = Config.GetInstance().GetSkillConfig(attr.combo_skill);
 			ArrayList comboSkillRanges = AttRange.GetRangeByAttType(comboSkillConfig.attack_type,attr.combo_skill_range[index],1,new Point(3,4),MoveDirection.UP);

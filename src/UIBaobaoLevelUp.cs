@@ -96,6 +96,14 @@ public class UIBaobaoLevelUp : UI
         }
         else if (listType == 2)
         {
+            // The target and a pet already in a feed slot are not taken again, since the team
+            // slots stay clickable in this mode.
+            BaoBaoInfo baobaoInfo = go.GetComponent<UIBaobaoBlock>().baobaoInfo;
+            if (baobaoInfo == baobaoBlock.baobaoInfo || baobaoInfo == subBaobaoBlock1.baobaoInfo || baobaoInfo == subBaobaoBlock2.baobaoInfo ||
+                baobaoInfo == subBaobaoBlock3.baobaoInfo || baobaoInfo == subBaobaoBlock4.baobaoInfo || baobaoInfo == subBaobaoBlock5.baobaoInfo)
+            {
+                return;
+            }
             // Slots fill in order, first empty one wins; with all five full the click changes
             // nothing but still rebuilds the list.
             if (subBaobaoBlock1.baobaoInfo == null)
@@ -126,8 +134,9 @@ public class UIBaobaoLevelUp : UI
     }
 
     /// <summary>
-    /// Rebuilds the preview from the current slots; it returns early when no target is set or the
-    /// target is at max level, leaving the add buttons and stat labels as they were.
+    /// Rebuilds the preview from the current slots; it returns early when no target is set (showing
+    /// the target's add button) or the target is at max level, leaving the feed add buttons and stat
+    /// labels as they were.
     /// </summary>
     void Refresh()
     {
@@ -135,6 +144,7 @@ public class UIBaobaoLevelUp : UI
         BaoBaoInfo baobaoinfo = baobaoBlock.baobaoInfo;
         if (baobaoinfo == null)
         {
+            addBtn.SetActive(true);
             costLabel.text = string.Empty;
             expBar.width = 0;
             expBar2.width = 0;
@@ -302,6 +312,16 @@ public class UIBaobaoLevelUp : UI
         subBaobaoBlock3.baobaoInfo = null;
         subBaobaoBlock4.baobaoInfo = null;
         subBaobaoBlock5.baobaoInfo = null;
+        // Team slots and reused blocks drop the pets of the last open; those still owned are set again below.
+        teamBaobaoBlock1.baobaoInfo = null;
+        teamBaobaoBlock2.baobaoInfo = null;
+        teamBaobaoBlock3.baobaoInfo = null;
+        teamBaobaoBlock4.baobaoInfo = null;
+        teamBaobaoBlock5.baobaoInfo = null;
+        foreach (UIBaobaoBlock block in baobaoBlocks)
+        {
+            block.baobaoInfo = null;
+        }
 
         for (int i = 0; i < Gamer.baobaos.Count; ++i)
         {
@@ -484,12 +504,17 @@ public class UIBaobaoLevelUp : UI
             // The target stays selected so the preview shows its new state after the feed.
             baobaoBlock.baobaoInfo = baobaoBlock.baobaoInfo;
 
-            // All grid blocks are cleared first so pets consumed by the feed do not linger as
-            // stale entries.
+            // All grid blocks and team slots are cleared first so pets consumed by the feed do not
+            // linger as stale entries.
             foreach (UIBaobaoBlock block in baobaoBlocks)
             {
                 block.baobaoInfo = null;
             }
+            teamBaobaoBlock1.baobaoInfo = null;
+            teamBaobaoBlock2.baobaoInfo = null;
+            teamBaobaoBlock3.baobaoInfo = null;
+            teamBaobaoBlock4.baobaoInfo = null;
+            teamBaobaoBlock5.baobaoInfo = null;
 
             for (int i = 0; i < Gamer.baobaos.Count; ++i)
             {

@@ -33,8 +33,8 @@ public class UIBaobaoList : UI
     }
 
     /// <summary>
-    /// Team slots start hidden and are shown only if a pet claims that team index, so an empty slot
-    /// stays invisible.
+    /// Team slots and grid blocks start hidden and are shown only if a pet claims them, so an empty
+    /// slot or a block left from an earlier open stays invisible.
     /// </summary>
     void OnEnable()
     {
@@ -42,6 +42,10 @@ public class UIBaobaoList : UI
         teamMember2.gameObject.SetActive(false);
         teamMember3.gameObject.SetActive(false);
         teamMember4.gameObject.SetActive(false);
+        foreach (UIBaobaoBlock block in baobaoBlocks)
+        {
+            block.gameObject.SetActive(false);
+        }
 
         for (int i = 0; i < Gamer.baobaos.Count; ++i)
         {

@@ -94,6 +94,7 @@ public class UIBaobaoUpgrade : UI  {
         for (int i = 0; i < comboConditions1.Length; i++) {
             if (org.combo_skill_condition.Length > i) {
                 comboConditions1[i].SetActive(true);
+                comboConditions1[i].transform.parent.gameObject.SetActive(true);
                 comboConditions1[i].GetComponent<UILabel>().text = org.combo_skill_condition[i].ToString();
 
             } else {
@@ -105,6 +106,7 @@ public class UIBaobaoUpgrade : UI  {
         for (int i = 0; i < comboConditions2.Length; i++) {
             if (dst.combo_skill_condition.Length > i) {
                 comboConditions2[i].SetActive(true);
+                comboConditions2[i].transform.parent.gameObject.SetActive(true);
                 comboConditions2[i].GetComponent<UILabel>().text = dst.combo_skill_condition[i].ToString();
 
             } else {

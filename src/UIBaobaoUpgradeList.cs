@@ -25,11 +25,15 @@ public class UIBaobaoUpgradeList : UI {
 	}
 
     /// <summary>
-    /// Runs each time the screen is shown; grid blocks are hidden and then reused in order, so
-    /// blocks are never destroyed and only created when more are needed than exist.
+    /// Runs each time the screen is shown; team slots and grid blocks are hidden and then reused in
+    /// order, so blocks are never destroyed and only created when more are needed than exist.
     /// </summary>
     void OnEnable () {
         CleanGrid();
+        teamBlock1.gameObject.SetActive(false);
+        teamBlock2.gameObject.SetActive(false);
+        teamBlock3.gameObject.SetActive(false);
+        teamBlock4.gameObject.SetActive(false);
         int blockIndex = 0;
         for (int i = 0; i < Gamer.baobaos.Count; ++i) {
 			
@@ -85,8 +89,7 @@ public class UIBaobaoUpgradeList : UI {
 
     void OnItemClick (GameObject go) {
         UIBaobaoBlock item = go.GetComponent<UIBaobaoBlock>();
-        // Checked again because a team slot keeps its previous pet if none is assigned on this
-        // pass.
+        // Checked again, though OnEnable shows only pets that have an evolution config.
         if (Config.GetInstance().GetMonsterUpgradeConfig(item.baobaoInfo.charId) == null) {
             return;
         }

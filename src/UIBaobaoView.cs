@@ -57,7 +57,7 @@ public class UIBaobaoView : UI {
 			skillRange.ShowUIRanges(range1);
 			skillRange.gameObject.SetActive(true);
 			SkillConfig comboSkill = Config.GetInstance().GetSkillConfig(attribute.combo_skill);
-			comboSkillDescLabel.text = comboSkill.desc;
+			comboSkillDescLabel.text = comboSkill != null ? comboSkill.desc : string.Empty;
 
             for (int i = 0; i < comboConditions.Length; i++) {
                 if (attribute.combo_skill_condition.Length > i) {
@@ -83,10 +83,12 @@ public class UIBaobaoView : UI {
 	void switchRange() {
         // Always reads level-1 config, whatever the pet's actual level.
         Attribute attribute = Config.GetInstance().GetCharacterConfig(baobaoInfo.charId, 1);
-        SkillConfig sk = Config.GetInstance().GetSkillConfig(attribute.skill);
-        ArrayList range1 = AttRange.GetRangeByAttType(sk.attack_type, attribute.skill_range, 1, new Point(3, 4), MoveDirection.UP);
-		skillRange.isSwitch = true;
-		skillRange.ShowUIRanges(range1);
+		if (attribute.skill > 0) {
+			SkillConfig sk = Config.GetInstance().GetSkillConfig(attribute.skill);
+			ArrayList range1 = AttRange.GetRangeByAttType(sk.attack_type, attribute.skill_range, 1, new Point(3, 4), MoveDirection.UP);
+			skillRange.isSwitch = true;
+			skillRange.ShowUIRanges(range1);
+		}
 		if (attribute.combo_skill > 0) {
 			SkillConfig sk2 = Config.GetInstance().GetSkillConfig(attribute.combo_skill);
 			ArrayList range2 = AttRange.GetRangeByAttType(sk2.attack_type, attribute.combo_skill_range[index], 1, new Point(3, 4), MoveDirection.UP);

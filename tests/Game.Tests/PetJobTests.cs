@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using MiniJSON;
 using UnityEngine;
 using Xunit;
@@ -49,12 +50,16 @@ public class PetJobTests
 			Assert.Contains("countLabel  \"4/15\"", s.host.Show());
 			Assert.Equal(450, Gamer.rmb);
 
-			// feeding one spare: (50 exp) x 1.5 for the same property, capped at max level 5; cost 4 x 100
+			// feeding one spare: (50 exp) x 1.5 for the same property, capped at max level 5; cost 4 x 100;
+			// the target's own team slot, clicked again, does not feed it to itself
 			s.host.Run("call UITopBar OnBackClick");
 			s.host.Run("click btn2");
 			s.host.Run("click teamBaobaoBlock1");
+			s.host.Run("click teamBaobaoBlock1");
 			s.host.Run("click grid/baobaoBlock(Clone)#0");
-			Assert.Contains("levelLabel  \"4[00ff00](+1)[-]\"", s.host.Show());
+			string feed = s.host.Show();
+			Assert.Contains("levelLabel  \"4[00ff00](+1)[-]\"", feed);
+			Assert.Contains("costLabel  \"400\"", feed);
 			s.host.Run("call UIBaobaoLevelUp LevelUp");
 			BaoBaoInfo lead = (BaoBaoInfo)Gamer.baobaos[0];
 			Assert.Equal(new[] { 5, 200 }, new[] { lead.level, lead.exp });
@@ -64,6 +69,8 @@ public class PetJobTests
 			// evolution (monsterup): one spare 蓝蓝 and three 翅膀 (20002) for 10000 gold make 蓝蓝王 (103) at level 1
 			s.host.Run("call UITopBar OnBackClick");
 			s.host.Run("click btn3");
+			// 红红 in team slot 2 has no evolution: its slot is not shown
+			Assert.Null(s.host.Find("teamBlock2"));
 			s.host.Run("click teamBlock1");
 			Assert.Contains("baobaoUpgradeUi(Clone)/num1  \"1\"", s.host.Show());
 			s.host.Run("call UIBaobaoUpgrade Upgrade");
@@ -71,6 +78,16 @@ public class PetJobTests
 			Assert.Equal(new[] { 103, 102 }, s.Player.Pets.Select(p => p.CharId));
 			Assert.DoesNotContain(s.Player.Bag, i => i.Id == 20002);
 			Assert.Equal(9650, Gamer.money);
+
+			// 红红 fed from its team slot leaves that slot
+			s.host.Run("call UITopBar OnBackClick");
+			s.host.Run("call UITopBar OnBackClick");
+			s.host.Run("click btn2");
+			s.host.Run("click teamBaobaoBlock1");
+			s.host.Run("click teamBaobaoBlock2");
+			s.host.Run("call UIBaobaoLevelUp LevelUp");
+			Assert.Equal(new[] { 103 }, s.Player.Pets.Select(p => p.CharId));
+			Assert.DoesNotContain("teamBaobaoBlock2/icon", s.host.Show());
 		}
 	}
 
@@ -112,6 +129,30 @@ public class PetJobTests
 			Assert.Equal(380, Gamer.rmb);
 			Assert.Contains("type3CastLabel  \"180\"", s.host.Show());
 			Assert.Equal(had + 13, Owned());
+		}
+	}
+
+	[Fact]
+	public void PetDetailAndViewShowAPetWithoutAComboSkillOrAnySkill()
+	{
+		using (Session s = Session.LoggedIn())
+		{
+			Attribute red = ((Dictionary<int, Attribute>)typeof(Config).GetField("attributeConfigs", BindingFlags.NonPublic | BindingFlags.Instance)
+				.GetValue(Config.GetInstance()))[102];
+			red.combo_skill = 0;
+			s.host.Run("call UIBottomBar ToBaobao");
+			s.host.Run("click btn1");
+			// 红红 without a combo skill, then without any skill: both screens still show and cycle the ranges
+			foreach (int skill in new[] { red.skill, 0 })
+			{
+				red.skill = skill;
+				s.host.Run("hold teamMember2");
+				Assert.True(Object.FindObjectsOfType<UIBaobaoDetail>()[0].IsInvoking("switchRange"));
+				s.host.Run("call UIBaobaoDetail Close");
+				s.host.Run("click teamMember2");
+				Assert.True(Object.FindObjectsOfType<UIBaobaoView>()[0].IsInvoking("switchRange"));
+				s.host.Run("call UITopBar OnBackClick");
+			}
 		}
 	}
 
