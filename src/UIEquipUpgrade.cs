@@ -90,6 +90,8 @@ public class UIEquipUpgrade : UI
 			defLabel2.transform.parent.gameObject.SetActive(false);
 			atkLabel1.transform.parent.gameObject.SetActive(true);
 			atkLabel2.transform.parent.gameObject.SetActive(true);
+			critLabel1.transform.parent.gameObject.SetActive(true);
+			critLabel2.transform.parent.gameObject.SetActive(true);
 			// Crit is stored in hundredths of a percent and divided as an integer, so 1250 shows
 			// as "12%".
 			critLabel1.text = (orgItemConfig.crit/100)+"%";
@@ -114,11 +116,12 @@ public class UIEquipUpgrade : UI
 		//连击技能条件
 		for(int i=0;i<comboConditions1.Length;i++)
 		{
-			// Slots past the end of the condition array hide their parent row; a filled slot only
-			// re-activates itself, not its parent.
+			// Slots past the end of the condition array hide their parent row; a filled slot
+			// re-activates itself and its parent.
 			if(orgItemConfig.combo_skill_condition.Length > i)
 			{
 				comboConditions1[i].SetActive(true);
+				comboConditions1[i].transform.parent.gameObject.SetActive(true);
 				comboConditions1[i].GetComponent<UILabel>().text = orgItemConfig.combo_skill_condition[i].ToString();
 			}else{
 				comboConditions1[i].transform.parent.gameObject.SetActive(false);
@@ -129,6 +132,7 @@ public class UIEquipUpgrade : UI
 			if(newItemConfig.combo_skill_condition.Length > i)
 			{
 				comboConditions2[i].SetActive(true);
+				comboConditions2[i].transform.parent.gameObject.SetActive(true);
 				comboConditions2[i].GetComponent<UILabel>().text = newItemConfig.combo_skill_condition[i].ToString();
 			}else{
 				comboConditions2[i].transform.parent.gameObject.SetActive(false);

@@ -25,6 +25,11 @@ public class UIEquipUpgradeList : UI
 	{
 		weaponBlock.itemConfig = Gamer.weapon;
 		armorBlock.itemConfig = Gamer.armor;
+		// Pooled blocks past the bag's size keep no item from an earlier opening.
+		foreach(UIItemBlock ib in itemBlocks)
+		{
+			ib.itemConfig = null;
+		}
 		
 		//添加背包里的装备
 		for(int i=0;i<Gamer.bag.Count;i++)

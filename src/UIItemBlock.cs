@@ -67,6 +67,7 @@ public class UIItemBlock : MonoBehaviour {
 			    }
                 
                 star.gameObject.SetActive (true);
+                propSprite.gameObject.SetActive (true);
                 // Upgradable kinds use star children 1 to 5; other kinds also light child 0 and
                 // use children 1 to 5 as extra stars.
                 if (_itemConfig.type == ItemType.UPGRADE || _itemConfig.type == ItemType.LEVELUP || _itemConfig.type == ItemType.BONUS) {

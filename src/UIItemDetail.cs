@@ -141,7 +141,7 @@ public class UIItemDetail : MonoBehaviour {
                     skillRange.gameObject.SetActive(true);
 
                     SkillConfig comboSkillConfig = Config.GetInstance().GetSkillConfig(itemConfig.combo_skill);
-                    comboSkillDescLabel.text = comboSkillConfig.desc;                    
+                    comboSkillDescLabel.text = comboSkillConfig != null ? comboSkillConfig.desc : string.Empty;
                     for (int i = 0; i < comboConditions.Length; ++i) {
                         if (itemConfig.combo_skill_condition.Length > i) {
                             comboConditions[i].SetActive(true);
@@ -165,14 +165,16 @@ public class UIItemDetail : MonoBehaviour {
 	}	
 
     /// <summary>
-    /// Looks up itemConfig.skill without a zero check, so it relies on the item having a skill.
+    /// Draws the skill range when the item has a skill, then the next combo range.
     /// </summary>
     void switchRange() {
-        SkillConfig skillConfig = Config.GetInstance().GetSkillConfig(itemConfig.skill);        
-        System.Collections.ArrayList ranges = AttRange.GetRangeByAttType(skillConfig.attack_type, 
-            itemConfig.skill_range, 1, new Point(3, 4), MoveDirection.UP);
-        skillRange.isSwitch = true;
-        skillRange.ShowUIRanges(ranges);
+        if (itemConfig.skill > 0) {
+            SkillConfig skillConfig = Config.GetInstance().GetSkillConfig(itemConfig.skill);        
+            System.Collections.ArrayList ranges = AttRange.GetRangeByAttType(skillConfig.attack_type, 
+                itemConfig.skill_range, 1, new Point(3, 4), MoveDirection.UP);
+            skillRange.isSwitch = true;
+            skillRange.ShowUIRanges(ranges);
+        }
         
         if (itemConfig.combo_skill > 0) {
             SkillConfig comboSkillConfig = Config.GetInstance().GetSkillConfig(itemConfig.combo_skill); 

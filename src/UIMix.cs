@@ -216,7 +216,7 @@ public class UIMix : UI {
 			skillRange.gameObject.SetActive(true);
 			
 			SkillConfig comboSkillConfig = Config.GetInstance().GetSkillConfig(itemConfig.combo_skill);
-			comboSkillDescLabel.text = comboSkillConfig.desc;
+			comboSkillDescLabel.text = comboSkillConfig != null ? comboSkillConfig.desc : string.Empty;
 			
 			// One condition label per condition value; the extra labels are hidden.
 			for(int i = 0 ,l = comboConditions.Length ; i < l ; i++ ){
@@ -250,10 +250,12 @@ public class UIMix : UI {
 		
 		
 		ItemConfig itemConfig = Config.GetInstance().GetItemConfig(mixConfig.id,1);
-		SkillConfig skillConfig = Config.GetInstance().GetSkillConfig(itemConfig.skill);
-		ArrayList lrs = AttRange.GetRangeByAttType(skillConfig.attack_type,itemConfig.skill_range,1,new Point(3,4),MoveDirection.UP);
-		skillRange.isSwitch = true;
-		skillRange.ShowUIRanges(lrs);
+		if(itemConfig.skill > 0){
+			SkillConfig skillConfig = Config.GetInstance().GetSkillConfig(itemConfig.skill);
+			ArrayList lrs = AttRange.GetRangeByAttType(skillConfig.attack_type,itemConfig.skill_range,1,new Point(3,4),MoveDirection.UP);
+			skillRange.isSwitch = true;
+			skillRange.ShowUIRanges(lrs);
+		}
 		
 		if(itemConfig.combo_skill > 0){
 			SkillConfig comboSkillConfig = Config.GetInstance().GetSkillConfig(itemConfig.combo_skill);

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -58,6 +59,29 @@ public class ItemJobTests
 			Assert.Contains("bagCountLabel  \"9/25\"", s.host.Show());
 			Assert.Equal(25, s.host.Find("bagGrid").transform.childCount);
 			Assert.Equal(450, Gamer.rmb);
+		}
+	}
+
+	[Fact]
+	public void J11_AWeaponWithoutAComboSkillOrAnySkillStillShowsItsDetail()
+	{
+		using (Session s = Session.LoggedIn())
+		{
+			s.host.Run("call UIBottomBar ToEquip");
+			s.host.Run("click btn5");
+			ItemConfig bow = Gamer.bag.Cast<ItemConfig>().First(i => i.id == 10004);
+			TextWriter was = System.Console.Error;
+			StringWriter log = new StringWriter();
+			System.Console.SetError(log);
+			// the bow without a combo skill, then without any skill
+			bow.combo_skill = 0;
+			s.host.Run("hold itemBlock(Clone)#8");
+			s.host.Run("call UIItemDetail Close");
+			bow.skill = 0;
+			s.host.Run("hold itemBlock(Clone)#8");
+			System.Console.SetError(was);
+			Assert.DoesNotContain("Exception", log.ToString());
+			Assert.True(Object.FindObjectsOfType<UIItemDetail>()[0].IsInvoking("switchRange"));
 		}
 	}
 
