@@ -142,11 +142,10 @@ public class UIMixList : UI {
 	int ItemCompareUP(Transform left, Transform right) {
 		UIMixItem leftItem = left.gameObject.GetComponent<UIMixItem>();
 		UIMixItem rightItem = right.gameObject.GetComponent<UIMixItem>();
-		// If both rows are craftable, this returns -1 either way, so the order between them is not
-		// consistent; the stat ordering applies only when neither is.
-		if(leftItem.sign.gameObject.activeSelf){
+		// A craftable row goes before one that is not; rows alike in that are ordered by stats.
+		if(leftItem.sign.gameObject.activeSelf && !rightItem.sign.gameObject.activeSelf){
 			return -1;
-		}else if(rightItem.sign.gameObject.activeSelf){
+		}else if(rightItem.sign.gameObject.activeSelf && !leftItem.sign.gameObject.activeSelf){
 			return 1;
 		}
 		ItemConfig itemConfig = leftItem.itemBlock.itemConfig;
@@ -157,9 +156,9 @@ public class UIMixList : UI {
 	int ItemCompareDown(Transform left, Transform right) {
 		UIMixItem leftItem = left.gameObject.GetComponent<UIMixItem>();
 		UIMixItem rightItem = right.gameObject.GetComponent<UIMixItem>();
-		if(leftItem.sign.gameObject.activeSelf){
+		if(leftItem.sign.gameObject.activeSelf && !rightItem.sign.gameObject.activeSelf){
 			return -1;
-		}else if(rightItem.sign.gameObject.activeSelf){
+		}else if(rightItem.sign.gameObject.activeSelf && !leftItem.sign.gameObject.activeSelf){
 			return 1;
 		}
 		ItemConfig itemConfig = leftItem.itemBlock.itemConfig;

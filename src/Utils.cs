@@ -109,9 +109,9 @@ public class Utils {
         if (leftBaobaoInfo == null && rightBaobaoInfo == null) {
             return 0;
         } else if (leftBaobaoInfo == null) {
-            return -1;
-        } else if (rightBaobaoInfo == null) {
             return 1;
+        } else if (rightBaobaoInfo == null) {
+            return -1;
         }
 
         if (leftBaobaoInfo.level < rightBaobaoInfo.level) {

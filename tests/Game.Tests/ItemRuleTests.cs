@@ -44,13 +44,13 @@ public class ItemRuleTests
 		items.Sort(Utils.SortDown);
 		Assert.Equal(new[] { iron, sword3, bow, sword, wing, jelly, null }, items);
 
-		// an empty pet slot goes last going up but first going down
+		// an empty pet slot goes last both ways, as an empty item slot does
 		BaoBaoInfo low = new BaoBaoInfo(-1, 101, 1), high = new BaoBaoInfo(-1, 101, 5);
 		List<BaoBaoInfo> pets = new List<BaoBaoInfo> { high, null, low };
 		pets.Sort(Utils.SortUp);
 		Assert.Equal(new[] { low, high, null }, pets);
 		pets.Sort(Utils.SortDown);
-		Assert.Equal(new[] { null, high, low }, pets);
+		Assert.Equal(new[] { high, low, null }, pets);
 	}
 
 	[Fact]
