@@ -465,6 +465,7 @@ public class MainRole : Role {
 			}else{
 				RemoveEffect(CharactorEffectType.SHIELD);
 				hp -= attribute.sheild;
+				attribute.sheild = 0;
 			}
 		}
 		attribute.hp -=hp;

@@ -151,6 +151,13 @@ public class BattleRuleTests2
 			king.ChangeHP(12, false, Property.white);
 			king.ChangeHP(10, false, Property.white);
 			Assert.Equal(283, king.GetAttribute().hp);
+			// the hero's shield alike
+			Attribute hero = Fight.Hero.GetAttribute();
+			float hp = hero.hp;
+			hero.sheild = 5;
+			Fight.Hero.ChangeHP(12, false, Property.white);
+			Fight.Hero.ChangeHP(10, false, Property.white);
+			Assert.Equal(hp - 17, hero.hp);
 		}
 	}
 
