@@ -77,8 +77,8 @@ public class UIBattleReward : MonoBehaviour {
 	private bool hasResponse = false;
 	
 	void Request () {
-		// Until a result has arrived, a retry is scheduled every 4 seconds. A successful response
-		// cancels it.
+		// Until a result has arrived, a retry is scheduled every 4 seconds. Any response cancels
+		// it; a failed one schedules the next.
 		if (resultObject == null) {
 			Invoke ("Request",4);
 		}
@@ -100,6 +100,10 @@ public class UIBattleReward : MonoBehaviour {
 		Guid.PlayCurrent(0);
 		hasResponse = true;
 		
+		// Drops the retry still pending from Request, so a failure leaves one retry, an error
+		// none, and a finished battle is not reported twice.
+		CancelInvoke ();
+		
 		//-1代表网络不好的状态，进行重拨
 		if (code == -1) {
 			Invoke ("Request", 4);
@@ -108,9 +112,6 @@ public class UIBattleReward : MonoBehaviour {
 		
 		//等于0代表验证成功
 		if (code != 0) return;
-		
-		// Drops the retries still pending from Request so a finished battle is not reported twice.
-		CancelInvoke ();
 		
 		EventDispather.DispatchEvent(new GameEvent(EventName.MONEY_CHANGED,currentGold));
 		//结令人头晕的数值处理
@@ -288,7 +289,7 @@ public class UIBattleReward : MonoBehaviour {
 		//2.水晶
 		if (currentRmb < toRmb) {
 			if (currentRmb+10 < toRmb) {
-				currentRmb += toRmb/60f;
+				currentRmb += addRmb/60f;
 			}
 			else {
 				currentRmb = toRmb;
@@ -314,7 +315,7 @@ public class UIBattleReward : MonoBehaviour {
 		// screen.
 		if (currentExp < toExp) {
 			currentExp = toExp;
-			expLabel.text = ((int)currentExp).ToString();
+			expLabel.text = addExp.ToString();
 			EventDispather.DispatchEvent(new GameEvent(EventName.EXP_CHANGED,(int)currentExp));
 			//1.金币
 			currentGold = toGold;

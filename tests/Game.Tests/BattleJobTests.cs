@@ -287,6 +287,27 @@ public class BattleJobTests
 	}
 
 	[Fact]
+	public void J9_BattleFinishIsRetriedEveryFourSecondsWhileTheServerIsDownAndStopsOnAnError()
+	{
+		using (Session s = Session.LoggedIn())
+		{
+			Fight.Enter(s, 1001, Fight.Helper);
+			Fight.PlayUntil(s, () => s.host.Find("winUI") != null);
+			// the server is down for a while, then back but without the player (a restart): one retry gets the
+			// log-in-again answer, and no other follows
+			s.server.Stop();
+			s.host.Run("click winUI");
+			s.host.Frames(9);
+			s.server.Players.Remove(Net.userId);
+			s.server.Start();
+			s.host.Frames(9);
+			string shown = s.host.Show();
+			Assert.Contains("UI Camera/relogin(Clone)", shown);
+			Assert.DoesNotContain("relogin(Clone)#", shown);
+		}
+	}
+
+	[Fact]
 	public void J9_ALostStageRevivesForDiamondsOrIsGivenUp()
 	{
 		using (Session s = Session.LoggedIn())
