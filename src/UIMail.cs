@@ -65,7 +65,8 @@ public class UIMail : UI {
 		selectedItem = uIMailItem;
 		WWWForm form = new WWWForm();
 		form.AddField("index",uIMailItem.index);
-		Net.Send("GetMail",form,OnGetResponse);
+		// Each reply acts on the item it was sent for, even when another was clicked meanwhile.
+		Net.Send("GetMail",form,(datas,code) => { selectedItem = uIMailItem; OnGetResponse(datas,code); });
 	}
 	
 	void OnGetResponse(object datas,int code){
@@ -75,9 +76,15 @@ public class UIMail : UI {
 			// the item's 0.3 s fade and delete have finished.
 			countLabel.text = --count+"/200";
 			grid.Invoke("Reposition",0.4f);
+		}else{
+			// Nothing was collected: the item can be clicked again.
+			selectedItem.GetComponent<Collider>().enabled = true;
+			return;
 		}
-		// The reward prompt is shown whatever the reply code and reads from selectedItem, so
-		// selectedItem must still hold the clicked item.
+		// The reward prompt reads from selectedItem, so selectedItem must still hold the clicked
+		// item. An earlier prompt still on screen gives way to it.
+		HideError();
+		CancelInvoke("HideError");
 		prompt = ((GameObject) Instantiate(prompt_pre)).GetComponent<UILabel>();
 		prompt.text = "获得[" + selectedItem.itemBlock.itemConfig.name +"] X "+selectedItem.mailInfo.count;
 		prompt.transform.parent = UICamera.mainCamera.transform;

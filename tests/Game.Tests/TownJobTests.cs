@@ -34,14 +34,31 @@ public class TownJobTests
 			Assert.DoesNotContain("mailItem20001", mail);
 			Assert.Single(s.Player.Mail);
 
-			// a full pet bag: the server keeps the pet mail, the pet-bag dialog opens, yet the prompt still says "got"
+			// a full pet bag: the server keeps the pet mail, the pet-bag dialog opens, and no prompt says "got"
 			s.Player.BaobaoCount = s.Player.Pets.Count;
 			s.host.Run("click mailItem30101");
 			mail = s.host.Show();
 			Assert.Contains("UITopBar/baobaoUI", mail);
-			Assert.Contains("\"获得[蓝蓝卡] X 1\"", mail);
+			Assert.DoesNotContain("获得[蓝蓝卡]", mail);
 			Assert.Contains("mailItem30101", mail);
 			Assert.Single(s.Player.Mail);
+
+			// room again: that mail and a new one, both clicked before either answer, each go; the last prompt
+			// stays for 3 s, then none is left
+			s.host.Run("call UITopBar HideBaobaoNotEnoughUI");
+			s.Player.BaobaoCount++;
+			s.Player.Mail.Add(new GameServer.Mail { Index = 9, ItemId = 20001, Num = 2, Title = "补偿", Content = "果冻" });
+			s.host.Run("call UITopBar OnBackClick");
+			s.host.Run("call UIFristUI OpenMail");
+			s.host.Click("mailItem30101");
+			s.host.Click("mailItem20001");
+			s.host.Frames(1);
+			mail = s.host.Show();
+			Assert.DoesNotContain("mailItem", mail);
+			Assert.Contains("prompt(Clone)  \"获得[果冻] X 2\"", mail);
+			Assert.Empty(s.Player.Mail);
+			s.host.Run("wait 3");
+			Assert.DoesNotContain("prompt(Clone)", s.host.Show());
 		}
 	}
 
