@@ -53,6 +53,7 @@ public class UIBattleFriendList : UI {
                     // Rows are reused by position and created only when more are needed.
                     if (i < friendItems.Count) {
                         friendItem = friendItems[i] as BattleFriendSelectItem;
+                        friendItem.gameObject.SetActive(true);
                     } else {
                         GameObject go = Instantiate (friendItem_pre) as GameObject;
 						go.transform.parent = grid.transform;
@@ -72,6 +73,10 @@ public class UIBattleFriendList : UI {
                     friendItem.SetInfo(friendInfo);
                     // The row's object name is set from the friend id.
                     friendItem.name = "friend" + friendInfo.id;
+                }
+                // Rows left over from a longer earlier list are hidden.
+                for (int i = friendList.Count; i < friendItems.Count; i++) {
+                    (friendItems[i] as BattleFriendSelectItem).gameObject.SetActive(false);
                 }
                 grid.Reposition();
             }

@@ -68,9 +68,7 @@ public class UICharpterList : UI {
 
 		// Up to chapter 1005 scrolling is off. Beyond that, the list scrolls to the end after 0.1
 		// s, once the grid has repositioned.
-		if (chrapterId <= 1005 ) {
-			grid.transform.parent.GetComponent<UIScrollView>().enabled = false;
-		}
+		grid.transform.parent.GetComponent<UIScrollView>().enabled = chrapterId > 1005;
 		
 		BetterList<Transform> args = grid.GetChildList ();
 		for (int i = 0; i < args.size; i++) {
@@ -80,9 +78,7 @@ public class UICharpterList : UI {
 			// with delay (5-d)/9+0.7: d=4 starts at about 0.81 s and the current chapter at about
 			// 1.26 s.
 			if (cli.GetChrapterConfig().id <= chrapterId) {
-				if (cli.GetChrapterConfig().id == chrapterId) {
-					cli.newLabel.gameObject.SetActive(true);
-				}
+				cli.newLabel.gameObject.SetActive(cli.GetChrapterConfig().id == chrapterId);
 				if (chrapterId - cli.GetChrapterConfig().id < 5) {
 					cli.GetComponent<UIWidget>().alpha = 0F;
 					cli.Invoke("EnterTransition",(5-(chrapterId - cli.GetChrapterConfig().id))/9f + 0.7f);
