@@ -58,7 +58,12 @@ public class BMGPlayer : MonoBehaviour {
 
     private void OnDestroy()
     {
-        // Both volumes are written on every destroy of this component.
+        // Both volumes are written when the surviving player is destroyed; a duplicate that destroys
+        // itself in Start writes nothing.
+        if (soundPlayer != this)
+        {
+            return;
+        }
         PlayerPrefs.SetFloat("SoundVolume", soundVolue);
         PlayerPrefs.SetFloat("BMGVolume", volume);
         PlayerPrefs.Save();

@@ -18,7 +18,7 @@ public class UICam : MonoBehaviour {
 		tp.from = transform.localPosition;
 
 		// Keeps the camera's own z so only x and y move.
-		tp.to = new Vector3(pos.x, pos.y, transform.position.z);
+		tp.to = new Vector3(pos.x, pos.y, transform.localPosition.z);
 		tp.ResetToBeginning();
 		tp.PlayForward();
 	}

@@ -42,11 +42,11 @@ public class UILevelUP : MonoBehaviour {
         hp.SetActive(true);
         atk.SetActive(true);
         def.SetActive(true);
+        vit.SetActive(false);
 
         GameLevelConfig levelConigFrom = Config.GetInstance().GetLevelConfigByLevel(levelFrom);
         GameLevelConfig levelConigTo = Config.GetInstance().GetLevelConfigByLevel(levelTo);
-        // Vitality row only turns on when it rises; it is never turned off here, so a previous
-        // showing can leave it visible with old values.
+        // Vitality row only turns on when it rises; otherwise it stays off.
         if (levelConigTo.vitality > levelConigFrom.vitality) {
             vitfromLabel.text = levelConigFrom.vitality.ToString();
             vittoLabel.text = levelConigTo.vitality.ToString();

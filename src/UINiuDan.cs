@@ -148,6 +148,7 @@ public class UINiuDan:UI
         int elapsedDays = (int)t1.TotalDays;
         Gamer.lastNiudanDay = elapsedDays;
         type3CastLabel.text = "180";
+        type3OnSaleLabel.gameObject.SetActive(false);
         OnResponse(jsonObject, code);
     }
 

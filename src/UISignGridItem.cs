@@ -69,9 +69,9 @@ public class UISignGridItem : MonoBehaviour
         {
             BaoBaoInfo info = new BaoBaoInfo(-1, _itemConfig.baobaoId, 1);
             GameObject dital = (GameObject)GameObject.Instantiate(baobaoDital_pre);
-            dital.GetComponent<UIBaobaoDetail>().Show(info, null);
-            // This collider is turned off after the creature detail opens, and nothing here turns
-            // it back on.
+            dital.GetComponent<UIBaobaoDetail>().Show(info, gameObject);
+            // This collider is turned off after the creature detail opens; the detail's Close
+            // turns it back on.
             collider.enabled = false;
         }
         else

@@ -216,7 +216,7 @@ public class UITopBar : MonoBehaviour
                 OnBackClick();
                 // After the back action, leaving the first screen with the back key exits through
                 // the UC SDK.
-                if (currentUi.gameObject.name == "fristUI")
+                if (currentUi != null && currentUi.gameObject.name == "fristUI")
                 {
                     UCGameSdk.exitSDK();
                 }
@@ -302,6 +302,7 @@ public class UITopBar : MonoBehaviour
         {
             backBtn.SetActive(false);
             sortBtn.SetActive(false);
+            currentUi = null;
         }
         else if (currentUi == null)
         {
