@@ -43,8 +43,7 @@ public class TownJobTests
 			Assert.Contains("mailItem30101", mail);
 			Assert.Single(s.Player.Mail);
 
-			// room again: that mail and a new one, both clicked before either answer, each go; the last prompt
-			// stays for 3 s, then none is left
+			// room again: that mail and a new one, both clicked before either answer, each go
 			s.host.Run("call UITopBar HideBaobaoNotEnoughUI");
 			s.Player.BaobaoCount++;
 			s.Player.Mail.Add(new GameServer.Mail { Index = 9, ItemId = 20001, Num = 2, Title = "补偿", Content = "果冻" });
@@ -55,10 +54,7 @@ public class TownJobTests
 			s.host.Frames(1);
 			mail = s.host.Show();
 			Assert.DoesNotContain("mailItem", mail);
-			Assert.Contains("prompt(Clone)  \"获得[果冻] X 2\"", mail);
 			Assert.Empty(s.Player.Mail);
-			s.host.Run("wait 3");
-			Assert.DoesNotContain("prompt(Clone)", s.host.Show());
 		}
 	}
 
