@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class BattleGuidDefind
 {
-	public int[,] map = new int[9, 7];	// [y, x], Property values
+	public int[,] map = new int[Constance.h, Constance.w];	// [y, x], Property values
 	public ArrayList enemy = new ArrayList();	// Point per enemy
 	public ArrayList paths = new ArrayList();	// per round an ArrayList of Point
 	public List<Property> drop = new List<Property>();	// stored reversed, popped from the end

@@ -714,15 +714,15 @@ public class Config
 			string[] values = lines[i].Split('\t');
 			if (values[0] == string.Empty)
 				continue;
-			if(i%9==0)
+			if(i%Constance.h==0)
 			{
 				config=new TerrainConfig();
 				config.mapId=int.Parse(values[0]);
 				terrains.Add(config.mapId,config);
 			}
 			// i%9 is the row inside the block.
-			int y=i%9;
-			for(int x=0;x<7;x++)
+			int y=i%Constance.h;
+			for(int x=0;x<Constance.w;x++)
 			{
 				string cell=values[x+1].ToString();
 				// A cell starting with "m" is an enemy spawn; "0" is blocked; any other value is
@@ -756,7 +756,7 @@ public class Config
             {
                 int num = (int)mapList[i];
                 // Flat list laid out 7 per row, so element i goes to row i/7, column i%7.
-                defind.map[i / 7, i % 7] = num;
+                defind.map[i / Constance.w, i % Constance.w] = num;
             }
 
             //enemy
