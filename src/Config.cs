@@ -285,7 +285,7 @@ public class Config
 				cconfig.property=(Property)int.Parse(values[13]);
 				chrapterConfigs.Add(config.chrapterId,cconfig);
 			}
-			((ArrayList)cconfig.copyConfigs).Add(config);
+			cconfig.copyConfigs.Add(config);
 
 			//唯一掉落策划要求
 			for(int j=0;j<config.maps.Length;j++)
@@ -724,7 +724,7 @@ public class Config
 			int y=i%Constance.h;
 			for(int x=0;x<Constance.w;x++)
 			{
-				string cell=values[x+1].ToString();
+				string cell=values[x+1];
 				// A cell starting with "m" is an enemy spawn; "0" is blocked; any other value is
 				// open ground.
 				if(cell.StartsWith("m"))
@@ -745,18 +745,16 @@ public class Config
 
         foreach (KeyValuePair<string, object> item in dic)
         {
-            string key = item.Key;
             Dictionary<string, object> json = item.Value as Dictionary<string, object>;
 
             BattleGuidDefind defind = new BattleGuidDefind();
-            battleGuidDefindConfigs.Add(int.Parse(key), defind);
+            battleGuidDefindConfigs.Add(int.Parse(item.Key), defind);
 
             List<object> mapList = json["map"] as List<object>;
             for (int i = 0; i < mapList.Count; i++ )
             {
-                int num = (int)mapList[i];
                 // Flat list laid out 7 per row, so element i goes to row i/7, column i%7.
-                defind.map[i / Constance.w, i % Constance.w] = num;
+                defind.map[i / Constance.w, i % Constance.w] = (int)mapList[i];
             }
 
             //enemy
