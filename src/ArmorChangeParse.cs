@@ -31,9 +31,9 @@ public class ArmorChangeParse : Parse
 			Gamer.armor.level = level;
 		}else{
 			ItemConfig armor1 = Gamer.armor;
-			ItemConfig armor2 = Config.GetInstance().GetItemConfig(itemId, level);
-			armor2.currentExp = exp;
-			armor1.Assign(armor2);
+			ItemConfig newArmor = Config.GetInstance().GetItemConfig(itemId, level);
+			newArmor.currentExp = exp;
+			armor1.Assign(newArmor);
 		}
 	}
 
