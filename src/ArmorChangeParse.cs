@@ -30,10 +30,9 @@ public class ArmorChangeParse : Parse
 			Gamer.armor.currentExp = exp;
 			Gamer.armor.level = level;
 		}else{
-			ItemConfig armor1 = Gamer.armor;
 			ItemConfig newArmor = Config.GetInstance().GetItemConfig(itemId, level);
 			newArmor.currentExp = exp;
-			armor1.Assign(newArmor);
+			Gamer.armor.Assign(newArmor);
 		}
 	}
 

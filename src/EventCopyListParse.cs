@@ -53,7 +53,6 @@ public class EventCopyListParse : Parse
 			config.copyConfigs.Add(info);
 		}
 
-		Dictionary<int,ChrapterConfig>.ValueCollection vals = chrapterMap.Values;
 		ArrayList temp = new ArrayList();
 		foreach(ChrapterConfig config in chrapterMap.Values)
 		{

@@ -15,9 +15,7 @@ public class ExpParse : Parse
 
 	public void Parse (Dictionary<string, object> data)
 	{
-		int value = (int)data["value"];
-		
-		Gamer.exp += value;
+		Gamer.exp += (int)data["value"];
 
 		GameLevelConfig config = Config.GetInstance().GetLevelConfigByExp(Gamer.exp);
 		if(config.level > Gamer.levelConfig.level)

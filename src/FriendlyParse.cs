@@ -15,9 +15,7 @@ public class FriendlyParse : Parse
 
 	public void Parse (Dictionary<string, object> data)
 	{
-		int value = (int)data["value"];
-		
-		Gamer.friendly = value;
+		Gamer.friendly = (int)data["value"];
 	}
 
 	#endregion

@@ -15,9 +15,7 @@ public class GoldParse : Parse
 
 	public void Parse (Dictionary<string, object> data)
 	{
-		int value = (int)data["value"];
-		
-		Gamer.money += value;
+		Gamer.money += (int)data["value"];
 		
 		EventDispather.DispatchEvent( new GameEvent(EventName.MONEY_CHANGED, Gamer.money));
 	}

@@ -15,8 +15,7 @@ public class OpenBagParse :Parse
 
 	public void Parse (Dictionary<string, object> data)
 	{
-		int bagCount = (int)data["bagCount"];
-		Gamer.bagCount = bagCount;
+		Gamer.bagCount = (int)data["bagCount"];
 	}
 
 	#endregion

@@ -15,8 +15,7 @@ public class OpenBaobaoBagParse : Parse
 
 	public void Parse (Dictionary<string, object> data)
 	{
-		int bagCount = (int)data["bagCount"];
-		Gamer.baobaoCount = bagCount;
+		Gamer.baobaoCount = (int)data["bagCount"];
 	}
 
 	#endregion

@@ -15,8 +15,7 @@ public class VitalityParse : Parse{
 
 	public void Parse (Dictionary<string, object> data)
 	{
-		int value = ( int)data["value"];
-		Gamer.vitality = value;
+		Gamer.vitality = ( int)data["value"];
 		GameTimer.vitalityTime = ( int)data["time"];
 		EventDispather.DispatchEvent( new GameEvent(EventName.VITALITY_CHANGED));
 	}

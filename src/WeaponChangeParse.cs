@@ -25,10 +25,9 @@ public class WeaponChangeParse : Parse
 			Gamer.weapon.currentExp = exp;
 			Gamer.weapon.level = level;
 		}else{
-			ItemConfig armor1 = Gamer.weapon;
 			ItemConfig newWeapon = Config.GetInstance().GetItemConfig(itemId, level);
 			newWeapon.currentExp = exp;
-			armor1.Assign(newWeapon);
+			Gamer.weapon.Assign(newWeapon);
 		}
 	}
 	
