@@ -109,8 +109,6 @@ public class Config
 		this.BuildTerrainConfig(Loader.GetConfigText("terrain"));
     }
 
-    static string[] configNames = new string[]{ string.Empty, string.Empty, };
-
     /// <summary>
     /// Row 0 is a header and is skipped; rows whose first cell is empty, including the trailing
     /// line after a final newline, are ignored. Any non-numeric cell in a parsed column throws

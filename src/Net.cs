@@ -17,7 +17,6 @@ public class Net : MonoBehaviour
 	public GameObject relogin_pre;
 	UIWaiting waiting;
 	UILabel erroPrompt;
-	static Dictionary<string, int> dq;
 	void Start()
 	{
 		if(net != null)
