@@ -65,8 +65,8 @@ public class BagParse :Parse
 			{
 				Dictionary<string, object> items = listRemove[i] as Dictionary<string,object>;
 				
-				int Index = ( int)items["index"];		
-				ItemConfig item = Gamer.bag[Index] as ItemConfig;
+				int index = ( int)items["index"];		
+				ItemConfig item = Gamer.bag[index] as ItemConfig;
 			
 				removeList.Add(item);
 			}

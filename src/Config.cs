@@ -770,17 +770,17 @@ public class Config
             List<object> pathList = json["path"] as List<object>;
             for (int i = 0; i < pathList.Count; i++)
             {
-                List<object> pList = pathList[i] as List<object>;
-                ArrayList pPList = new ArrayList();
-                for (int j = 0; j < pList.Count; j++ )
+                List<object> pointList = pathList[i] as List<object>;
+                ArrayList path = new ArrayList();
+                for (int j = 0; j < pointList.Count; j++ )
                 {
                     Point p = new Point(
-                        (int)((List<object>)pList[j])[0],
-                        (int)((List<object>)pList[j])[1]
+                        (int)((List<object>)pointList[j])[0],
+                        (int)((List<object>)pointList[j])[1]
                     );
-                    pPList.Add(p);
+                    path.Add(p);
                 }
-                defind.paths.Add(pPList);
+                defind.paths.Add(path);
             }
 
             List<object> dropList = json["drop"] as List<object>;

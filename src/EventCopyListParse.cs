@@ -53,12 +53,12 @@ public class EventCopyListParse : Parse
 			config.copyConfigs.Add(info);
 		}
 
-		ArrayList temp = new ArrayList();
+		ArrayList chrapters = new ArrayList();
 		foreach(ChrapterConfig config in chrapterMap.Values)
 		{
-			temp.Add(config);
+			chrapters.Add(config);
 		}
-		UIEventCharpterList.chrapters = temp;
+		UIEventCharpterList.chrapters = chrapters;
 	}
 
 	#endregion

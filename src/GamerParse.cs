@@ -100,12 +100,12 @@ public class GamerParse : Parse {
 		
 		if(gamer.ContainsKey("baobaos"))
 		{
-			List<object> islist = gamer["baobaos"] as List<object>;
+			List<object> baobaoList = gamer["baobaos"] as List<object>;
 			
-			for(int i = 0; i < islist.Count; ++i)
+			for(int i = 0; i < baobaoList.Count; ++i)
 			{
 				
-				Dictionary<string, object> baobao = islist[i] as Dictionary<string,object>;
+				Dictionary<string, object> baobao = baobaoList[i] as Dictionary<string,object>;
 				
 				int charId = int.Parse(baobao["charId"].ToString());
 				int level = ( int)baobao["level"];
