@@ -109,8 +109,6 @@ public class Config
 		this.BuildTerrainConfig(Loader.GetConfigText("terrain"));
     }
 
-    static string[] configNames = new string[]{ string.Empty, string.Empty, };
-
     /// <summary>
     /// Row 0 is a header and is skipped; rows whose first cell is empty, including the trailing
     /// line after a final newline, are ignored. Any non-numeric cell in a parsed column throws
@@ -285,7 +283,7 @@ public class Config
 				cconfig.property=(Property)int.Parse(values[13]);
 				chrapterConfigs.Add(config.chrapterId,cconfig);
 			}
-			((ArrayList)cconfig.copyConfigs).Add(config);
+			cconfig.copyConfigs.Add(config);
 
 			//唯一掉落策划要求
 			for(int j=0;j<config.maps.Length;j++)
@@ -714,17 +712,17 @@ public class Config
 			string[] values = lines[i].Split('\t');
 			if (values[0] == string.Empty)
 				continue;
-			if(i%9==0)
+			if(i%Constance.h==0)
 			{
 				config=new TerrainConfig();
 				config.mapId=int.Parse(values[0]);
 				terrains.Add(config.mapId,config);
 			}
 			// i%9 is the row inside the block.
-			int y=i%9;
-			for(int x=0;x<7;x++)
+			int y=i%Constance.h;
+			for(int x=0;x<Constance.w;x++)
 			{
-				string cell=values[x+1].ToString();
+				string cell=values[x+1];
 				// A cell starting with "m" is an enemy spawn; "0" is blocked; any other value is
 				// open ground.
 				if(cell.StartsWith("m"))
@@ -745,18 +743,16 @@ public class Config
 
         foreach (KeyValuePair<string, object> item in dic)
         {
-            string key = item.Key;
             Dictionary<string, object> json = item.Value as Dictionary<string, object>;
 
             BattleGuidDefind defind = new BattleGuidDefind();
-            battleGuidDefindConfigs.Add(int.Parse(key), defind);
+            battleGuidDefindConfigs.Add(int.Parse(item.Key), defind);
 
             List<object> mapList = json["map"] as List<object>;
             for (int i = 0; i < mapList.Count; i++ )
             {
-                int num = (int)mapList[i];
                 // Flat list laid out 7 per row, so element i goes to row i/7, column i%7.
-                defind.map[i / 7, i % 7] = num;
+                defind.map[i / Constance.w, i % Constance.w] = (int)mapList[i];
             }
 
             //enemy
@@ -774,17 +770,17 @@ public class Config
             List<object> pathList = json["path"] as List<object>;
             for (int i = 0; i < pathList.Count; i++)
             {
-                List<object> pList = pathList[i] as List<object>;
-                ArrayList pPList = new ArrayList();
-                for (int j = 0; j < pList.Count; j++ )
+                List<object> pointList = pathList[i] as List<object>;
+                ArrayList path = new ArrayList();
+                for (int j = 0; j < pointList.Count; j++ )
                 {
                     Point p = new Point(
-                        (int)((List<object>)pList[j])[0],
-                        (int)((List<object>)pList[j])[1]
+                        (int)((List<object>)pointList[j])[0],
+                        (int)((List<object>)pointList[j])[1]
                     );
-                    pPList.Add(p);
+                    path.Add(p);
                 }
-                defind.paths.Add(pPList);
+                defind.paths.Add(path);
             }
 
             List<object> dropList = json["drop"] as List<object>;
