@@ -66,7 +66,7 @@ public class BattleRange : MonoBehaviour {
         {
             // Attack marks are turned on first; every cell still off in the loop below is then
             // marked unusable.
-            SpriteRenderer attSprite = (rangeSignObjects[attPoint.x, attPoint.y] as SpriteRenderer);
+            SpriteRenderer attSprite = rangeSignObjects[attPoint.x, attPoint.y];
             attSprite.sprite = attRangeSprite;
             attSprite.gameObject.SetActive(true);
         }
@@ -75,7 +75,7 @@ public class BattleRange : MonoBehaviour {
         {
             for (int j = 0; j < 9; j++)
             {
-                SpriteRenderer rangeSprite = (rangeSignObjects[i, j] as SpriteRenderer);
+                SpriteRenderer rangeSprite = rangeSignObjects[i, j];
                 if (!rangeSprite.gameObject.activeSelf)
                 {
                     rangeSprite.gameObject.SetActive(true);
@@ -112,7 +112,7 @@ public class BattleRange : MonoBehaviour {
         }
 
         foreach (Point attPoint in attPoints) {
-            SpriteRenderer attSprite = (rangeSignObjects[attPoint.x, attPoint.y] as SpriteRenderer);
+            SpriteRenderer attSprite = rangeSignObjects[attPoint.x, attPoint.y];
             attSprite.sprite = attRangeSprite;
             attSprite.gameObject.SetActive(true);
         }
@@ -121,14 +121,14 @@ public class BattleRange : MonoBehaviour {
         // movable.
         foreach (Point movePoint in points)
         {
-            SpriteRenderer moveSprite = (rangeSignObjects[movePoint.x, movePoint.y] as SpriteRenderer);
+            SpriteRenderer moveSprite = rangeSignObjects[movePoint.x, movePoint.y];
             moveSprite.sprite = moveRangeSprite;
             moveSprite.gameObject.SetActive(true);
         }
 
         for (int i = 0; i < 7; i++) {
             for (int j = 0; j < 9; j++) {
-                SpriteRenderer rangeSprite = (rangeSignObjects[i, j] as SpriteRenderer);
+                SpriteRenderer rangeSprite = rangeSignObjects[i, j];
                 if(!rangeSprite.gameObject.activeSelf){
                     rangeSprite.gameObject.SetActive(true);
                     rangeSprite.sprite = unableSprite;
@@ -345,7 +345,7 @@ public class BattleRange : MonoBehaviour {
         }
         foreach (Point attPoint in points)
         {
-            SpriteRenderer attSprite = (attSignObjects[attPoint.x, attPoint.y] as SpriteRenderer);
+            SpriteRenderer attSprite = attSignObjects[attPoint.x, attPoint.y];
             attSprite.sprite = attRangeSprite;
             attSprite.gameObject.SetActive(true);
             switch (property)
