@@ -502,7 +502,7 @@ public class Game : MonoBehaviour
 				else
 				{
 					//进入衰弱时间，每次回合扣HP的10分之一
-					hero.ChangeHP((float)hero.GetAttribute().maxHp/10f,false,Property.white);
+					hero.ChangeHP(hero.GetAttribute().maxHp/10f,false,Property.white);
 				}
 				if(hero.IsDead())
 				{
@@ -877,7 +877,7 @@ public class Game : MonoBehaviour
 			
 			// Arrow angle from tile positions; a distance over 1 means a diagonal step (0.9*√2 ≈
 			// 1.27), which uses the other arrow prefab.
-			float deg = (float)Mathf.Atan2 (v2.z - v1.z, v2.x - v1.x) * 180 / Mathf.PI;
+			float deg = Mathf.Atan2 (v2.z - v1.z, v2.x - v1.x) * 180 / Mathf.PI;
 			go.transform.eulerAngles = new Vector3(90,-deg - 0,180);
 			
 			go = (GameObject)GameObject.Instantiate(addtionNum_pre);
@@ -1673,7 +1673,7 @@ public class Game : MonoBehaviour
 				
 				go.transform.parent = b.transform;
 				go.transform.position = v2;
-				float deg = (float)Mathf.Atan2 (v2.z - v1.z, v2.x - v1.x) * 180 / Mathf.PI;
+				float deg = Mathf.Atan2 (v2.z - v1.z, v2.x - v1.x) * 180 / Mathf.PI;
 				go.transform.eulerAngles = new Vector3(90,-deg - 0,180);
 			}
 			prev = b;

@@ -80,7 +80,7 @@ public class UIBattleHeroInfo : MonoBehaviour {
 		} else {
 			currentPow = currentPow + (int)step;
 		}
-		powBar.value = (float)currentPow / 100;
+		powBar.value = currentPow / 100;
 		// The full-gauge effects follow the real value, not the animated one.
 		if (pow >= 100) {
 			powBar.transform.GetChild(0).gameObject.SetActive(true);
@@ -92,14 +92,14 @@ public class UIBattleHeroInfo : MonoBehaviour {
 	}
 
     void refreshHP() {
-        float step = (float)(toHP - currentHP) / 10;
+        float step = (toHP - currentHP) / 10;
         if (Mathf.Abs(step) < 1) {
             currentHP = toHP;
         } else {
             currentHP = currentHP + (int)step;
         }
         // Health fraction scaled to a 451-pixel bar.
-        hpBar.width = (int)((float)currentHP / hero.GetAttribute().maxHp * 451);
+        hpBar.width = (int)(currentHP / hero.GetAttribute().maxHp * 451);
         hpLabel.text = (int)currentHP + "/" + hero.GetAttribute().maxHp;
     }
 
