@@ -24,9 +24,9 @@ public class BattleRange : MonoBehaviour {
     void Start() {
         // The board is 7 columns (x) by 9 rows (y); every loop and bound check below assumes these
         // sizes.
-        rangeSignObjects = new SpriteRenderer[7, 9];
-        for (int i = 0; i < 7; i++) {
-            for (int j = 0; j < 9; j++) {
+        rangeSignObjects = new SpriteRenderer[Constance.w, Constance.h];
+        for (int i = 0; i < Constance.w; i++) {
+            for (int j = 0; j < Constance.h; j++) {
                 rangeSignObjects[i, j] = (Instantiate(rangeSprite_pre) as GameObject).GetComponent<SpriteRenderer>();
                 rangeSignObjects[i, j].transform.parent = transform;
                 rangeSignObjects[i, j].transform.position = BattleUtils.ToVector3(i, j);
@@ -36,9 +36,9 @@ public class BattleRange : MonoBehaviour {
 
         // This second layer holds the flashing combo-range marks, so they can show on top of the
         // move and attack marks.
-        attSignObjects = new SpriteRenderer[7, 9];
-        for (int i = 0; i < 7; i++) {
-            for (int j = 0; j < 9; j++) {
+        attSignObjects = new SpriteRenderer[Constance.w, Constance.h];
+        for (int i = 0; i < Constance.w; i++) {
+            for (int j = 0; j < Constance.h; j++) {
                 attSignObjects[i, j] = (Instantiate(rangeSprite_pre) as GameObject).GetComponent<SpriteRenderer>();
                 attSignObjects[i, j].sprite = attRangeSprite;
                 attSignObjects[i, j].transform.parent = transform;
@@ -71,9 +71,9 @@ public class BattleRange : MonoBehaviour {
             attSprite.gameObject.SetActive(true);
         }
 
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < Constance.w; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < Constance.h; j++)
             {
                 SpriteRenderer rangeSprite = rangeSignObjects[i, j];
                 if (!rangeSprite.gameObject.activeSelf)
@@ -126,8 +126,8 @@ public class BattleRange : MonoBehaviour {
             moveSprite.gameObject.SetActive(true);
         }
 
-        for (int i = 0; i < 7; i++) {
-            for (int j = 0; j < 9; j++) {
+        for (int i = 0; i < Constance.w; i++) {
+            for (int j = 0; j < Constance.h; j++) {
                 SpriteRenderer rangeSprite = rangeSignObjects[i, j];
                 if(!rangeSprite.gameObject.activeSelf){
                     rangeSprite.gameObject.SetActive(true);
@@ -141,13 +141,13 @@ public class BattleRange : MonoBehaviour {
     /// 隐藏
     /// </summary>
     public void Hide() {
-        for (int i = 0; i < 7; i++) {
-            for (int j = 0; j < 9; j++) {
+        for (int i = 0; i < Constance.w; i++) {
+            for (int j = 0; j < Constance.h; j++) {
                 rangeSignObjects[i, j].gameObject.SetActive(false);
             }
         }
-        for (int i = 0; i < 7; i++) {
-            for (int j = 0; j < 9; j++) {
+        for (int i = 0; i < Constance.w; i++) {
+            for (int j = 0; j < Constance.h; j++) {
                 attSignObjects[i, j].gameObject.SetActive(false);
             }
         }
@@ -164,10 +164,10 @@ public class BattleRange : MonoBehaviour {
 
         foreach (Point origin in moveRange) {
             for (int j = -1; j <= 1; j++) {
-                if (origin.x + j < 0 || origin.x + j >= 7)
+                if (origin.x + j < 0 || origin.x + j >= Constance.w)
                     continue;
                 for (int k = -1; k <= 1; k++) {
-                    if (origin.y + k < 0 || origin.y + k >= 9)
+                    if (origin.y + k < 0 || origin.y + k >= Constance.h)
                         continue;
                     // Diagonals and the origin itself are skipped, so only the four side
                     // neighbours count.
@@ -196,7 +196,7 @@ public class BattleRange : MonoBehaviour {
         foreach (Point origin in moveRange)
         {
             int step = 0;
-            for (int j = origin.x; j < 7; j++)
+            for (int j = origin.x; j < Constance.w; j++)
             {
                 // step++ starts at 0 on the origin tile, so the line reaches distance + 1 tiles
                 // counting the origin; e.g. distance 2 tests the origin and two tiles beyond.
@@ -225,7 +225,7 @@ public class BattleRange : MonoBehaviour {
                     attackRange.Add(attackPoint);
             }
             step = 0;
-            for (int k = origin.y; k < 9; k++)
+            for (int k = origin.y; k < Constance.h; k++)
             {
                 if (step++ > distance)
                 {
@@ -257,9 +257,9 @@ public class BattleRange : MonoBehaviour {
 
     public void ShowGamerAttrange(Block block, int step, Role hero, ArrayList baobaos)
     {
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < Constance.w; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < Constance.h; j++)
             {
                 // Running colour tweens are stopped before the marks are hidden, so a tween left
                 // over from the last preview cannot fade a mark back in.
@@ -327,9 +327,9 @@ public class BattleRange : MonoBehaviour {
     }
     void RollShowAttRange()
     {
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < Constance.w; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < Constance.h; j++)
             {
                 attSignObjects[i, j].gameObject.SetActive(false);
             }
