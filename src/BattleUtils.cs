@@ -3,7 +3,7 @@ using System.Collections;
 
 public class BattleUtils
 {
-    static Grid grid = new Grid(7,9);
+    static Grid grid = new Grid(Constance.w,Constance.h);
     static Astar astar = new Astar();
 
     public static Vector2 GridToPosition(Vector2 v)
@@ -93,7 +93,7 @@ public class BattleUtils
     {
         // 0 = free, 1 = blocked by a bottle or rock, 2 = already reached; only bottles and rocks
         // block here, not other enemies or unselectable blocks.
-        int[,] map = new int[7, 9];
+        int[,] map = new int[Constance.w, Constance.h];
         foreach (HPBottle hb in HPBottle.bottles)
         {
             map[hb.currentPoint.x, hb.currentPoint.y] = 1;
@@ -122,13 +122,13 @@ public class BattleUtils
                 {
                     // With volume 2 the last usable column is 5, since the footprint covers
                     // columns 5 and 6.
-                    if (p.x + xOffset < 0 || p.x + xOffset >= 7 - volume + 1)
+                    if (p.x + xOffset < 0 || p.x + xOffset >= Constance.w - volume + 1)
                     {
                         continue;
                     }
                     for (int yOffset = -1; yOffset <= 1; yOffset++)
                     {
-                        if (p.y + yOffset < 0 || p.y + yOffset >= 9 - volume + 1)
+                        if (p.y + yOffset < 0 || p.y + yOffset >= Constance.h - volume + 1)
                         {
                             continue;
                         }
@@ -210,9 +210,9 @@ public class BattleUtils
             }
         }
 
-        for (int x = 0; x < 7; x++)
+        for (int x = 0; x < Constance.w; x++)
         {
-            for (int y = 0; y < 9; y++)
+            for (int y = 0; y < Constance.h; y++)
             {
                 Block b = Game.GetBlock(x, y);
                 if (!b.IsSelectable())
@@ -476,9 +476,9 @@ public class BattleUtils
             }
         }
 
-        for (int x = 0; x < 7; x++)
+        for (int x = 0; x < Constance.w; x++)
         {
-            for (int y = 0; y < 9; y++)
+            for (int y = 0; y < Constance.h; y++)
             {
                 Block b = Game.GetBlock(x, y);
                 if (!b.IsSelectable())
@@ -598,9 +598,9 @@ public class BattleUtils
             }
         }
 
-        for (int x = 0; x < 7; x++)
+        for (int x = 0; x < Constance.w; x++)
         {
-            for (int y = 0; y < 9; y++)
+            for (int y = 0; y < Constance.h; y++)
             {
                 Block b = Game.GetBlock(x, y);
                 if (!b.IsSelectable())
