@@ -14,7 +14,7 @@ public class Game : MonoBehaviour
 	/// Board grid indexed [row, column]: 9 rows (y) by 7 columns (x). Every access uses
 	/// blocks[y,x]; GetBlock takes (x,y) and swaps them, so callers must not pass row first.
 	/// </summary>
-	private Block[,] blocks = new Block[9,7];
+	private Block[,] blocks = new Block[Constance.h,Constance.w];
 	
 	public  GameObject[] arrow_pres;
 	
@@ -134,9 +134,9 @@ public class Game : MonoBehaviour
 			objectPositionTable = new Dictionary<Role, ArrayList>();
 			positionObjectTable = new Dictionary<Vector2, ArrayList>();
 			//Destroy all old block
-			for(int x = 0 ; x < 9 ;x++)
+			for(int x = 0 ; x < Constance.h ;x++)
 			{
-				for(int y = 0 ; y < 7 ; y++)
+				for(int y = 0 ; y < Constance.w ; y++)
 				{
 					if(blocks[x,y] != null)
 					{
@@ -218,9 +218,9 @@ public class Game : MonoBehaviour
 			WaitToNextState(GameState.STATE_BLOCK_FIRST_DROP,2);
 			break;
 		case GameState.STATE_BLOCK_FIRST_DROP:
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < Constance.h; i++)
 			{
-				for(int j = 0 ; j < 7 ;j++)
+				for(int j = 0 ; j < Constance.w ;j++)
 				{
 					blocks[i,j].Invoke("Show",UnityEngine.Random.Range(0.0f,0.5f));
 				}
@@ -346,9 +346,9 @@ public class Game : MonoBehaviour
 			
 			if(hero.isBreak)
 			{
-				for (int i = 0; i < 9; i++)
+				for (int i = 0; i < Constance.h; i++)
 				{
-					for(int j = 0 ; j < 7 ;j++)
+					for(int j = 0 ; j < Constance.w ;j++)
 					{
 						Block bb = blocks[i,j];
 						bb.selected = false;
@@ -657,9 +657,9 @@ public class Game : MonoBehaviour
 		{
 			if(selectedProperty != Property.white)
 			{
-				for(int i = 0 ; i < 9; i++)
+				for(int i = 0 ; i < Constance.h; i++)
 				{
-					for(int j = 0 ; j < 7 ; j++)
+					for(int j = 0 ; j < Constance.w ; j++)
 					{
 						blocks[i,j].ShowMask(false);
 					}
@@ -834,9 +834,9 @@ public class Game : MonoBehaviour
 		EventDispather.DispatchEvent(new GameEvent(EventName.PATH_CHANGED,selectedList));
 		
 		//HIDE
-		for(int i = 0 ; i < 9; i++)
+		for(int i = 0 ; i < Constance.h; i++)
 		{
-			for(int j = 0 ; j < 7 ; j++)
+			for(int j = 0 ; j < Constance.w ; j++)
 			{
 				blocks[i,j].ShowMask(false);
 			}
@@ -1014,7 +1014,7 @@ public class Game : MonoBehaviour
 				{
 					{
 						// i steps rows and j steps columns here, unlike the drag check.
-						if(y+i >= 9 || y+i < 0 || x + j >=7 || x + j < 0)
+						if(y+i >= Constance.h || y+i < 0 || x + j >=Constance.w || x + j < 0)
 						{
 							continue;
 						}
@@ -1032,9 +1032,9 @@ public class Game : MonoBehaviour
 		}
 		waitList.Add(heroBlock);
 		
-		for(int i = 0 ; i < 9; i++)
+		for(int i = 0 ; i < Constance.h; i++)
 		{
-			for(int j = 0 ; j < 7 ; j++)
+			for(int j = 0 ; j < Constance.w ; j++)
 			{
 				blocks[i,j].ShowMask(true);
 			}
@@ -1079,7 +1079,7 @@ public class Game : MonoBehaviour
 		}   
 		
 		//drop
-		for(var i = 0 ; i < 7 ; i++)
+		for(var i = 0 ; i < Constance.w ; i++)
 		{
 			for(var j = 8 ; j >= 0 ; j--)
 			{
@@ -1121,7 +1121,7 @@ public class Game : MonoBehaviour
 		}
 		
 		//creat
-		for(var i = 0 ; i < 7 ; i++)
+		for(var i = 0 ; i < Constance.w ; i++)
 		{
 			int count = 0;
 			for(var j = 8 ; j >= 0 ; j--)
@@ -1180,13 +1180,13 @@ public class Game : MonoBehaviour
 		GameObject go = (GameObject)GameObject.Instantiate(game.rock_pre);
 		Rock rock = go.GetComponent<Rock>();
 		rock.hasHpBottle = hasBottle;
-		Point p = new Point(Random.Range(0,7),Random.Range(0,9));
+		Point p = new Point(Random.Range(0,Constance.w),Random.Range(0,Constance.h));
 		// Reroll until the cell has no object and no role; this never ends if every cell is taken.
 		while(objects.ContainsKey(p.ToVector3()) 
 			|| GetGameObjectsByPosition(p.x,p.y).Count > 0)
 		{
-			p.x = Random.Range(0,7);
-			p.y = Random.Range(0,9);
+			p.x = Random.Range(0,Constance.w);
+			p.y = Random.Range(0,Constance.h);
 		}
 		rock.currentPoint = p;
 		Block b = GetBlock(p.x,p.y);
@@ -1197,15 +1197,15 @@ public class Game : MonoBehaviour
 	{
 		GameObject go = (GameObject)GameObject.Instantiate(game.trap_pre);
 		Trap trap = go.GetComponent<Trap>();
-		int x = Random.Range(0,7);
-		int y = Random.Range(0,9);
+		int x = Random.Range(0,Constance.w);
+		int y = Random.Range(0,Constance.h);
 		
 		Point p = new Point(x,y);
 		while(objects.ContainsKey(p.ToVector3())
 			|| GetGameObjectsByPosition(p.x,p.y).Count > 0)
 		{
-			p.x = Random.Range(0,7);
-			p.y = Random.Range(0,9);
+			p.x = Random.Range(0,Constance.w);
+			p.y = Random.Range(0,Constance.h);
 		}
 		trap.currentPoint = p;
 		objects.Add(p.ToVector3(),go);
@@ -1213,14 +1213,14 @@ public class Game : MonoBehaviour
 	}
 	public static void AddHPBottle()
 	{
-		int x = Random.Range(0,7);
-		int y = Random.Range(0,9);
+		int x = Random.Range(0,Constance.w);
+		int y = Random.Range(0,Constance.h);
 		Point p = new Point(x,y);
 		while(objects.ContainsKey(p.ToVector3()) 
 			|| GetGameObjectsByPosition(p.x,p.y).Count > 0)
 		{
-			p.x = Random.Range(0,7);
-			p.y = Random.Range(0,9);
+			p.x = Random.Range(0,Constance.w);
+			p.y = Random.Range(0,Constance.h);
 		}
 		AddHPBottle(p);
 	}
@@ -1272,7 +1272,7 @@ public class Game : MonoBehaviour
 			{
 				// Both coordinates draw from the 7-wide range, so random enemies only use the top
 				// 7 rows. Volume v fills v by v cells starting at (x,y).
-				x = UnityEngine.Random.Range(0,7 - attribute.volume + 1);
+				x = UnityEngine.Random.Range(0,Constance.w - attribute.volume + 1);
 				y = UnityEngine.Random.Range(0,7 - attribute.volume + 1);
 			
 				bool exist = false;
@@ -1562,14 +1562,14 @@ public class Game : MonoBehaviour
 	/***********************************define*****************/
 	private void BuildBlock()
 	{
-		blocks = new Block[9,7];
+		blocks = new Block[Constance.h,Constance.w];
 		if(guidDefind != null)
 		{
 			
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < Constance.h; i++)
 			{
 				
-				for(var j = 0 ; j < 7 ; j++)
+				for(var j = 0 ; j < Constance.w ; j++)
 				{
 					Block b = CreateBlock((Property)guidDefind.map[i,j]);
 					b.transform.localScale = Vector3.zero;
@@ -1583,10 +1583,10 @@ public class Game : MonoBehaviour
 		}
 		else
 		{
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < Constance.h; i++)
 			{
 				
-				for(var j = 0 ; j < 7 ; j++)
+				for(var j = 0 ; j < Constance.w ; j++)
 				{
 					Block b = CreateBlock();
 					b.transform.localScale = Vector3.zero;
@@ -1697,9 +1697,9 @@ public class Game : MonoBehaviour
 	
 	private void FixGuidBlock()
 	{
-		for(int i = 0; i < 9; i++)
+		for(int i = 0; i < Constance.h; i++)
 		{
-			for(int j = 0 ; j < 7 ; j++)
+			for(int j = 0 ; j < Constance.w ; j++)
 			{
 				Block block = GetBlock(j,i);
 				block.selected = true;
