@@ -69,7 +69,7 @@ public class BattleUtils
 
     public static Vector3 ToVector3(int x, int y)
     {
-        return new Vector3(x * 0.9f, 0, -y * 0.9f);
+        return new Vector3(x * Constance.block_w, 0, -y * Constance.block_w);
     }
 
     public static Vector3 UIToWorldPoint(Vector3 pos)

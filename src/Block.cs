@@ -116,7 +116,7 @@ public class Block : MonoBehaviour {
         }
         tp.from = transform.localPosition;
         // Board spacing 0.9 must match BattleUtils.ToVector3.
-        tp.to = new Vector3(0.9f * x, 0, -0.9f * y);
+        tp.to = new Vector3(Constance.block_w * x, 0, -Constance.block_w * y);
         // Speed of 6 units per second; a 1.8 distance takes 0.3 s.
         tp.duration = Vector3.Distance(tp.from, tp.to)/6f;
         // Delay grows with starting z, so rows further along z start later.

@@ -926,18 +926,18 @@ public class Game : MonoBehaviour
 		v = new Vector3(v.x +0.45f,0,v.z - 0.45f);
 		
 		//Check in valid
-		if(v.x % 0.9f < 0.15f || v.x % 0.9f > 0.75f)
+		if(v.x % Constance.block_w < 0.15f || v.x % Constance.block_w > 0.75f)
 		{
 			return null;
 		}
-		if(-v.z % 0.9f < 0.15f || -v.z % 0.9f > 0.75f)
+		if(-v.z % Constance.block_w < 0.15f || -v.z % Constance.block_w > 0.75f)
 		{
 			return null;
 		}
-		int x = (int)(v.x/0.9f);
+		int x = (int)(v.x/Constance.block_w);
 		// z grows downward as negative, so the row is the negated quotient. Example: z = -2.0
 		// after the shift gives row 2.
-		int y = -(int)(v.z/0.9f);
+		int y = -(int)(v.z/Constance.block_w);
 		
 		if(x < 0 || x >= blocks.GetLength(1))
 		{
@@ -980,7 +980,7 @@ public class Game : MonoBehaviour
 						Block b1 = blocks[lastBlock.y + j,lastBlock.x + i];
 						
 						if(b1.property == prop 
-						    && Vector3.Distance(b1.transform.position,new Vector3(v.x - 0.45f,0,v.z + 0.45f)) < 0.9F
+						    && Vector3.Distance(b1.transform.position,new Vector3(v.x - 0.45f,0,v.z + 0.45f)) < Constance.block_w
 							)
 						{
 							return b1;
@@ -1138,7 +1138,7 @@ public class Game : MonoBehaviour
 					{
 						b = CreateBlock(Property.white);
 					}
-					b.transform.localPosition = new Vector3(i*0.9f,0,count*0.9f);
+					b.transform.localPosition = new Vector3(i*Constance.block_w,0,count*Constance.block_w);
 					blocks[j,i] = b;
 					b.x = i;
 					b.y = j;
@@ -1573,7 +1573,7 @@ public class Game : MonoBehaviour
 				{
 					Block b = CreateBlock((Property)guidDefind.map[i,j]);
 					b.transform.localScale = Vector3.zero;
-					b.transform.localPosition = new Vector3(j*0.9f,0,-i*0.9f);
+					b.transform.localPosition = new Vector3(j*Constance.block_w,0,-i*Constance.block_w);
 					blocks[i,j] = b;
 					b.x = j;
 					b.y = i;
@@ -1590,7 +1590,7 @@ public class Game : MonoBehaviour
 				{
 					Block b = CreateBlock();
 					b.transform.localScale = Vector3.zero;
-					b.transform.localPosition = new Vector3(j*0.9f,0,-i*0.9f);
+					b.transform.localPosition = new Vector3(j*Constance.block_w,0,-i*Constance.block_w);
 					blocks[i,j] = b;
 					b.x = j;
 					b.y = i;

@@ -12,13 +12,13 @@ public class Point  {
 	public Vector3 ToVector3(){
 		// Cells are 0.9 units apart; grid y grows toward negative z, so cell (2,3) sits at (1.8,
 		// 0, -2.7).
-		return new Vector3(x*0.9f,0f,-y*0.9f);
+		return new Vector3(x*Constance.block_w,0f,-y*Constance.block_w);
 	}
 	
 	public static Point ToPoint(Vector3 v3){
 		// Rounds to the nearest cell centre.
-		int x = (int)Mathf.Round(v3.x/0.9f);
-		int y = (int)Mathf.Round(-v3.z/0.9f);
+		int x = (int)Mathf.Round(v3.x/Constance.block_w);
+		int y = (int)Mathf.Round(-v3.z/Constance.block_w);
 		Point p = new Point(x,y);
 		return p;
 	}
