@@ -41,7 +41,7 @@ public class Game : MonoBehaviour
 	private ArrayList activeEnemys = new ArrayList();
 	private ArrayList  arrowList = new ArrayList();
 	private ArrayList  addtionNumList = new ArrayList();
-	private int n = 4;
+	private int colorCount = 4;
 	
 	
 	public static GameState state = GameState.STATE_GAMER_NEW_START;
@@ -1164,9 +1164,9 @@ public class Game : MonoBehaviour
 		Block b = go.GetComponent<Block>();
 		if(prop == Property.white)
 		{
-			// White means random: picks one of the first n colours, values 1 to n, as the board
-			// never spawns white tiles.
-			b.property = (Property)(Random.Range(1,n+1));
+			// White means random: picks one of the first colorCount colours, values 1 to
+			// colorCount, as the board never spawns white tiles.
+			b.property = (Property)(Random.Range(1,colorCount+1));
 		}
 		else
 		{
