@@ -283,10 +283,10 @@ public class Game : MonoBehaviour
 			}
 			// Hero buffs tick once per round, not on each return to this state after a skill
 			// cancel.
-			if(__currentRound != round)
+			if(heroBuffRound != round)
 			{
 				hero.UpdateBuff();
-				__currentRound = round;
+				heroBuffRound = round;
 			}
 			break;
 		case GameState.STATE_GAMER_OPERAT:
@@ -789,7 +789,7 @@ public class Game : MonoBehaviour
 		return false;
 	}
 	
-	private int __currentRound = 0;
+	private int heroBuffRound = 0;
 	
 	private ArrayList guidPath;
 	void DoHeroAction()
