@@ -350,8 +350,7 @@ public class Game : MonoBehaviour
 				{
 					for(int j = 0 ; j < Constance.w ;j++)
 					{
-						Block bb = blocks[i,j];
-						bb.selected = false;
+						blocks[i,j].selected = false;
 					}
 				}
 				foreach(GameObject o in arrowList)
