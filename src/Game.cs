@@ -134,14 +134,14 @@ public class Game : MonoBehaviour
 			objectPositionTable = new Dictionary<Role, ArrayList>();
 			positionObjectTable = new Dictionary<Vector2, ArrayList>();
 			//Destroy all old block
-			for(int x = 0 ; x < Constance.h ;x++)
+			for(int i = 0 ; i < Constance.h ;i++)
 			{
-				for(int y = 0 ; y < Constance.w ; y++)
+				for(int j = 0 ; j < Constance.w ; j++)
 				{
-					if(blocks[x,y] != null)
+					if(blocks[i,j] != null)
 					{
-						Destroy(blocks[x,y].gameObject);
-						blocks[x,y] = null;
+						Destroy(blocks[i,j].gameObject);
+						blocks[i,j] = null;
 					}
 				}
 			}
