@@ -142,9 +142,9 @@ public class BattleUtils
                         {
                             continue;
                         }
-                        // Despite its name, true means the whole footprint is clear of rocks and
+                        // True means the whole footprint is clear of rocks and
                         // bottles; setting both loop counters to volume ends both loops at once.
-                        bool collide = true;
+                        bool footprintClear = true;
                         for (int x_ = 0; x_ < volume; x_++)
                         {
                             for (int y_ = 0; y_ < volume; y_++)
@@ -153,13 +153,13 @@ public class BattleUtils
                                 // overlap cells it has already been counted as reaching.
                                 if (map[p.x + xOffset + x_, p.y + yOffset + y_] == 1)
                                 {
-                                    collide = false;
+                                    footprintClear = false;
                                     y_ = volume;
                                     x_ = volume;
                                 }
                             }
                         }
-                        if (collide)
+                        if (footprintClear)
                         {
                             map[p.x + xOffset, p.y + yOffset] = 2;
                             tempNodes.Add(new Point(p.x + xOffset, p.y + yOffset));
