@@ -442,10 +442,10 @@ public class BattleUtils
             shortDistance = 0;
             foreach (Point p in nearlys)
             {
-                int xx = Mathf.Abs(Mathf.Abs(p.x - end.x) - Mathf.Abs(p.y - end.y));
-                if (xx > shortDistance)
+                int offsetGap = Mathf.Abs(Mathf.Abs(p.x - end.x) - Mathf.Abs(p.y - end.y));
+                if (offsetGap > shortDistance)
                 {
-                    shortDistance = xx;
+                    shortDistance = offsetGap;
                     targetPoint = p;
                 }
             }
