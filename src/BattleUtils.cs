@@ -193,7 +193,7 @@ public class BattleUtils
         grid.setAllWalkable();
         grid.setStartNode(start.x, start.y);
 
-        ArrayList nodesC = new ArrayList();
+        ArrayList blockedPoints = new ArrayList();
         ArrayList enemys = Game.GetEnemys();
         foreach (Enemy e in enemys)
         {
@@ -205,7 +205,7 @@ public class BattleUtils
             {
                 for (int y = e.currentPoint.y; y < e.currentPoint.y + e.GetAttribute().volume; y++)
                 {
-                    nodesC.Add(new Point(x, y));
+                    blockedPoints.Add(new Point(x, y));
                 }
             }
         }
@@ -217,7 +217,7 @@ public class BattleUtils
                 Block b = Game.GetBlock(x, y);
                 if (!b.IsSelectable())
                 {
-                    nodesC.Add(new Point(x, y));
+                    blockedPoints.Add(new Point(x, y));
                 }
             }
         }
@@ -226,13 +226,13 @@ public class BattleUtils
         {
             if (hb != null)
             {
-                nodesC.Add(new Point(hb.currentPoint.x, hb.currentPoint.y));
+                blockedPoints.Add(new Point(hb.currentPoint.x, hb.currentPoint.y));
             }
         }
 
         // Each blocked cell p marks every origin whose footprint would cover it, i.e. origins
         // p-(0..volume-1) in both axes; off-board origins go to setWalkable unchecked.
-        foreach (Point p in nodesC)
+        foreach (Point p in blockedPoints)
         {
             for (int x = 0; x < volume; x++)
             {
@@ -459,7 +459,7 @@ public class BattleUtils
         grid.setStartNode(start.x, start.y);
         grid.setEndNode(targetPoint.x, targetPoint.y);
 
-        ArrayList nodesC = new ArrayList();
+        ArrayList blockedPoints = new ArrayList();
         ArrayList enemys = Game.GetEnemys();
         foreach (Enemy e in enemys)
         {
@@ -471,7 +471,7 @@ public class BattleUtils
             {
                 for (int y = e.currentPoint.y; y < e.currentPoint.y + e.GetAttribute().volume; y++)
                 {
-                    nodesC.Add(new Point(x, y));
+                    blockedPoints.Add(new Point(x, y));
                 }
             }
         }
@@ -483,7 +483,7 @@ public class BattleUtils
                 Block b = Game.GetBlock(x, y);
                 if (!b.IsSelectable())
                 {
-                    nodesC.Add(new Point(x, y));
+                    blockedPoints.Add(new Point(x, y));
                 }
             }
         }
@@ -492,11 +492,11 @@ public class BattleUtils
         {
             if (hb != null)
             {
-                nodesC.Add(new Point(hb.currentPoint.x, hb.currentPoint.y));
+                blockedPoints.Add(new Point(hb.currentPoint.x, hb.currentPoint.y));
             }
         }
 
-        foreach (Point p in nodesC)
+        foreach (Point p in blockedPoints)
         {
             for (int x = 0; x < volume; x++)
             {
@@ -581,7 +581,7 @@ public class BattleUtils
         grid.setStartNode(start.x, start.y);
         grid.setEndNode(farPoint.x, farPoint.y);
 
-        ArrayList nodesC = new ArrayList();
+        ArrayList blockedPoints = new ArrayList();
         ArrayList enemys = Game.GetEnemys();
         foreach (Enemy e in enemys)
         {
@@ -593,7 +593,7 @@ public class BattleUtils
             {
                 for (int y = e.currentPoint.y; y < e.currentPoint.y + e.GetAttribute().volume; y++)
                 {
-                    nodesC.Add(new Point(x, y));
+                    blockedPoints.Add(new Point(x, y));
                 }
             }
         }
@@ -605,7 +605,7 @@ public class BattleUtils
                 Block b = Game.GetBlock(x, y);
                 if (!b.IsSelectable())
                 {
-                    nodesC.Add(new Point(x, y));
+                    blockedPoints.Add(new Point(x, y));
                 }
             }
         }
@@ -614,7 +614,7 @@ public class BattleUtils
         {
             if (hb != null)
             {
-                nodesC.Add(new Point(hb.currentPoint.x, hb.currentPoint.y));
+                blockedPoints.Add(new Point(hb.currentPoint.x, hb.currentPoint.y));
             }
         }
 
@@ -630,7 +630,7 @@ public class BattleUtils
             }
         }
 
-        foreach (Point p in nodesC)
+        foreach (Point p in blockedPoints)
         {
             for (int x = 0; x < volume; x++)
             {
@@ -642,7 +642,7 @@ public class BattleUtils
         }
 
         // Added after the walkability pass, so the hero cell has no effect on the grid.
-        nodesC.Add(hero.currentPoint);
+        blockedPoints.Add(hero.currentPoint);
 
         ArrayList path = astar.findPath(grid) ? astar.path : new ArrayList();
         Node endNode = grid.getNode(end.x, end.y);
