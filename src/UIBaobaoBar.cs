@@ -106,11 +106,11 @@ public class UIBaobaoBar : MonoBehaviour {
 
 	void OnMapWin(GameEvent e) {
 		object[] data = e.data as object[];
-		// Second element of the event data is the win value; every icon gains twice it.
-		int win = (int)data[1];
+		// Second element of the event data is the rounds left unused; every icon gains twice it.
+		int roundsLeft = (int)data[1];
 		for (int i=0;i<baobaoIcons.Length;i++) {
 			UIBaoBaoIcon icon = baobaoIcons[i];
-			icon.pow += 2*win;
+			icon.pow += 2*roundsLeft;
 		}
 	}
 }

@@ -62,9 +62,9 @@ public class UIBattleHeroInfo : MonoBehaviour {
 
 	void OnMapWin(GameEvent e) {
 		object[] data = e.data as object[];
-		// A won map adds twice the level carried in the event data's second item.
-		int level = (int)data[1];
-            pow += 2 * level;
+		// A won map adds twice the rounds left unused, carried in the event data's second item.
+		int roundsLeft = (int)data[1];
+            pow += 2 * roundsLeft;
 		if (pow >= 100) {
 			pow = 100;
 		}
