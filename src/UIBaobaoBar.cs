@@ -9,16 +9,16 @@ public class UIBaobaoBar : MonoBehaviour {
 	public GameObject enterEffect_pre;
 
 	void Start () {
-		BaoBaoInfo[] bais = BattleInfo.baobaoInfos;
+		BaoBaoInfo[] infos = BattleInfo.baobaoInfos;
 		// Icons are matched by array position, so there must be at least as many icons as team
 		// entries; empty entries close their icon.
-		for (int i=0;i<bais.Length;i++) {
-			BaoBaoInfo bi = bais[i];
+		for (int i=0;i<infos.Length;i++) {
+			BaoBaoInfo info = infos[i];
 			UIBaoBaoIcon baoBaoIcon = baobaoIcons[i];
-			if (bi == null) {
+			if (info == null) {
 				baoBaoIcon.Close();
 			} else {
-			 	baoBaoIcon.SetInfo(bi);
+			 	baoBaoIcon.SetInfo(info);
 			}
 		}
 		EventDispather.AddEventListener(EventName.PATH_CHANGED,OnPathChanged);
