@@ -32,8 +32,8 @@ public class UISpecSkill : MonoBehaviour
         else {
             // Needs a scene object named exactly "Hero" with MainRole.
             MainRole mainRole = GameObject.Find("Hero").GetComponent<MainRole>();
-            Attribute cc = mainRole.GetAttribute();
-            SkillConfig sc = Config.GetInstance().GetSkillConfig(cc.skill);
+            Attribute attribute = mainRole.GetAttribute();
+            SkillConfig sc = Config.GetInstance().GetSkillConfig(attribute.skill);
             skilldescLabel.text = sc.desc;
         }
         gameObject.SetActive(true);
