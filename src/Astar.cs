@@ -76,8 +76,6 @@ public class Astar {
 	/// <returns>The search.</returns>
 	public bool search()
 	{
-		uint debug = 1;
-		
 		Node node = _startNode;
 
 		// The search stops when the end node is taken from the open list; the comparison is by
@@ -149,8 +147,6 @@ public class Astar {
 			_open.Sort(new NodeCompare());
 			node = _open[0] as Node;
 			_open.RemoveAt(0);
-			
-			debug++;
 		}
 		
 		buildPath();
