@@ -27,12 +27,12 @@ public class HPBottle : MonoBehaviour {
 	TweenPosition tp ;
 	TweenScale ts ;
 
-	public void Pick(Role role ,bool b = false){
+	public void Pick(Role role ,bool fly = false){
 		
 		pickedOne = role;
-		if(!b)
+		if(!fly)
 		{
-			// Without b the bottle heals after 0.1 s in place; with b it first flies onto the
+			// Without fly the bottle heals after 0.1 s in place; with fly it first flies onto the
 			// role, and ToPick's tween ends in OnPositionComplete.
 			Invoke("OnPositionComplete",0.1f);
 		}
