@@ -3,7 +3,7 @@ using System.Collections;
 
 public class BattleUtils
 {
-    static Grid grid = new Grid(7,9);
+    static Grid grid = new Grid(Constance.w,Constance.h);
     static Astar astar = new Astar();
 
     public static Vector2 GridToPosition(Vector2 v)
@@ -69,7 +69,7 @@ public class BattleUtils
 
     public static Vector3 ToVector3(int x, int y)
     {
-        return new Vector3(x * 0.9f, 0, -y * 0.9f);
+        return new Vector3(x * Constance.block_w, 0, -y * Constance.block_w);
     }
 
     public static Vector3 UIToWorldPoint(Vector3 pos)
@@ -93,7 +93,7 @@ public class BattleUtils
     {
         // 0 = free, 1 = blocked by a bottle or rock, 2 = already reached; only bottles and rocks
         // block here, not other enemies or unselectable blocks.
-        int[,] map = new int[7, 9];
+        int[,] map = new int[Constance.w, Constance.h];
         foreach (HPBottle hb in HPBottle.bottles)
         {
             map[hb.currentPoint.x, hb.currentPoint.y] = 1;
@@ -122,13 +122,13 @@ public class BattleUtils
                 {
                     // With volume 2 the last usable column is 5, since the footprint covers
                     // columns 5 and 6.
-                    if (p.x + xOffset < 0 || p.x + xOffset >= 7 - volume + 1)
+                    if (p.x + xOffset < 0 || p.x + xOffset >= Constance.w - volume + 1)
                     {
                         continue;
                     }
                     for (int yOffset = -1; yOffset <= 1; yOffset++)
                     {
-                        if (p.y + yOffset < 0 || p.y + yOffset >= 9 - volume + 1)
+                        if (p.y + yOffset < 0 || p.y + yOffset >= Constance.h - volume + 1)
                         {
                             continue;
                         }
@@ -142,9 +142,9 @@ public class BattleUtils
                         {
                             continue;
                         }
-                        // Despite its name, true means the whole footprint is clear of rocks and
+                        // True means the whole footprint is clear of rocks and
                         // bottles; setting both loop counters to volume ends both loops at once.
-                        bool collide = true;
+                        bool footprintClear = true;
                         for (int x_ = 0; x_ < volume; x_++)
                         {
                             for (int y_ = 0; y_ < volume; y_++)
@@ -153,13 +153,13 @@ public class BattleUtils
                                 // overlap cells it has already been counted as reaching.
                                 if (map[p.x + xOffset + x_, p.y + yOffset + y_] == 1)
                                 {
-                                    collide = false;
+                                    footprintClear = false;
                                     y_ = volume;
                                     x_ = volume;
                                 }
                             }
                         }
-                        if (collide)
+                        if (footprintClear)
                         {
                             map[p.x + xOffset, p.y + yOffset] = 2;
                             tempNodes.Add(new Point(p.x + xOffset, p.y + yOffset));
@@ -193,7 +193,7 @@ public class BattleUtils
         grid.setAllWalkable();
         grid.setStartNode(start.x, start.y);
 
-        ArrayList nodesC = new ArrayList();
+        ArrayList blockedPoints = new ArrayList();
         ArrayList enemys = Game.GetEnemys();
         foreach (Enemy e in enemys)
         {
@@ -205,19 +205,19 @@ public class BattleUtils
             {
                 for (int y = e.currentPoint.y; y < e.currentPoint.y + e.GetAttribute().volume; y++)
                 {
-                    nodesC.Add(new Point(x, y));
+                    blockedPoints.Add(new Point(x, y));
                 }
             }
         }
 
-        for (int x = 0; x < 7; x++)
+        for (int x = 0; x < Constance.w; x++)
         {
-            for (int y = 0; y < 9; y++)
+            for (int y = 0; y < Constance.h; y++)
             {
                 Block b = Game.GetBlock(x, y);
                 if (!b.IsSelectable())
                 {
-                    nodesC.Add(new Point(x, y));
+                    blockedPoints.Add(new Point(x, y));
                 }
             }
         }
@@ -226,13 +226,13 @@ public class BattleUtils
         {
             if (hb != null)
             {
-                nodesC.Add(new Point(hb.currentPoint.x, hb.currentPoint.y));
+                blockedPoints.Add(new Point(hb.currentPoint.x, hb.currentPoint.y));
             }
         }
 
         // Each blocked cell p marks every origin whose footprint would cover it, i.e. origins
         // p-(0..volume-1) in both axes; off-board origins go to setWalkable unchecked.
-        foreach (Point p in nodesC)
+        foreach (Point p in blockedPoints)
         {
             for (int x = 0; x < volume; x++)
             {
@@ -442,10 +442,10 @@ public class BattleUtils
             shortDistance = 0;
             foreach (Point p in nearlys)
             {
-                int xx = Mathf.Abs(Mathf.Abs(p.x - end.x) - Mathf.Abs(p.y - end.y));
-                if (xx > shortDistance)
+                int offsetGap = Mathf.Abs(Mathf.Abs(p.x - end.x) - Mathf.Abs(p.y - end.y));
+                if (offsetGap > shortDistance)
                 {
-                    shortDistance = xx;
+                    shortDistance = offsetGap;
                     targetPoint = p;
                 }
             }
@@ -459,7 +459,7 @@ public class BattleUtils
         grid.setStartNode(start.x, start.y);
         grid.setEndNode(targetPoint.x, targetPoint.y);
 
-        ArrayList nodesC = new ArrayList();
+        ArrayList blockedPoints = new ArrayList();
         ArrayList enemys = Game.GetEnemys();
         foreach (Enemy e in enemys)
         {
@@ -471,19 +471,19 @@ public class BattleUtils
             {
                 for (int y = e.currentPoint.y; y < e.currentPoint.y + e.GetAttribute().volume; y++)
                 {
-                    nodesC.Add(new Point(x, y));
+                    blockedPoints.Add(new Point(x, y));
                 }
             }
         }
 
-        for (int x = 0; x < 7; x++)
+        for (int x = 0; x < Constance.w; x++)
         {
-            for (int y = 0; y < 9; y++)
+            for (int y = 0; y < Constance.h; y++)
             {
                 Block b = Game.GetBlock(x, y);
                 if (!b.IsSelectable())
                 {
-                    nodesC.Add(new Point(x, y));
+                    blockedPoints.Add(new Point(x, y));
                 }
             }
         }
@@ -492,11 +492,11 @@ public class BattleUtils
         {
             if (hb != null)
             {
-                nodesC.Add(new Point(hb.currentPoint.x, hb.currentPoint.y));
+                blockedPoints.Add(new Point(hb.currentPoint.x, hb.currentPoint.y));
             }
         }
 
-        foreach (Point p in nodesC)
+        foreach (Point p in blockedPoints)
         {
             for (int x = 0; x < volume; x++)
             {
@@ -581,7 +581,7 @@ public class BattleUtils
         grid.setStartNode(start.x, start.y);
         grid.setEndNode(farPoint.x, farPoint.y);
 
-        ArrayList nodesC = new ArrayList();
+        ArrayList blockedPoints = new ArrayList();
         ArrayList enemys = Game.GetEnemys();
         foreach (Enemy e in enemys)
         {
@@ -593,19 +593,19 @@ public class BattleUtils
             {
                 for (int y = e.currentPoint.y; y < e.currentPoint.y + e.GetAttribute().volume; y++)
                 {
-                    nodesC.Add(new Point(x, y));
+                    blockedPoints.Add(new Point(x, y));
                 }
             }
         }
 
-        for (int x = 0; x < 7; x++)
+        for (int x = 0; x < Constance.w; x++)
         {
-            for (int y = 0; y < 9; y++)
+            for (int y = 0; y < Constance.h; y++)
             {
                 Block b = Game.GetBlock(x, y);
                 if (!b.IsSelectable())
                 {
-                    nodesC.Add(new Point(x, y));
+                    blockedPoints.Add(new Point(x, y));
                 }
             }
         }
@@ -614,7 +614,7 @@ public class BattleUtils
         {
             if (hb != null)
             {
-                nodesC.Add(new Point(hb.currentPoint.x, hb.currentPoint.y));
+                blockedPoints.Add(new Point(hb.currentPoint.x, hb.currentPoint.y));
             }
         }
 
@@ -630,7 +630,7 @@ public class BattleUtils
             }
         }
 
-        foreach (Point p in nodesC)
+        foreach (Point p in blockedPoints)
         {
             for (int x = 0; x < volume; x++)
             {
@@ -642,7 +642,7 @@ public class BattleUtils
         }
 
         // Added after the walkability pass, so the hero cell has no effect on the grid.
-        nodesC.Add(hero.currentPoint);
+        blockedPoints.Add(hero.currentPoint);
 
         ArrayList path = astar.findPath(grid) ? astar.path : new ArrayList();
         Node endNode = grid.getNode(end.x, end.y);

@@ -14,7 +14,7 @@ public class Game : MonoBehaviour
 	/// Board grid indexed [row, column]: 9 rows (y) by 7 columns (x). Every access uses
 	/// blocks[y,x]; GetBlock takes (x,y) and swaps them, so callers must not pass row first.
 	/// </summary>
-	private Block[,] blocks = new Block[9,7];
+	private Block[,] blocks = new Block[Constance.h,Constance.w];
 	
 	public  GameObject[] arrow_pres;
 	
@@ -41,7 +41,7 @@ public class Game : MonoBehaviour
 	private ArrayList activeEnemys = new ArrayList();
 	private ArrayList  arrowList = new ArrayList();
 	private ArrayList  addtionNumList = new ArrayList();
-	private int n = 4;
+	private int colorCount = 4;
 	
 	
 	public static GameState state = GameState.STATE_GAMER_NEW_START;
@@ -134,14 +134,14 @@ public class Game : MonoBehaviour
 			objectPositionTable = new Dictionary<Role, ArrayList>();
 			positionObjectTable = new Dictionary<Vector2, ArrayList>();
 			//Destroy all old block
-			for(int x = 0 ; x < 9 ;x++)
+			for(int i = 0 ; i < Constance.h ;i++)
 			{
-				for(int y = 0 ; y < 7 ; y++)
+				for(int j = 0 ; j < Constance.w ; j++)
 				{
-					if(blocks[x,y] != null)
+					if(blocks[i,j] != null)
 					{
-						Destroy(blocks[x,y].gameObject);
-						blocks[x,y] = null;
+						Destroy(blocks[i,j].gameObject);
+						blocks[i,j] = null;
 					}
 				}
 			}
@@ -218,9 +218,9 @@ public class Game : MonoBehaviour
 			WaitToNextState(GameState.STATE_BLOCK_FIRST_DROP,2);
 			break;
 		case GameState.STATE_BLOCK_FIRST_DROP:
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < Constance.h; i++)
 			{
-				for(int j = 0 ; j < 7 ;j++)
+				for(int j = 0 ; j < Constance.w ;j++)
 				{
 					blocks[i,j].Invoke("Show",UnityEngine.Random.Range(0.0f,0.5f));
 				}
@@ -283,10 +283,10 @@ public class Game : MonoBehaviour
 			}
 			// Hero buffs tick once per round, not on each return to this state after a skill
 			// cancel.
-			if(__currentRound != round)
+			if(heroBuffRound != round)
 			{
 				hero.UpdateBuff();
-				__currentRound = round;
+				heroBuffRound = round;
 			}
 			break;
 		case GameState.STATE_GAMER_OPERAT:
@@ -346,12 +346,11 @@ public class Game : MonoBehaviour
 			
 			if(hero.isBreak)
 			{
-				for (int i = 0; i < 9; i++)
+				for (int i = 0; i < Constance.h; i++)
 				{
-					for(int j = 0 ; j < 7 ;j++)
+					for(int j = 0 ; j < Constance.w ;j++)
 					{
-						Block bb = blocks[i,j];
-						bb.selected = false;
+						blocks[i,j].selected = false;
 					}
 				}
 				foreach(GameObject o in arrowList)
@@ -502,7 +501,7 @@ public class Game : MonoBehaviour
 				else
 				{
 					//进入衰弱时间，每次回合扣HP的10分之一
-					hero.ChangeHP((float)hero.GetAttribute().maxHp/10f,false,Property.white);
+					hero.ChangeHP(hero.GetAttribute().maxHp/10f,false,Property.white);
 				}
 				if(hero.IsDead())
 				{
@@ -657,9 +656,9 @@ public class Game : MonoBehaviour
 		{
 			if(selectedProperty != Property.white)
 			{
-				for(int i = 0 ; i < 9; i++)
+				for(int i = 0 ; i < Constance.h; i++)
 				{
-					for(int j = 0 ; j < 7 ; j++)
+					for(int j = 0 ; j < Constance.w ; j++)
 					{
 						blocks[i,j].ShowMask(false);
 					}
@@ -789,7 +788,7 @@ public class Game : MonoBehaviour
 		return false;
 	}
 	
-	private int __currentRound = 0;
+	private int heroBuffRound = 0;
 	
 	private ArrayList guidPath;
 	void DoHeroAction()
@@ -834,9 +833,9 @@ public class Game : MonoBehaviour
 		EventDispather.DispatchEvent(new GameEvent(EventName.PATH_CHANGED,selectedList));
 		
 		//HIDE
-		for(int i = 0 ; i < 9; i++)
+		for(int i = 0 ; i < Constance.h; i++)
 		{
-			for(int j = 0 ; j < 7 ; j++)
+			for(int j = 0 ; j < Constance.w ; j++)
 			{
 				blocks[i,j].ShowMask(false);
 			}
@@ -877,7 +876,7 @@ public class Game : MonoBehaviour
 			
 			// Arrow angle from tile positions; a distance over 1 means a diagonal step (0.9*√2 ≈
 			// 1.27), which uses the other arrow prefab.
-			float deg = (float)Mathf.Atan2 (v2.z - v1.z, v2.x - v1.x) * 180 / Mathf.PI;
+			float deg = Mathf.Atan2 (v2.z - v1.z, v2.x - v1.x) * 180 / Mathf.PI;
 			go.transform.eulerAngles = new Vector3(90,-deg - 0,180);
 			
 			go = (GameObject)GameObject.Instantiate(addtionNum_pre);
@@ -926,18 +925,18 @@ public class Game : MonoBehaviour
 		v = new Vector3(v.x +0.45f,0,v.z - 0.45f);
 		
 		//Check in valid
-		if(v.x % 0.9f < 0.15f || v.x % 0.9f > 0.75f)
+		if(v.x % Constance.block_w < 0.15f || v.x % Constance.block_w > 0.75f)
 		{
 			return null;
 		}
-		if(-v.z % 0.9f < 0.15f || -v.z % 0.9f > 0.75f)
+		if(-v.z % Constance.block_w < 0.15f || -v.z % Constance.block_w > 0.75f)
 		{
 			return null;
 		}
-		int x = (int)(v.x/0.9f);
+		int x = (int)(v.x/Constance.block_w);
 		// z grows downward as negative, so the row is the negated quotient. Example: z = -2.0
 		// after the shift gives row 2.
-		int y = -(int)(v.z/0.9f);
+		int y = -(int)(v.z/Constance.block_w);
 		
 		if(x < 0 || x >= blocks.GetLength(1))
 		{
@@ -980,7 +979,7 @@ public class Game : MonoBehaviour
 						Block b1 = blocks[lastBlock.y + j,lastBlock.x + i];
 						
 						if(b1.property == prop 
-						    && Vector3.Distance(b1.transform.position,new Vector3(v.x - 0.45f,0,v.z + 0.45f)) < 0.9F
+						    && Vector3.Distance(b1.transform.position,new Vector3(v.x - 0.45f,0,v.z + 0.45f)) < Constance.block_w
 							)
 						{
 							return b1;
@@ -1014,7 +1013,7 @@ public class Game : MonoBehaviour
 				{
 					{
 						// i steps rows and j steps columns here, unlike the drag check.
-						if(y+i >= 9 || y+i < 0 || x + j >=7 || x + j < 0)
+						if(y+i >= Constance.h || y+i < 0 || x + j >=Constance.w || x + j < 0)
 						{
 							continue;
 						}
@@ -1032,9 +1031,9 @@ public class Game : MonoBehaviour
 		}
 		waitList.Add(heroBlock);
 		
-		for(int i = 0 ; i < 9; i++)
+		for(int i = 0 ; i < Constance.h; i++)
 		{
-			for(int j = 0 ; j < 7 ; j++)
+			for(int j = 0 ; j < Constance.w ; j++)
 			{
 				blocks[i,j].ShowMask(true);
 			}
@@ -1079,7 +1078,7 @@ public class Game : MonoBehaviour
 		}   
 		
 		//drop
-		for(var i = 0 ; i < 7 ; i++)
+		for(var i = 0 ; i < Constance.w ; i++)
 		{
 			for(var j = 8 ; j >= 0 ; j--)
 			{
@@ -1121,7 +1120,7 @@ public class Game : MonoBehaviour
 		}
 		
 		//creat
-		for(var i = 0 ; i < 7 ; i++)
+		for(var i = 0 ; i < Constance.w ; i++)
 		{
 			int count = 0;
 			for(var j = 8 ; j >= 0 ; j--)
@@ -1138,7 +1137,7 @@ public class Game : MonoBehaviour
 					{
 						b = CreateBlock(Property.white);
 					}
-					b.transform.localPosition = new Vector3(i*0.9f,0,count*0.9f);
+					b.transform.localPosition = new Vector3(i*Constance.block_w,0,count*Constance.block_w);
 					blocks[j,i] = b;
 					b.x = i;
 					b.y = j;
@@ -1164,9 +1163,9 @@ public class Game : MonoBehaviour
 		Block b = go.GetComponent<Block>();
 		if(prop == Property.white)
 		{
-			// White means random: picks one of the first n colours, values 1 to n, as the board
-			// never spawns white tiles.
-			b.property = (Property)(Random.Range(1,n+1));
+			// White means random: picks one of the first colorCount colours, values 1 to
+			// colorCount, as the board never spawns white tiles.
+			b.property = (Property)(Random.Range(1,colorCount+1));
 		}
 		else
 		{
@@ -1180,13 +1179,13 @@ public class Game : MonoBehaviour
 		GameObject go = (GameObject)GameObject.Instantiate(game.rock_pre);
 		Rock rock = go.GetComponent<Rock>();
 		rock.hasHpBottle = hasBottle;
-		Point p = new Point(Random.Range(0,7),Random.Range(0,9));
+		Point p = new Point(Random.Range(0,Constance.w),Random.Range(0,Constance.h));
 		// Reroll until the cell has no object and no role; this never ends if every cell is taken.
 		while(objects.ContainsKey(p.ToVector3()) 
 			|| GetGameObjectsByPosition(p.x,p.y).Count > 0)
 		{
-			p.x = Random.Range(0,7);
-			p.y = Random.Range(0,9);
+			p.x = Random.Range(0,Constance.w);
+			p.y = Random.Range(0,Constance.h);
 		}
 		rock.currentPoint = p;
 		Block b = GetBlock(p.x,p.y);
@@ -1197,15 +1196,15 @@ public class Game : MonoBehaviour
 	{
 		GameObject go = (GameObject)GameObject.Instantiate(game.trap_pre);
 		Trap trap = go.GetComponent<Trap>();
-		int x = Random.Range(0,7);
-		int y = Random.Range(0,9);
+		int x = Random.Range(0,Constance.w);
+		int y = Random.Range(0,Constance.h);
 		
 		Point p = new Point(x,y);
 		while(objects.ContainsKey(p.ToVector3())
 			|| GetGameObjectsByPosition(p.x,p.y).Count > 0)
 		{
-			p.x = Random.Range(0,7);
-			p.y = Random.Range(0,9);
+			p.x = Random.Range(0,Constance.w);
+			p.y = Random.Range(0,Constance.h);
 		}
 		trap.currentPoint = p;
 		objects.Add(p.ToVector3(),go);
@@ -1213,14 +1212,14 @@ public class Game : MonoBehaviour
 	}
 	public static void AddHPBottle()
 	{
-		int x = Random.Range(0,7);
-		int y = Random.Range(0,9);
+		int x = Random.Range(0,Constance.w);
+		int y = Random.Range(0,Constance.h);
 		Point p = new Point(x,y);
 		while(objects.ContainsKey(p.ToVector3()) 
 			|| GetGameObjectsByPosition(p.x,p.y).Count > 0)
 		{
-			p.x = Random.Range(0,7);
-			p.y = Random.Range(0,9);
+			p.x = Random.Range(0,Constance.w);
+			p.y = Random.Range(0,Constance.h);
 		}
 		AddHPBottle(p);
 	}
@@ -1272,7 +1271,7 @@ public class Game : MonoBehaviour
 			{
 				// Both coordinates draw from the 7-wide range, so random enemies only use the top
 				// 7 rows. Volume v fills v by v cells starting at (x,y).
-				x = UnityEngine.Random.Range(0,7 - attribute.volume + 1);
+				x = UnityEngine.Random.Range(0,Constance.w - attribute.volume + 1);
 				y = UnityEngine.Random.Range(0,7 - attribute.volume + 1);
 			
 				bool exist = false;
@@ -1562,18 +1561,18 @@ public class Game : MonoBehaviour
 	/***********************************define*****************/
 	private void BuildBlock()
 	{
-		blocks = new Block[9,7];
+		blocks = new Block[Constance.h,Constance.w];
 		if(guidDefind != null)
 		{
 			
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < Constance.h; i++)
 			{
 				
-				for(var j = 0 ; j < 7 ; j++)
+				for(var j = 0 ; j < Constance.w ; j++)
 				{
 					Block b = CreateBlock((Property)guidDefind.map[i,j]);
 					b.transform.localScale = Vector3.zero;
-					b.transform.localPosition = new Vector3(j*0.9f,0,-i*0.9f);
+					b.transform.localPosition = new Vector3(j*Constance.block_w,0,-i*Constance.block_w);
 					blocks[i,j] = b;
 					b.x = j;
 					b.y = i;
@@ -1583,14 +1582,14 @@ public class Game : MonoBehaviour
 		}
 		else
 		{
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < Constance.h; i++)
 			{
 				
-				for(var j = 0 ; j < 7 ; j++)
+				for(var j = 0 ; j < Constance.w ; j++)
 				{
 					Block b = CreateBlock();
 					b.transform.localScale = Vector3.zero;
-					b.transform.localPosition = new Vector3(j*0.9f,0,-i*0.9f);
+					b.transform.localPosition = new Vector3(j*Constance.block_w,0,-i*Constance.block_w);
 					blocks[i,j] = b;
 					b.x = j;
 					b.y = i;
@@ -1673,7 +1672,7 @@ public class Game : MonoBehaviour
 				
 				go.transform.parent = b.transform;
 				go.transform.position = v2;
-				float deg = (float)Mathf.Atan2 (v2.z - v1.z, v2.x - v1.x) * 180 / Mathf.PI;
+				float deg = Mathf.Atan2 (v2.z - v1.z, v2.x - v1.x) * 180 / Mathf.PI;
 				go.transform.eulerAngles = new Vector3(90,-deg - 0,180);
 			}
 			prev = b;
@@ -1697,9 +1696,9 @@ public class Game : MonoBehaviour
 	
 	private void FixGuidBlock()
 	{
-		for(int i = 0; i < 9; i++)
+		for(int i = 0; i < Constance.h; i++)
 		{
-			for(int j = 0 ; j < 7 ; j++)
+			for(int j = 0 ; j < Constance.w ; j++)
 			{
 				Block block = GetBlock(j,i);
 				block.selected = true;

@@ -9,16 +9,16 @@ public class UIBaobaoBar : MonoBehaviour {
 	public GameObject enterEffect_pre;
 
 	void Start () {
-		BaoBaoInfo[] bais = BattleInfo.baobaoInfos;
+		BaoBaoInfo[] infos = BattleInfo.baobaoInfos;
 		// Icons are matched by array position, so there must be at least as many icons as team
 		// entries; empty entries close their icon.
-		for (int i=0;i<bais.Length;i++) {
-			BaoBaoInfo bi = bais[i];
+		for (int i=0;i<infos.Length;i++) {
+			BaoBaoInfo info = infos[i];
 			UIBaoBaoIcon baoBaoIcon = baobaoIcons[i];
-			if (bi == null) {
+			if (info == null) {
 				baoBaoIcon.Close();
 			} else {
-			 	baoBaoIcon.SetInfo(bi);
+			 	baoBaoIcon.SetInfo(info);
 			}
 		}
 		EventDispather.AddEventListener(EventName.PATH_CHANGED,OnPathChanged);
@@ -106,11 +106,11 @@ public class UIBaobaoBar : MonoBehaviour {
 
 	void OnMapWin(GameEvent e) {
 		object[] data = e.data as object[];
-		// Second element of the event data is the win value; every icon gains twice it.
-		int win = (int)data[1];
+		// Second element of the event data is the rounds left unused; every icon gains twice it.
+		int roundsLeft = (int)data[1];
 		for (int i=0;i<baobaoIcons.Length;i++) {
 			UIBaoBaoIcon icon = baobaoIcons[i];
-			icon.pow += 2*win;
+			icon.pow += 2*roundsLeft;
 		}
 	}
 }
