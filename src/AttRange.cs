@@ -20,7 +20,7 @@ public static class AttRange
 		switch (type)
 		{
 		case AttRangeType.All:
-			AddRect(points, 0, 0, 6, 8);
+			AddRect(points, 0, 0, Constance.w - 1, Constance.h - 1);
 			break;
 		case AttRangeType.Rect:
 		case AttRangeType.Heal:
@@ -70,7 +70,7 @@ public static class AttRange
 
 	static void Add(ArrayList points, int x, int y)
 	{
-		if (x >= 0 && x < 7 && y >= 0 && y < 9)
+		if (x >= 0 && x < Constance.w && y >= 0 && y < Constance.h)
 			points.Add(new Point(x, y));
 	}
 }

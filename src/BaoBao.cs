@@ -361,7 +361,7 @@ public class BaoBao : Role {
 
                     // 63 points is the full 7x9 board; a whole-board combo leaves rocks standing,
                     // any smaller one breaks them.
-                    comboSkill.IsDestoryRock = points.Count != 63;
+                    comboSkill.IsDestoryRock = points.Count != Constance.w * Constance.h;
 
                     foreach (Point p in points)
                     {

@@ -288,9 +288,9 @@ public class Enemy : Role
             {
                 to.x = this.currentPoint.x;
                 to.y = this.currentPoint.y + step;
-                if (to.y >= 9)
+                if (to.y >= Constance.h)
                 {
-                    to.y = 8;
+                    to.y = Constance.h - 1;
                 }
                 this.SetDirection(MoveDirection.UP);
             }
@@ -321,9 +321,9 @@ public class Enemy : Role
             {
                 to.y = this.currentPoint.y;
                 to.x = this.currentPoint.x + step;
-                if (to.x >= 7)
+                if (to.x >= Constance.w)
                 {
-                    to.x = 6;
+                    to.x = Constance.w - 1;
                 }
                 this.SetDirection(MoveDirection.LEFT);
             }
@@ -380,7 +380,7 @@ public class Enemy : Role
         {
             for (int j = attribute.volume - 1; j >= 0; j--)
             {
-                if (testBlock.x + i < 0 || testBlock.x + i >= 7 || testBlock.y + j < 0 || testBlock.y + j >= 9)
+                if (testBlock.x + i < 0 || testBlock.x + i >= Constance.w || testBlock.y + j < 0 || testBlock.y + j >= Constance.h)
                 {
                     return true;
                 }

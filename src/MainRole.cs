@@ -346,7 +346,7 @@ public class MainRole : Role {
 				dest.x = currentPoint.x;
 				dest.y = currentPoint.y +step;
 				// Clamped to rows 0 to 8 and columns 0 to 6.
-				if(dest.y >= 9) dest.y = 8;
+				if(dest.y >= Constance.h) dest.y = Constance.h - 1;
 				SetDirection(MoveDirection.UP);
 			}
 			else {
@@ -366,7 +366,7 @@ public class MainRole : Role {
 			else {
 				dest.y = currentPoint.y;
 				dest.x = currentPoint.x + step;
-				if(dest.x >= 7) dest.x = 6;
+				if(dest.x >= Constance.w) dest.x = Constance.w - 1;
 				SetDirection(MoveDirection.LEFT);
 			}
 		}
