@@ -546,7 +546,7 @@ public class BaoBao : Role {
 
     public override int GetType()
     {
-        return 1;
+        return TYPE_FOLLOWER;
     }
 
     public override void PlaySkillAttack()

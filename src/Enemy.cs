@@ -593,7 +593,7 @@ public class Enemy : Role
     /// </summary>
     public override int GetType()
     {
-        return -1;
+        return TYPE_MONSTER;
     }
     public override void PlaySkillAttack()
     {

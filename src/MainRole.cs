@@ -509,7 +509,7 @@ public class MainRole : Role {
 	}
 	
 	public override int GetType(){
-		return 1;
+		return TYPE_HERO;
 	}
 	
 	public override void MoveTo(Vector3 pos){
