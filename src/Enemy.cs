@@ -231,7 +231,6 @@ public class Enemy : Role
         }
 
         ArrayList attacks = new ArrayList();
-        int x_rang = (int)normalAttackSkill.attack_type;
         ArrayList attack_point = AttRange.GetRangeByAttType(normalAttackSkill.attack_type, normalAttackSkill.range, attribute.volume, currentPoint, model.direction);
         foreach (Point point in attack_point)
         {

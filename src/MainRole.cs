@@ -292,8 +292,7 @@ public class MainRole : Role {
 		// step-1 is the number of cells actually walked.
 		for(int i = attribute.combo_skill_condition.Length -1 ;i>=0 ; i-- )
 			if(step-1 >= attribute.combo_skill_condition[i]){
-				int s = attribute.combo_skill_range[i]; 
-				comboSkill.range = s;
+				comboSkill.range = attribute.combo_skill_range[i];
 				
 				PlayComboSkill();
 				HideTeamWithout(gameObject);
