@@ -11,7 +11,7 @@ public class ChaosAttackSkill : Skill {
     private float t = 0;
     private ArrayList skillObjects = new ArrayList();
     private ArrayList targetPostions = new ArrayList();
-    private ArrayList attackededs = new ArrayList();
+    private ArrayList attackedList = new ArrayList();
     
     /// <summary>
     /// 无差别攻击技能
@@ -90,12 +90,12 @@ public class ChaosAttackSkill : Skill {
                 if(Vector3.Distance(attacked.transform.position, startPoint) > t)
                     continue;
                 
-                // attackededs is shared by all four waves and across frames, so each role is
+                // attackedList is shared by all four waves and across frames, so each role is
                 // damaged only once.
-                if(attackededs.Contains(attacked))
+                if(attackedList.Contains(attacked))
                     continue;
                 
-                attackededs.Add(attacked);                        
+                attackedList.Add(attacked);                        
                 
                 if(!skillConfig.spec && attackOne.GetType() == Role.TYPE_HERO){
                     Game.hit += 1;

@@ -20,7 +20,7 @@ public class CrossFlyObjectSkill : Skill
     }
     ArrayList skillObjects = new ArrayList();
     ArrayList targetPostions = new ArrayList();
-    ArrayList attackededs = new ArrayList();
+    ArrayList attackedList = new ArrayList();
     ArrayList _attackeds = new ArrayList();
     public override bool IsInAttIndex()
     {
@@ -88,13 +88,13 @@ public class CrossFlyObjectSkill : Skill
                 {
                     continue;
                 }
-                if (attackededs.Contains(role))
+                if (attackedList.Contains(role))
                 {
                     continue;
                 }
                 // Nulling the slot keeps this target out of the final pass below.
                 _attackeds[j] = null;
-                attackededs.Add(role);
+                attackedList.Add(role);
                 if (!skillConfig.spec && attackOne.GetType() == ObjectType.MY)
                 {
                     Game.hit++;
@@ -127,11 +127,11 @@ public class CrossFlyObjectSkill : Skill
             for (int j = 0; j < _attackeds.Count; j++)
             {
                 Role role = _attackeds[j] as Role;
-                if (role == null || attackededs.Contains(role))
+                if (role == null || attackedList.Contains(role))
                 {
                     continue;
                 }
-                attackededs.Add(role);
+                attackedList.Add(role);
                 if (!skillConfig.spec && attackOne.GetType() == ObjectType.MY)
                 {
                     Game.hit++;
