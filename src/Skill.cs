@@ -35,10 +35,10 @@ public class CrossFlyObjectSkill : Skill
             // pairs them by index.
             for(int i = 0; i < 4; i++)
             {
-                SkillObject _object = ((GameObject)UnityEngine.Object.Instantiate(SkillObject_pre)).GetComponent<SkillObject>();
-                _object.gameObject.transform.position = startPoint;
-                _object.res = skillConfig.res;
-                _object.SetDirection((MoveDirection)i);
+                SkillObject skillObject = ((GameObject)UnityEngine.Object.Instantiate(SkillObject_pre)).GetComponent<SkillObject>();
+                skillObject.gameObject.transform.position = startPoint;
+                skillObject.res = skillConfig.res;
+                skillObject.SetDirection((MoveDirection)i);
                 switch((MoveDirection)i)
                 {
                     case MoveDirection.DOWN:
@@ -54,7 +54,7 @@ public class CrossFlyObjectSkill : Skill
                         targetPostions.Add(startPoint + new Vector3(-.9f * skillConfig.range, 0, 0));
                         break;
                 }
-                skillObjects.Add(_object);
+                skillObjects.Add(skillObject);
             }
             crit = Game.Crit(attackOne.GetAttribute().crit);
             // A copy of the targets, so slots can be nulled as they are hit without touching
@@ -72,9 +72,9 @@ public class CrossFlyObjectSkill : Skill
         t += Time.deltaTime * 9;
         for (int i = 0; i < 4; i++)
         {
-            SkillObject _object = skillObjects[i] as SkillObject;
+            SkillObject skillObject = skillObjects[i] as SkillObject;
             Vector3 targetPoint = (Vector3)targetPostions[i];
-            _object.gameObject.transform.position = Vector3.MoveTowards(startPoint, targetPoint, t);
+            skillObject.gameObject.transform.position = Vector3.MoveTowards(startPoint, targetPoint, t);
             for (int j = 0; j < _attackeds.Count; j++)
             {
                 Role role = _attackeds[j] as Role;
@@ -117,8 +117,8 @@ public class CrossFlyObjectSkill : Skill
         {
             for (int i = 0; i < 4; i++)
             {
-                SkillObject _object = skillObjects[i] as SkillObject;
-                UnityEngine.Object.Destroy(_object.gameObject);
+                SkillObject skillObject = skillObjects[i] as SkillObject;
+                UnityEngine.Object.Destroy(skillObject.gameObject);
             }
             foreach(Block block in rockBlocks)
             {
@@ -430,13 +430,13 @@ public class HealSkill : Skill
         {
             foreach (Role role in attackeds)
             {
-                SkillObject _skillObject = ((GameObject)UnityEngine.Object.Instantiate(SkillObject_pre)).GetComponent<SkillObject>();
-                _skillObject.autoDestroy = true;
-                _skillObject.loop = 1;
-                _skillObject.res = skillConfig.res;
-                _skillObject.sound = skillConfig.sound2;
-                _skillObject.gameObject.transform.position = role.currentPoint.ToVector3();
-                skillObjects.Add(_skillObject);
+                SkillObject skillObject = ((GameObject)UnityEngine.Object.Instantiate(SkillObject_pre)).GetComponent<SkillObject>();
+                skillObject.autoDestroy = true;
+                skillObject.loop = 1;
+                skillObject.res = skillConfig.res;
+                skillObject.sound = skillConfig.sound2;
+                skillObject.gameObject.transform.position = role.currentPoint.ToVector3();
+                skillObjects.Add(skillObject);
             }
             return true;
         }
@@ -638,12 +638,12 @@ public class RangeAttackSkill : Skill
             {
                 foreach (Point point in range)
                 {
-                    SkillObject _skillObject = ((GameObject)UnityEngine.Object.Instantiate(SkillObject_pre)).GetComponent<SkillObject>();
-                    _skillObject.autoDestroy = true;
-                    _skillObject.loop = 1;
-                    _skillObject.res = skillConfig.res;
-                    _skillObject.gameObject.transform.position = point.ToVector3();
-                    skillObjects.Add(_skillObject);
+                    SkillObject skillObject = ((GameObject)UnityEngine.Object.Instantiate(SkillObject_pre)).GetComponent<SkillObject>();
+                    skillObject.autoDestroy = true;
+                    skillObject.loop = 1;
+                    skillObject.res = skillConfig.res;
+                    skillObject.gameObject.transform.position = point.ToVector3();
+                    skillObjects.Add(skillObject);
                 }
 
             }
@@ -652,12 +652,12 @@ public class RangeAttackSkill : Skill
                 for (int i = 0; i < attackeds.Count; i++)
                 {
                     Role role = attackeds[i] as Role;
-                    SkillObject _skillObject = ((GameObject)UnityEngine.Object.Instantiate(SkillObject_pre)).GetComponent<SkillObject>();
-                    _skillObject.autoDestroy = true;
-                    _skillObject.loop = 1;
-                    _skillObject.res = skillConfig.res;
-                    _skillObject.gameObject.transform.position = role.transform.position;
-                    skillObjects.Add(_skillObject);
+                    SkillObject skillObject = ((GameObject)UnityEngine.Object.Instantiate(SkillObject_pre)).GetComponent<SkillObject>();
+                    skillObject.autoDestroy = true;
+                    skillObject.loop = 1;
+                    skillObject.res = skillConfig.res;
+                    skillObject.gameObject.transform.position = role.transform.position;
+                    skillObjects.Add(skillObject);
                 }
             }
             attackOne.PlaySkillAudio(skillConfig.sound2);
