@@ -384,24 +384,24 @@ public class Enemy : Role
                     return true;
                 }
 
-                Point pp = new Point(testBlock.x + i, testBlock.y + j);
-                if (roleBlocks.Contains(pp))
+                Point cell = new Point(testBlock.x + i, testBlock.y + j);
+                if (roleBlocks.Contains(cell))
                 {
                     continue;
                 }
 
-                if (Game.GetGameObjectsByPosition(pp.x, pp.y).Count > 0)
+                if (Game.GetGameObjectsByPosition(cell.x, cell.y).Count > 0)
                 {
                     return true;
                 }
-                Block block = Game.GetBlock(pp.x, pp.y);
+                Block block = Game.GetBlock(cell.x, cell.y);
                 if (block.HasRock())
                 {
                     return true;
                 }
                 foreach (HPBottle bottle in HPBottle.bottles)
                 {
-                    if (bottle.currentPoint.x == pp.x && bottle.currentPoint.y == pp.y)
+                    if (bottle.currentPoint.x == cell.x && bottle.currentPoint.y == cell.y)
                     {
                         return true;
                     }
@@ -409,7 +409,7 @@ public class Enemy : Role
                 foreach (Trap trap in Trap.traps)
                 {
                     // Every new cell of the footprint is checked against traps, as in IsOnTrap.
-                    if (trap.currentPoint.x == pp.x && trap.currentPoint.y == pp.y)
+                    if (trap.currentPoint.x == cell.x && trap.currentPoint.y == cell.y)
                     {
                         trap.PlayDestroy();
                         this.AddBuff(trap.buffConfig);
@@ -447,8 +447,8 @@ public class Enemy : Role
             {
                 for (int j = attribute.volume - 1; j >= 0; j--)
                 {
-                    Point pp = new Point(currentPoint.x + i, currentPoint.y + j);
-                    if (trap.currentPoint.x == pp.x && trap.currentPoint.y == pp.y)
+                    Point cell = new Point(currentPoint.x + i, currentPoint.y + j);
+                    if (trap.currentPoint.x == cell.x && trap.currentPoint.y == cell.y)
                     {
                         trap.PlayDestroy();
                         this.AddBuff(trap.buffConfig);

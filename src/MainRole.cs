@@ -36,9 +36,9 @@ public class MainRole : Role {
 		
 		// Companion max HP is summed into hp_other only; the hero's own maxHp and hp stay at the
 		// level config values. Empty slots are skipped.
-		foreach(BaoBaoInfo i in BattleInfo.baobaoInfos){
-			if(i == null) continue;
-			Attribute baobao = Config.GetInstance().GetCharacterConfig(i.charId,i.level);
+		foreach(BaoBaoInfo info in BattleInfo.baobaoInfos){
+			if(info == null) continue;
+			Attribute baobao = Config.GetInstance().GetCharacterConfig(info.charId,info.level);
 			attribute.hp_other += (int)baobao.maxHp;
 		}
 		attribute.hp= attribute.maxHp;
