@@ -38,7 +38,7 @@ public class AreaAttackSkill : Skill {
             if(sprites.Length > 0){
                 // Scales the sprite to span the area. For example, range 2 and sprite width 540
                 // give 3*2*0.9*100/540 = 1.
-                float scale = ((skillConfig.range + 1) * 2 * 0.9f) * 100 / sprites[0].rect.width;
+                float scale = ((skillConfig.range + 1) * 2 * Constance.block_w) * 100 / sprites[0].rect.width;
                 skillObject.transform.localScale = new Vector3(scale, scale, scale);
             }
             skillObject.gameObject.transform.position = attackOne.currentPoint.ToVector3();

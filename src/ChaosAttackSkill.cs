@@ -34,7 +34,7 @@ public class ChaosAttackSkill : Skill {
         if(attackOne.IsInAttIndex()){
             // Shifts to the centre of the footprint. Volume 1 gives no shift; volume 2 moves 0.45
             // along +x and 0.45 along -z.
-            startPoint = attackOne.currentPoint.ToVector3() + new Vector3((attackOne.GetAttribute().volume/2f - 0.5f) * 0.9f, 0, -(attackOne.GetAttribute().volume/2f - 0.5f) * 0.9f);
+            startPoint = attackOne.currentPoint.ToVector3() + new Vector3((attackOne.GetAttribute().volume/2f - 0.5f) * Constance.block_w, 0, -(attackOne.GetAttribute().volume/2f - 0.5f) * Constance.block_w);
             // Casts 0-3 to MoveDirection. Attacking reads targetPostions by the same index, so
             // each of 0-3 must hit one of these cases.
             for (int i = 0; i < 4; i++) {
@@ -44,16 +44,16 @@ public class ChaosAttackSkill : Skill {
                 skillObject.SetDirection((MoveDirection)i);
                 switch((MoveDirection)i){
                     case MoveDirection.DOWN:
-                        targetPostions.Add(startPoint + new Vector3(0, 0, -0.9f*skillConfig.range));
+                        targetPostions.Add(startPoint + new Vector3(0, 0, -Constance.block_w*skillConfig.range));
                         break;
                     case MoveDirection.UP:
-                        targetPostions.Add(startPoint + new Vector3(0, 0, 0.9f*skillConfig.range));
+                        targetPostions.Add(startPoint + new Vector3(0, 0, Constance.block_w*skillConfig.range));
                         break;
                     case MoveDirection.RIGHT:
-                        targetPostions.Add(startPoint + new Vector3(0.9f*skillConfig.range, 0, 0));
+                        targetPostions.Add(startPoint + new Vector3(Constance.block_w*skillConfig.range, 0, 0));
                         break;
                     case MoveDirection.LEFT:
-                        targetPostions.Add(startPoint + new Vector3(-0.9f*skillConfig.range, 0, 0));
+                        targetPostions.Add(startPoint + new Vector3(-Constance.block_w*skillConfig.range, 0, 0));
                         break;
                 }
                 skillObjects.Add(skillObject);
@@ -110,7 +110,7 @@ public class ChaosAttackSkill : Skill {
         }
         
         //波形移动结束
-        if(t > 0.9f * skillConfig.range) {
+        if(t > Constance.block_w * skillConfig.range) {
             for (int i = 0; i < 4; i++) {
                 SkillObject skillObject = skillObjects[i] as SkillObject;
                 Object.Destroy(skillObject.gameObject);

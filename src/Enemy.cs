@@ -38,11 +38,11 @@ public class Enemy : Role
 
         // Offsets and scales the model so a volume-N enemy covers its N×N block square from the
         // top-left cell. Volume 2 shifts it by 0.45 right and down and scales it to 1.5.
-        model.gameObject.transform.localPosition = new Vector2((attribute.volume / 2.0f - 0.5f) * 0.9f, -(attribute.volume / 2.0f - 0.5f) * 0.9f);
+        model.gameObject.transform.localPosition = new Vector2((attribute.volume / 2.0f - 0.5f) * Constance.block_w, -(attribute.volume / 2.0f - 0.5f) * Constance.block_w);
         model.gameObject.transform.localScale = new Vector2(1 + (attribute.volume - 1) / 2.0f, 1 + (attribute.volume - 1) / 2.0f);
         shadow.transform.localPosition = model.gameObject.transform.localPosition;
         shadow.transform.localScale = model.gameObject.transform.localScale;
-        hpBar.transform.localPosition += new Vector3((attribute.volume / 2.0f - 0.5f) * 0.9f, -(attribute.volume - 1) * 0.9f);
+        hpBar.transform.localPosition += new Vector3((attribute.volume / 2.0f - 0.5f) * Constance.block_w, -(attribute.volume - 1) * Constance.block_w);
         hpBar.transform.localScale += new Vector3((attribute.volume - 1) * 0.6f, (attribute.volume - 1) * 0.6f);
         hpBar.SetProperty(this.attribute.property);
         effectObject.transform.localPosition = new Vector3((attribute.volume - 1) * 0.45f, 0, 0);

@@ -121,7 +121,7 @@ public class MainRole : Role {
 		movePath.RemoveAt(0);
 		
 		tp.from = transform.localPosition;
-		tp.to = new Vector3(nextPoint.x*0.9f,0,-nextPoint.y*0.9f);
+		tp.to = new Vector3(nextPoint.x*Constance.block_w,0,-nextPoint.y*Constance.block_w);
 		
 		tp.duration = Vector3.Distance(tp.from,tp.to)/speed;
 		

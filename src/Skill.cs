@@ -29,7 +29,7 @@ public class CrossFlyObjectSkill : Skill
             attackOne.PlaySkillAudio(skillConfig.sound1);
             // Centres the start on a unit that covers several tiles, with 0.9 world units per
             // tile. For volume 1 the offset is 0. For volume 2 it is +0.45 on x and -0.45 on z.
-            startPoint = attackOne.currentPoint.ToVector3() + new Vector3((attackOne.GetAttribute().volume / 2f - .5f) * 0.9f, 0, -(attackOne.GetAttribute().volume / 2f - .5f) * 0.9f);
+            startPoint = attackOne.currentPoint.ToVector3() + new Vector3((attackOne.GetAttribute().volume / 2f - .5f) * Constance.block_w, 0, -(attackOne.GetAttribute().volume / 2f - .5f) * Constance.block_w);
             // The cast of i to MoveDirection assumes the four directions are the values 0..3.
             // Projectile i and targetPostions[i] must stay in the same order, because Attacking
             // pairs them by index.
@@ -42,16 +42,16 @@ public class CrossFlyObjectSkill : Skill
                 switch((MoveDirection)i)
                 {
                     case MoveDirection.DOWN:
-                        targetPostions.Add(startPoint + new Vector3(0, 0, -.9f * skillConfig.range));
+                        targetPostions.Add(startPoint + new Vector3(0, 0, -Constance.block_w * skillConfig.range));
                         break;
                     case MoveDirection.UP:
-                        targetPostions.Add(startPoint + new Vector3(0, 0, .9f * skillConfig.range));
+                        targetPostions.Add(startPoint + new Vector3(0, 0, Constance.block_w * skillConfig.range));
                         break;
                     case MoveDirection.RIGHT:
-                        targetPostions.Add(startPoint + new Vector3(.9f * skillConfig.range, 0, 0));
+                        targetPostions.Add(startPoint + new Vector3(Constance.block_w * skillConfig.range, 0, 0));
                         break;
                     case MoveDirection.LEFT:
-                        targetPostions.Add(startPoint + new Vector3(-.9f * skillConfig.range, 0, 0));
+                        targetPostions.Add(startPoint + new Vector3(-Constance.block_w * skillConfig.range, 0, 0));
                         break;
                 }
                 skillObjects.Add(skillObject);
@@ -113,7 +113,7 @@ public class CrossFlyObjectSkill : Skill
         }
         // When the flight is over, every target not yet reached is hit now, so each target in the
         // area takes damage exactly once, even one listed for several tiles.
-        if (t > 0.9f * skillConfig.range)
+        if (t > Constance.block_w * skillConfig.range)
         {
             for (int i = 0; i < 4; i++)
             {
@@ -196,7 +196,7 @@ public class DirectionFlyObjectSkill : Skill
             skillObject.res = skillConfig.res;
             // Same multi-tile centring as the cross skill. The switch below also moves the start
             // half a tile out in the facing direction.
-            startPoint = attackOne.currentPoint.ToVector3() + new Vector3((attackOne.GetAttribute().volume / 2f - .5f) * 0.9f, 0, -(attackOne.GetAttribute().volume / 2f - .5f) * 0.9f);
+            startPoint = attackOne.currentPoint.ToVector3() + new Vector3((attackOne.GetAttribute().volume / 2f - .5f) * Constance.block_w, 0, -(attackOne.GetAttribute().volume / 2f - .5f) * Constance.block_w);
             skillObject.SetSpriteOff(new Vector3(0, 1, 0));
             switch (attackOne.GetDirection())
             {
