@@ -725,7 +725,7 @@ public class RangeAttackSkill : Skill
 public class Skill
 {
     private int state_start = 0;
-    private int state_attack_ation = 1;
+    private int state_attack_action = 1;
     private int state_attacking = 2;
     private int state_end = 3;
     public delegate void OnFinishListener();
@@ -778,7 +778,7 @@ public class Skill
                 attackOne.PlayIdle();
                 if (AttackStart())
                 {
-                    state = state_attack_ation;
+                    state = state_attack_action;
                     if (skillConfig.isSkill)
                     {
                         attackOne.PlaySkillAttack();
