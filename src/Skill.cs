@@ -792,7 +792,7 @@ public class Skill
                 {
                     // With nothing to hit, the cast skips the attack animation and goes straight
                     // to the end check.
-                    state = state_end; ;
+                    state = state_end;
                 }
                 break;
             case 1:
