@@ -38,11 +38,11 @@ public class Enemy : Role
 
         // Offsets and scales the model so a volume-N enemy covers its N×N block square from the
         // top-left cell. Volume 2 shifts it by 0.45 right and down and scales it to 1.5.
-        model.gameObject.transform.localPosition = new Vector2((attribute.volume / 2.0f - 0.5f) * 0.9f, -(attribute.volume / 2.0f - 0.5f) * 0.9f);
+        model.gameObject.transform.localPosition = new Vector2((attribute.volume / 2.0f - 0.5f) * Constance.block_w, -(attribute.volume / 2.0f - 0.5f) * Constance.block_w);
         model.gameObject.transform.localScale = new Vector2(1 + (attribute.volume - 1) / 2.0f, 1 + (attribute.volume - 1) / 2.0f);
         shadow.transform.localPosition = model.gameObject.transform.localPosition;
         shadow.transform.localScale = model.gameObject.transform.localScale;
-        hpBar.transform.localPosition += new Vector3((attribute.volume / 2.0f - 0.5f) * 0.9f, -(attribute.volume - 1) * 0.9f);
+        hpBar.transform.localPosition += new Vector3((attribute.volume / 2.0f - 0.5f) * Constance.block_w, -(attribute.volume - 1) * Constance.block_w);
         hpBar.transform.localScale += new Vector3((attribute.volume - 1) * 0.6f, (attribute.volume - 1) * 0.6f);
         hpBar.SetProperty(this.attribute.property);
         effectObject.transform.localPosition = new Vector3((attribute.volume - 1) * 0.45f, 0, 0);
@@ -231,7 +231,6 @@ public class Enemy : Role
         }
 
         ArrayList attacks = new ArrayList();
-        int x_rang = (int)normalAttackSkill.attack_type;
         ArrayList attack_point = AttRange.GetRangeByAttType(normalAttackSkill.attack_type, normalAttackSkill.range, attribute.volume, currentPoint, model.direction);
         foreach (Point point in attack_point)
         {
@@ -288,9 +287,9 @@ public class Enemy : Role
             {
                 to.x = this.currentPoint.x;
                 to.y = this.currentPoint.y + step;
-                if (to.y >= 9)
+                if (to.y >= Constance.h)
                 {
-                    to.y = 8;
+                    to.y = Constance.h - 1;
                 }
                 this.SetDirection(MoveDirection.UP);
             }
@@ -321,9 +320,9 @@ public class Enemy : Role
             {
                 to.y = this.currentPoint.y;
                 to.x = this.currentPoint.x + step;
-                if (to.x >= 7)
+                if (to.x >= Constance.w)
                 {
-                    to.x = 6;
+                    to.x = Constance.w - 1;
                 }
                 this.SetDirection(MoveDirection.LEFT);
             }
@@ -380,29 +379,29 @@ public class Enemy : Role
         {
             for (int j = attribute.volume - 1; j >= 0; j--)
             {
-                if (testBlock.x + i < 0 || testBlock.x + i >= 7 || testBlock.y + j < 0 || testBlock.y + j >= 9)
+                if (testBlock.x + i < 0 || testBlock.x + i >= Constance.w || testBlock.y + j < 0 || testBlock.y + j >= Constance.h)
                 {
                     return true;
                 }
 
-                Point pp = new Point(testBlock.x + i, testBlock.y + j);
-                if (roleBlocks.Contains(pp))
+                Point cell = new Point(testBlock.x + i, testBlock.y + j);
+                if (roleBlocks.Contains(cell))
                 {
                     continue;
                 }
 
-                if (Game.GetGameObjectsByPosition(pp.x, pp.y).Count > 0)
+                if (Game.GetGameObjectsByPosition(cell.x, cell.y).Count > 0)
                 {
                     return true;
                 }
-                Block block = Game.GetBlock(pp.x, pp.y);
+                Block block = Game.GetBlock(cell.x, cell.y);
                 if (block.HasRock())
                 {
                     return true;
                 }
                 foreach (HPBottle bottle in HPBottle.bottles)
                 {
-                    if (bottle.currentPoint.x == pp.x && bottle.currentPoint.y == pp.y)
+                    if (bottle.currentPoint.x == cell.x && bottle.currentPoint.y == cell.y)
                     {
                         return true;
                     }
@@ -410,7 +409,7 @@ public class Enemy : Role
                 foreach (Trap trap in Trap.traps)
                 {
                     // Every new cell of the footprint is checked against traps, as in IsOnTrap.
-                    if (trap.currentPoint.x == pp.x && trap.currentPoint.y == pp.y)
+                    if (trap.currentPoint.x == cell.x && trap.currentPoint.y == cell.y)
                     {
                         trap.PlayDestroy();
                         this.AddBuff(trap.buffConfig);
@@ -448,8 +447,8 @@ public class Enemy : Role
             {
                 for (int j = attribute.volume - 1; j >= 0; j--)
                 {
-                    Point pp = new Point(currentPoint.x + i, currentPoint.y + j);
-                    if (trap.currentPoint.x == pp.x && trap.currentPoint.y == pp.y)
+                    Point cell = new Point(currentPoint.x + i, currentPoint.y + j);
+                    if (trap.currentPoint.x == cell.x && trap.currentPoint.y == cell.y)
                     {
                         trap.PlayDestroy();
                         this.AddBuff(trap.buffConfig);
@@ -593,7 +592,7 @@ public class Enemy : Role
     /// </summary>
     public override int GetType()
     {
-        return -1;
+        return TYPE_MONSTER;
     }
     public override void PlaySkillAttack()
     {

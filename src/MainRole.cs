@@ -36,9 +36,9 @@ public class MainRole : Role {
 		
 		// Companion max HP is summed into hp_other only; the hero's own maxHp and hp stay at the
 		// level config values. Empty slots are skipped.
-		foreach(BaoBaoInfo i in BattleInfo.baobaoInfos){
-			if(i == null) continue;
-			Attribute baobao = Config.GetInstance().GetCharacterConfig(i.charId,i.level);
+		foreach(BaoBaoInfo info in BattleInfo.baobaoInfos){
+			if(info == null) continue;
+			Attribute baobao = Config.GetInstance().GetCharacterConfig(info.charId,info.level);
 			attribute.hp_other += (int)baobao.maxHp;
 		}
 		attribute.hp= attribute.maxHp;
@@ -121,7 +121,7 @@ public class MainRole : Role {
 		movePath.RemoveAt(0);
 		
 		tp.from = transform.localPosition;
-		tp.to = new Vector3(nextPoint.x*0.9f,0,-nextPoint.y*0.9f);
+		tp.to = new Vector3(nextPoint.x*Constance.block_w,0,-nextPoint.y*Constance.block_w);
 		
 		tp.duration = Vector3.Distance(tp.from,tp.to)/speed;
 		
@@ -292,8 +292,7 @@ public class MainRole : Role {
 		// step-1 is the number of cells actually walked.
 		for(int i = attribute.combo_skill_condition.Length -1 ;i>=0 ; i-- )
 			if(step-1 >= attribute.combo_skill_condition[i]){
-				int s = attribute.combo_skill_range[i]; 
-				comboSkill.range = s;
+				comboSkill.range = attribute.combo_skill_range[i];
 				
 				PlayComboSkill();
 				HideTeamWithout(gameObject);
@@ -346,7 +345,7 @@ public class MainRole : Role {
 				dest.x = currentPoint.x;
 				dest.y = currentPoint.y +step;
 				// Clamped to rows 0 to 8 and columns 0 to 6.
-				if(dest.y >= 9) dest.y = 8;
+				if(dest.y >= Constance.h) dest.y = Constance.h - 1;
 				SetDirection(MoveDirection.UP);
 			}
 			else {
@@ -366,7 +365,7 @@ public class MainRole : Role {
 			else {
 				dest.y = currentPoint.y;
 				dest.x = currentPoint.x + step;
-				if(dest.x >= 7) dest.x = 6;
+				if(dest.x >= Constance.w) dest.x = Constance.w - 1;
 				SetDirection(MoveDirection.LEFT);
 			}
 		}
@@ -509,7 +508,7 @@ public class MainRole : Role {
 	}
 	
 	public override int GetType(){
-		return 1;
+		return TYPE_HERO;
 	}
 	
 	public override void MoveTo(Vector3 pos){

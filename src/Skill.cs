@@ -20,7 +20,7 @@ public class CrossFlyObjectSkill : Skill
     }
     ArrayList skillObjects = new ArrayList();
     ArrayList targetPostions = new ArrayList();
-    ArrayList attackededs = new ArrayList();
+    ArrayList attackedList = new ArrayList();
     ArrayList _attackeds = new ArrayList();
     public override bool IsInAttIndex()
     {
@@ -29,32 +29,32 @@ public class CrossFlyObjectSkill : Skill
             attackOne.PlaySkillAudio(skillConfig.sound1);
             // Centres the start on a unit that covers several tiles, with 0.9 world units per
             // tile. For volume 1 the offset is 0. For volume 2 it is +0.45 on x and -0.45 on z.
-            startPoint = attackOne.currentPoint.ToVector3() + new Vector3((attackOne.GetAttribute().volume / 2f - .5f) * 0.9f, 0, -(attackOne.GetAttribute().volume / 2f - .5f) * 0.9f);
+            startPoint = attackOne.currentPoint.ToVector3() + new Vector3((attackOne.GetAttribute().volume / 2f - .5f) * Constance.block_w, 0, -(attackOne.GetAttribute().volume / 2f - .5f) * Constance.block_w);
             // The cast of i to MoveDirection assumes the four directions are the values 0..3.
             // Projectile i and targetPostions[i] must stay in the same order, because Attacking
             // pairs them by index.
             for(int i = 0; i < 4; i++)
             {
-                SkillObject _object = ((GameObject)UnityEngine.Object.Instantiate(SkillObject_pre)).GetComponent<SkillObject>();
-                _object.gameObject.transform.position = startPoint;
-                _object.res = skillConfig.res;
-                _object.SetDirection((MoveDirection)i);
+                SkillObject skillObject = ((GameObject)UnityEngine.Object.Instantiate(SkillObject_pre)).GetComponent<SkillObject>();
+                skillObject.gameObject.transform.position = startPoint;
+                skillObject.res = skillConfig.res;
+                skillObject.SetDirection((MoveDirection)i);
                 switch((MoveDirection)i)
                 {
                     case MoveDirection.DOWN:
-                        targetPostions.Add(startPoint + new Vector3(0, 0, -.9f * skillConfig.range));
+                        targetPostions.Add(startPoint + new Vector3(0, 0, -Constance.block_w * skillConfig.range));
                         break;
                     case MoveDirection.UP:
-                        targetPostions.Add(startPoint + new Vector3(0, 0, .9f * skillConfig.range));
+                        targetPostions.Add(startPoint + new Vector3(0, 0, Constance.block_w * skillConfig.range));
                         break;
                     case MoveDirection.RIGHT:
-                        targetPostions.Add(startPoint + new Vector3(.9f * skillConfig.range, 0, 0));
+                        targetPostions.Add(startPoint + new Vector3(Constance.block_w * skillConfig.range, 0, 0));
                         break;
                     case MoveDirection.LEFT:
-                        targetPostions.Add(startPoint + new Vector3(-.9f * skillConfig.range, 0, 0));
+                        targetPostions.Add(startPoint + new Vector3(-Constance.block_w * skillConfig.range, 0, 0));
                         break;
                 }
-                skillObjects.Add(_object);
+                skillObjects.Add(skillObject);
             }
             crit = Game.Crit(attackOne.GetAttribute().crit);
             // A copy of the targets, so slots can be nulled as they are hit without touching
@@ -72,9 +72,9 @@ public class CrossFlyObjectSkill : Skill
         t += Time.deltaTime * 9;
         for (int i = 0; i < 4; i++)
         {
-            SkillObject _object = skillObjects[i] as SkillObject;
+            SkillObject skillObject = skillObjects[i] as SkillObject;
             Vector3 targetPoint = (Vector3)targetPostions[i];
-            _object.gameObject.transform.position = Vector3.MoveTowards(startPoint, targetPoint, t);
+            skillObject.gameObject.transform.position = Vector3.MoveTowards(startPoint, targetPoint, t);
             for (int j = 0; j < _attackeds.Count; j++)
             {
                 Role role = _attackeds[j] as Role;
@@ -88,13 +88,13 @@ public class CrossFlyObjectSkill : Skill
                 {
                     continue;
                 }
-                if (attackededs.Contains(role))
+                if (attackedList.Contains(role))
                 {
                     continue;
                 }
                 // Nulling the slot keeps this target out of the final pass below.
                 _attackeds[j] = null;
-                attackededs.Add(role);
+                attackedList.Add(role);
                 if (!skillConfig.spec && attackOne.GetType() == ObjectType.MY)
                 {
                     Game.hit++;
@@ -113,12 +113,12 @@ public class CrossFlyObjectSkill : Skill
         }
         // When the flight is over, every target not yet reached is hit now, so each target in the
         // area takes damage exactly once, even one listed for several tiles.
-        if (t > 0.9f * skillConfig.range)
+        if (t > Constance.block_w * skillConfig.range)
         {
             for (int i = 0; i < 4; i++)
             {
-                SkillObject _object = skillObjects[i] as SkillObject;
-                UnityEngine.Object.Destroy(_object.gameObject);
+                SkillObject skillObject = skillObjects[i] as SkillObject;
+                UnityEngine.Object.Destroy(skillObject.gameObject);
             }
             foreach(Block block in rockBlocks)
             {
@@ -127,11 +127,11 @@ public class CrossFlyObjectSkill : Skill
             for (int j = 0; j < _attackeds.Count; j++)
             {
                 Role role = _attackeds[j] as Role;
-                if (role == null || attackededs.Contains(role))
+                if (role == null || attackedList.Contains(role))
                 {
                     continue;
                 }
-                attackededs.Add(role);
+                attackedList.Add(role);
                 if (!skillConfig.spec && attackOne.GetType() == ObjectType.MY)
                 {
                     Game.hit++;
@@ -196,7 +196,7 @@ public class DirectionFlyObjectSkill : Skill
             skillObject.res = skillConfig.res;
             // Same multi-tile centring as the cross skill. The switch below also moves the start
             // half a tile out in the facing direction.
-            startPoint = attackOne.currentPoint.ToVector3() + new Vector3((attackOne.GetAttribute().volume / 2f - .5f) * 0.9f, 0, -(attackOne.GetAttribute().volume / 2f - .5f) * 0.9f);
+            startPoint = attackOne.currentPoint.ToVector3() + new Vector3((attackOne.GetAttribute().volume / 2f - .5f) * Constance.block_w, 0, -(attackOne.GetAttribute().volume / 2f - .5f) * Constance.block_w);
             skillObject.SetSpriteOff(new Vector3(0, 1, 0));
             switch (attackOne.GetDirection())
             {
@@ -430,13 +430,13 @@ public class HealSkill : Skill
         {
             foreach (Role role in attackeds)
             {
-                SkillObject _skillObject = ((GameObject)UnityEngine.Object.Instantiate(SkillObject_pre)).GetComponent<SkillObject>();
-                _skillObject.autoDestroy = true;
-                _skillObject.loop = 1;
-                _skillObject.res = skillConfig.res;
-                _skillObject.sound = skillConfig.sound2;
-                _skillObject.gameObject.transform.position = role.currentPoint.ToVector3();
-                skillObjects.Add(_skillObject);
+                SkillObject skillObject = ((GameObject)UnityEngine.Object.Instantiate(SkillObject_pre)).GetComponent<SkillObject>();
+                skillObject.autoDestroy = true;
+                skillObject.loop = 1;
+                skillObject.res = skillConfig.res;
+                skillObject.sound = skillConfig.sound2;
+                skillObject.gameObject.transform.position = role.currentPoint.ToVector3();
+                skillObjects.Add(skillObject);
             }
             return true;
         }
@@ -638,12 +638,12 @@ public class RangeAttackSkill : Skill
             {
                 foreach (Point point in range)
                 {
-                    SkillObject _skillObject = ((GameObject)UnityEngine.Object.Instantiate(SkillObject_pre)).GetComponent<SkillObject>();
-                    _skillObject.autoDestroy = true;
-                    _skillObject.loop = 1;
-                    _skillObject.res = skillConfig.res;
-                    _skillObject.gameObject.transform.position = point.ToVector3();
-                    skillObjects.Add(_skillObject);
+                    SkillObject skillObject = ((GameObject)UnityEngine.Object.Instantiate(SkillObject_pre)).GetComponent<SkillObject>();
+                    skillObject.autoDestroy = true;
+                    skillObject.loop = 1;
+                    skillObject.res = skillConfig.res;
+                    skillObject.gameObject.transform.position = point.ToVector3();
+                    skillObjects.Add(skillObject);
                 }
 
             }
@@ -652,12 +652,12 @@ public class RangeAttackSkill : Skill
                 for (int i = 0; i < attackeds.Count; i++)
                 {
                     Role role = attackeds[i] as Role;
-                    SkillObject _skillObject = ((GameObject)UnityEngine.Object.Instantiate(SkillObject_pre)).GetComponent<SkillObject>();
-                    _skillObject.autoDestroy = true;
-                    _skillObject.loop = 1;
-                    _skillObject.res = skillConfig.res;
-                    _skillObject.gameObject.transform.position = role.transform.position;
-                    skillObjects.Add(_skillObject);
+                    SkillObject skillObject = ((GameObject)UnityEngine.Object.Instantiate(SkillObject_pre)).GetComponent<SkillObject>();
+                    skillObject.autoDestroy = true;
+                    skillObject.loop = 1;
+                    skillObject.res = skillConfig.res;
+                    skillObject.gameObject.transform.position = role.transform.position;
+                    skillObjects.Add(skillObject);
                 }
             }
             attackOne.PlaySkillAudio(skillConfig.sound2);
@@ -725,7 +725,7 @@ public class RangeAttackSkill : Skill
 public class Skill
 {
     private int state_start = 0;
-    private int state_attack_ation = 1;
+    private int state_attack_action = 1;
     private int state_attacking = 2;
     private int state_end = 3;
     public delegate void OnFinishListener();
@@ -778,7 +778,7 @@ public class Skill
                 attackOne.PlayIdle();
                 if (AttackStart())
                 {
-                    state = state_attack_ation;
+                    state = state_attack_action;
                     if (skillConfig.isSkill)
                     {
                         attackOne.PlaySkillAttack();
@@ -792,7 +792,7 @@ public class Skill
                 {
                     // With nothing to hit, the cast skips the attack animation and goes straight
                     // to the end check.
-                    state = state_end; ;
+                    state = state_end;
                 }
                 break;
             case 1:
