@@ -19,7 +19,7 @@ public class UISkillRangeBlock : MonoBehaviour
     {
         // The grid is built in Start; ShowUIRanges calls made earlier only store the range and
         // draw it here.
-        blocks = new UISprite[7, 9];
+        blocks = new UISprite[Constance.w, Constance.h];
         Create();
         if (range != null)
         {
@@ -30,9 +30,9 @@ public class UISkillRangeBlock : MonoBehaviour
     [ContextMenu("Execute")]
     public void Create()
     {
-        for (int j = 0; j < 7; j++)
+        for (int j = 0; j < Constance.w; j++)
         {
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < Constance.h; i++)
             {
                 GameObject go = new GameObject();
                 go.transform.parent = this.parent.transform;
@@ -72,9 +72,9 @@ public class UISkillRangeBlock : MonoBehaviour
         {
             return;
         }
-        for (int j = 0; j < 7; j++)
+        for (int j = 0; j < Constance.w; j++)
         {
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < Constance.h; i++)
             {
                 blocks[j, i].color = new Color(0, 0, 0, 0);
             }
