@@ -26,10 +26,10 @@ public class UIBaobaoBag : UI {
 
 		for (int i=0;i<blockCount ;i++) {
 			GameObject go = (GameObject)Instantiate(baobaoBlock_pre);
-			UIbaobaoSellBlock bsb = go.GetComponent<UIbaobaoSellBlock>();
-			bagGrid.AddChild(bsb.transform);
-			bsb.transform.localScale = Vector3.one;
-			baobaoBlocks.Add(bsb);
+			UIbaobaoSellBlock sellBlock = go.GetComponent<UIbaobaoSellBlock>();
+			bagGrid.AddChild(sellBlock.transform);
+			sellBlock.transform.localScale = Vector3.one;
+			baobaoBlocks.Add(sellBlock);
 		}
 
 		openLockUI.SetActive(false);
@@ -50,25 +50,25 @@ public class UIBaobaoBag : UI {
 		// Clears every tile and its selection first, so tiles past the current pet count end up
 		// empty.
 		for (int i=0;i<baobaoBlocks.Count;i++) { 
-			UIbaobaoSellBlock bsb = baobaoBlocks[i] as UIbaobaoSellBlock;
-			bsb.baobaoInfo = null;
-			bsb.select = false;
+			UIbaobaoSellBlock sellBlock = baobaoBlocks[i] as UIbaobaoSellBlock;
+			sellBlock.baobaoInfo = null;
+			sellBlock.select = false;
 		}
 		int blockCount = Mathf.Max(Gamer.baobaos.Count,Gamer.baobaoCount);
 		for (int i=0;i<blockCount;i++) {
 			// Grows the grid when the pet or slot count has risen; tiles are never removed.
 			if (i >= baobaoBlocks.Count) {
 				GameObject go = (GameObject)Instantiate(baobaoBlock_pre);
-				UIbaobaoSellBlock bsb = go.GetComponent<UIbaobaoSellBlock>();
-				bagGrid.AddChild(bsb.transform);
-				bsb.transform.localScale = Vector3.one;
+				UIbaobaoSellBlock newBlock = go.GetComponent<UIbaobaoSellBlock>();
+				bagGrid.AddChild(newBlock.transform);
+				newBlock.transform.localScale = Vector3.one;
 
-				baobaoBlocks.Add(bsb);
+				baobaoBlocks.Add(newBlock);
 			}
-			UIbaobaoSellBlock bb = baobaoBlocks[i] as UIbaobaoSellBlock;
+			UIbaobaoSellBlock sellBlock = baobaoBlocks[i] as UIbaobaoSellBlock;
 			if (i < Gamer.baobaos.Count) {
 				BaoBaoInfo bi = Gamer.baobaos[i] as BaoBaoInfo;
-				bb.baobaoInfo = bi;
+				sellBlock.baobaoInfo = bi;
 			}
 		}
 		countLabel.text = Gamer.baobaos.Count + "/" + Gamer.baobaoCount;
@@ -95,11 +95,11 @@ public class UIBaobaoBag : UI {
 			// dialog are updated either way.
 			for (int i=baobaoBlocks.Count;i<Gamer.baobaoCount;i++) {
 				GameObject go = (GameObject)Instantiate(baobaoBlock_pre);
-				UIbaobaoSellBlock bsb = go.GetComponent<UIbaobaoSellBlock>();
-				bagGrid.AddChild(bsb.transform);
-				bsb.transform.localScale = Vector3.one;
-				bsb.baobaoInfo = null;
-				baobaoBlocks.Add(bsb);
+				UIbaobaoSellBlock sellBlock = go.GetComponent<UIbaobaoSellBlock>();
+				bagGrid.AddChild(sellBlock.transform);
+				sellBlock.transform.localScale = Vector3.one;
+				sellBlock.baobaoInfo = null;
+				baobaoBlocks.Add(sellBlock);
 			}
 			bagGrid.Reposition();
 		}
@@ -119,12 +119,12 @@ public class UIBaobaoBag : UI {
 		WWWForm form = new WWWForm();
 		string sellIndexs = string.Empty;
 		// Builds a comma-separated list of bag indexes of selected tiles, e.g. "3,7,12".
-		foreach (UIbaobaoSellBlock bb in baobaoBlocks) {
-			if (bb.select) {
+		foreach (UIbaobaoSellBlock sellBlock in baobaoBlocks) {
+			if (sellBlock.select) {
 				if (sellIndexs == string.Empty) {
-					sellIndexs += bb.baobaoInfo.bagIndex;
+					sellIndexs += sellBlock.baobaoInfo.bagIndex;
 				} else {
-					sellIndexs += ","+bb.baobaoInfo.bagIndex;
+					sellIndexs += ","+sellBlock.baobaoInfo.bagIndex;
 				}
 			}
 		}
@@ -152,9 +152,9 @@ public class UIBaobaoBag : UI {
 	/// </summary>
 	void Update() {
 		int total = 0;
-		foreach (UIbaobaoSellBlock bb in baobaoBlocks) {
-			if (bb.select) {
-				ItemConfig config = Config.GetInstance().GetItemConfigByBoabaoId(bb.baobaoInfo.charId);
+		foreach (UIbaobaoSellBlock sellBlock in baobaoBlocks) {
+			if (sellBlock.select) {
+				ItemConfig config = Config.GetInstance().GetItemConfigByBoabaoId(sellBlock.baobaoInfo.charId);
 				if (config == null) {
 					continue;
 				}
