@@ -35,8 +35,7 @@ public class UIBag : UI
            // Slots past the item count stay empty.
            if (i < Gamer.bag.Count)
            {
-               ItemConfig itemConfig = Gamer.bag[i] as ItemConfig;
-               itemBlock.itemConfig = itemConfig;
+               itemBlock.itemConfig = Gamer.bag[i] as ItemConfig;
            }
 
        }
@@ -68,8 +67,7 @@ public class UIBag : UI
 
             if (i < Gamer.bag.Count)
             {
-                ItemConfig itemConfig = Gamer.bag[i] as ItemConfig;
-                itemBlock.itemConfig = itemConfig;
+                itemBlock.itemConfig = Gamer.bag[i] as ItemConfig;
             }
             else
             {

@@ -67,8 +67,7 @@ public class UIBaobaoBag : UI {
 			}
 			UIbaobaoSellBlock sellBlock = baobaoBlocks[i] as UIbaobaoSellBlock;
 			if (i < Gamer.baobaos.Count) {
-				BaoBaoInfo bi = Gamer.baobaos[i] as BaoBaoInfo;
-				sellBlock.baobaoInfo = bi;
+				sellBlock.baobaoInfo = Gamer.baobaos[i] as BaoBaoInfo;
 			}
 		}
 		countLabel.text = Gamer.baobaos.Count + "/" + Gamer.baobaoCount;

@@ -333,8 +333,7 @@ public class UIMix : UI {
 		go = (GameObject) GameObject.Instantiate(itemFromUi_pre);
 		go.transform.parent = UICamera.mainCamera.transform;
 		go.transform.localScale = Vector3.one;
-		UIItemFrom uIItemFrom = go.GetComponent<UIItemFrom>();
-		uIItemFrom.ShowItemFrom(itemConfig.id);
+		go.GetComponent<UIItemFrom>().ShowItemFrom(itemConfig.id);
 	}
 	
 	public void  ClosePrompt(){
