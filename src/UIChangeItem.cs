@@ -110,7 +110,7 @@ public class UIChangeItem : UI {
 				baobaoHp1.gameObject.SetActive(true);
 				baobaoAtk1.gameObject.SetActive(true);
 				baobaoBlock1.baobaoInfo = baobao;
-				float p1 = (float)Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).maxHp;
+				float p1 = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).maxHp;
 				baobaoAtk1.text = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).atk.ToString();
 				baobaoHp1.text = p1.ToString();
 				hp += p1;
@@ -120,7 +120,7 @@ public class UIChangeItem : UI {
 				baobaoHp2.gameObject.SetActive(true);
 				baobaoAtk2.gameObject.SetActive(true);
 				baobaoBlock2.baobaoInfo = baobao;
-				float p2 = (float)Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).maxHp;
+				float p2 = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).maxHp;
 				baobaoAtk2.text = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).atk.ToString();
 				baobaoHp2.text = p2.ToString();
 				hp += p2;
@@ -130,7 +130,7 @@ public class UIChangeItem : UI {
 				baobaoHp3.gameObject.SetActive(true);
 				baobaoAtk3.gameObject.SetActive(true);
 				baobaoBlock3.baobaoInfo = baobao;
-				float p3 = (float)Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).maxHp;
+				float p3 = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).maxHp;
 				baobaoAtk3.text = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).atk.ToString();
 				baobaoHp3.text = p3.ToString();
 				hp += p3;
@@ -140,7 +140,7 @@ public class UIChangeItem : UI {
 				baobaoHp4.gameObject.SetActive(true);
 				baobaoAtk4.gameObject.SetActive(true);
 				baobaoBlock4.baobaoInfo = baobao;
-				float p4 = (float)Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).maxHp;
+				float p4 = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).maxHp;
 				baobaoAtk4.text = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).atk.ToString();
 				baobaoHp4.text = p4.ToString();
 				hp += p4;

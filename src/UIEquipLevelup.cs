@@ -259,7 +259,7 @@ public class UIEquipLevelup : UI {
 			if(i >= itemBlocks.Count) {
 				GameObject go = GameObject.Instantiate(itemBlock_pre) as GameObject;
 				grid.AddChild(go.transform);
-				itemBlock = go.GetComponent<UIItemBlock>() as UIItemBlock;
+				itemBlock = go.GetComponent<UIItemBlock>();
 				itemBlock.transform.localScale = Vector3.one;
 				itemBlocks.Add(itemBlock);
 				UIEventListener.Get(go).onClick += onItemClick;
@@ -416,8 +416,8 @@ public class UIEquipLevelup : UI {
 	}
 
 	private int ItemCompareUP(Transform left, Transform right) {
-		UIItemBlock block_left = left.gameObject.GetComponent<UIItemBlock>() as UIItemBlock;
-		UIItemBlock block_right = right.gameObject.GetComponent<UIItemBlock>() as UIItemBlock;
+		UIItemBlock block_left = left.gameObject.GetComponent<UIItemBlock>();
+		UIItemBlock block_right = right.gameObject.GetComponent<UIItemBlock>();
 		ItemConfig itemLeft = block_left.itemConfig;
 		ItemConfig itemRight = block_right.itemConfig;
 		return Utils.SortUp(itemLeft, itemRight);

@@ -39,7 +39,7 @@ public class UIEquipSelect : UI {
 			UIItemBlock itemBlock = null;
 			if(i >= itemBlocks.Count) {
 				GameObject go = GameObject.Instantiate(itemBlock_pre) as GameObject;
-				itemBlock = go.GetComponent<UIItemBlock>() as UIItemBlock;
+				itemBlock = go.GetComponent<UIItemBlock>();
 				itemBlock.transform.parent = bagGrid.transform;
 				itemBlock.transform.localScale = Vector3.one;
 				// Assigning rather than adding leaves exactly one click handler per block.
@@ -72,7 +72,7 @@ public class UIEquipSelect : UI {
 			UIItemBlock itemBlock = null;
 			if(i >= itemBlocks.Count) {
 				GameObject go = GameObject.Instantiate(itemBlock_pre) as GameObject;
-				itemBlock = go.GetComponent<UIItemBlock>() as UIItemBlock;
+				itemBlock = go.GetComponent<UIItemBlock>();
 				itemBlock.transform.parent = bagGrid.transform;
 				itemBlock.transform.localScale = Vector3.one;
 				UIEventListener.Get(itemBlock.gameObject).onClick = OnItemClick;
@@ -96,7 +96,7 @@ public class UIEquipSelect : UI {
 	/// code 0.
 	/// </summary>
 	void OnItemClick(GameObject go) {
-		UIItemBlock ib = go.GetComponent<UIItemBlock>() as UIItemBlock;
+		UIItemBlock ib = go.GetComponent<UIItemBlock>();
 		WWWForm form = new WWWForm();
 		form.AddField("index", ib.index);
 		Net.Send("ChangeItem", form, OnResponse);
