@@ -28,14 +28,14 @@ public class UIItemFrom : MonoBehaviour {
         
         // Stages with id above the finished stage id plus one are shown locked; with none finished
         // the limit is 1001.
-        int chapterId = Gamer.finishedCopyId;
+        int finishedCopyId = Gamer.finishedCopyId;
         
-        int MaxChapterId = 0;
-        if (chapterId == 0) {
-            MaxChapterId = 1001;
+        int maxCopyId = 0;
+        if (finishedCopyId == 0) {
+            maxCopyId = 1001;
         }
         else {
-            MaxChapterId = chapterId + 1;
+            maxCopyId = finishedCopyId + 1;
         }
 
         foreach (CopyInfo copyInfo in lst) {
@@ -47,7 +47,7 @@ public class UIItemFrom : MonoBehaviour {
             itemFrom.SetNew(false);
             itemFrom.SetCopyConfig(copyInfo, itemId);
             // Locked stages get no click handler, so they cannot be entered.
-            if (copyInfo.id > MaxChapterId) {
+            if (copyInfo.id > maxCopyId) {
                 itemFrom.SetReadable(false);
             }
             else {
