@@ -61,9 +61,9 @@ public class UIChangeItem : UI {
 
 		weaponBlock.itemConfig = weaponItemConfig;
 		armorBlock.itemConfig = armorItemConfig;
-		SkillConfig skc =  Config.GetInstance().GetSkillConfig(weaponItemConfig.skill);
-		if (skc != null)
-			skillDesc.text = skc.desc;
+		SkillConfig skillConfig =  Config.GetInstance().GetSkillConfig(weaponItemConfig.skill);
+		if (skillConfig != null)
+			skillDesc.text = skillConfig.desc;
 		else {
 			skillDesc.text = string.Empty;
 		}
@@ -77,11 +77,11 @@ public class UIChangeItem : UI {
 		weaponBlock.itemConfig = Gamer.weapon;
 		armorBlock.itemConfig = Gamer.armor;
 		Attribute totalAttribute = new Attribute();
-		HeroAttributeConfig hac = Config.GetInstance().GetHeroAttributeConfig(Gamer.levelConfig.level);
+		HeroAttributeConfig heroAttributeConfig = Config.GetInstance().GetHeroAttributeConfig(Gamer.levelConfig.level);
 		//加入人的数据
-		totalAttribute.maxHp = hac.hp;
-		totalAttribute.atk = hac.atk;
-		totalAttribute.def = hac.def;
+		totalAttribute.maxHp = heroAttributeConfig.hp;
+		totalAttribute.atk = heroAttributeConfig.atk;
+		totalAttribute.def = heroAttributeConfig.def;
 		//加入装备的数据
 		totalAttribute.atk_equip = Gamer.weapon.atk;
 		totalAttribute.def_equip = Gamer.weapon.def;
@@ -110,40 +110,40 @@ public class UIChangeItem : UI {
 				baobaoHp1.gameObject.SetActive(true);
 				baobaoAtk1.gameObject.SetActive(true);
 				baobaoBlock1.baobaoInfo = baobao;
-				float p1 = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).maxHp;
+				float hp1 = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).maxHp;
 				baobaoAtk1.text = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).atk.ToString();
-				baobaoHp1.text = p1.ToString();
-				hp += p1;
+				baobaoHp1.text = hp1.ToString();
+				hp += hp1;
 				break;
 				
 				case 1:
 				baobaoHp2.gameObject.SetActive(true);
 				baobaoAtk2.gameObject.SetActive(true);
 				baobaoBlock2.baobaoInfo = baobao;
-				float p2 = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).maxHp;
+				float hp2 = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).maxHp;
 				baobaoAtk2.text = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).atk.ToString();
-				baobaoHp2.text = p2.ToString();
-				hp += p2;
+				baobaoHp2.text = hp2.ToString();
+				hp += hp2;
 				break;
 				
 				case 2:
 				baobaoHp3.gameObject.SetActive(true);
 				baobaoAtk3.gameObject.SetActive(true);
 				baobaoBlock3.baobaoInfo = baobao;
-				float p3 = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).maxHp;
+				float hp3 = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).maxHp;
 				baobaoAtk3.text = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).atk.ToString();
-				baobaoHp3.text = p3.ToString();
-				hp += p3;
+				baobaoHp3.text = hp3.ToString();
+				hp += hp3;
 				break;
 				
 				case 3:
 				baobaoHp4.gameObject.SetActive(true);
 				baobaoAtk4.gameObject.SetActive(true);
 				baobaoBlock4.baobaoInfo = baobao;
-				float p4 = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).maxHp;
+				float hp4 = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).maxHp;
 				baobaoAtk4.text = Config.GetInstance().GetCharacterConfig(baobao.charId,baobao.level).atk.ToString();
-				baobaoHp4.text = p4.ToString();
-				hp += p4;
+				baobaoHp4.text = hp4.ToString();
+				hp += hp4;
 				break;
 			} 
 		}
