@@ -55,20 +55,20 @@ public class UIItemMenu : UI {
         for(int i = 0; i < lst.Count; ++i){
             MixConfig config = lst[i] as MixConfig;            
             
-            ItemConfig temp = Config.GetInstance().GetItemConfig(config.id, 1);            
+            ItemConfig itemConfig = Config.GetInstance().GetItemConfig(config.id, 1);            
             
             // Recipes whose result has too many stars for the reached chapter are skipped: up to
             // 1001 only 1 star, 1002 up to 2, 1006 up to 3, 1010 up to 4.
-            if(chapter <= 1001 && temp.star >= 2){
+            if(chapter <= 1001 && itemConfig.star >= 2){
                 continue;
             }
-            if(chapter <= 1002 && temp.star >= 3){
+            if(chapter <= 1002 && itemConfig.star >= 3){
                 continue;
             }
-            if(chapter <= 1006 && temp.star >= 4){
+            if(chapter <= 1006 && itemConfig.star >= 4){
                 continue;
             }
-            if(chapter <= 1010 && temp.star >= 5){
+            if(chapter <= 1010 && itemConfig.star >= 5){
                 continue;
             }
 

@@ -210,9 +210,9 @@ public class UIMix : UI {
 			skillConfig.range = itemConfig.skill_range;
 			
 			// The range preview centres on grid point (3,4) facing up.
-			ArrayList lrs = AttRange.GetRangeByAttType(skillConfig.attack_type,skillConfig.range,1,new Point(3,4),MoveDirection.UP);
+			ArrayList skillRanges = AttRange.GetRangeByAttType(skillConfig.attack_type,skillConfig.range,1,new Point(3,4),MoveDirection.UP);
 			skillRange.isSwitch = true;
-			skillRange.ShowUIRanges(lrs);
+			skillRange.ShowUIRanges(skillRanges);
 			skillRange.gameObject.SetActive(true);
 			
 			SkillConfig comboSkillConfig = Config.GetInstance().GetSkillConfig(itemConfig.combo_skill);
@@ -252,9 +252,9 @@ public class UIMix : UI {
 		ItemConfig itemConfig = Config.GetInstance().GetItemConfig(mixConfig.id,1);
 		if(itemConfig.skill > 0){
 			SkillConfig skillConfig = Config.GetInstance().GetSkillConfig(itemConfig.skill);
-			ArrayList lrs = AttRange.GetRangeByAttType(skillConfig.attack_type,itemConfig.skill_range,1,new Point(3,4),MoveDirection.UP);
+			ArrayList skillRanges = AttRange.GetRangeByAttType(skillConfig.attack_type,itemConfig.skill_range,1,new Point(3,4),MoveDirection.UP);
 			skillRange.isSwitch = true;
-			skillRange.ShowUIRanges(lrs);
+			skillRange.ShowUIRanges(skillRanges);
 		}
 		
 		if(itemConfig.combo_skill > 0){
