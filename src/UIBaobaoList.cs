@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using BRANOVIA;
 using System.Linq;
 
 
