@@ -84,14 +84,14 @@ public class UIBaobaoView : UI {
         // Always reads level-1 config, whatever the pet's actual level.
         Attribute attribute = Config.GetInstance().GetCharacterConfig(baobaoInfo.charId, 1);
 		if (attribute.skill > 0) {
-			SkillConfig sk = Config.GetInstance().GetSkillConfig(attribute.skill);
-			ArrayList range1 = AttRange.GetRangeByAttType(sk.attack_type, attribute.skill_range, 1, new Point(3, 4), MoveDirection.UP);
+			SkillConfig skill = Config.GetInstance().GetSkillConfig(attribute.skill);
+			ArrayList range1 = AttRange.GetRangeByAttType(skill.attack_type, attribute.skill_range, 1, new Point(3, 4), MoveDirection.UP);
 			skillRange.isSwitch = true;
 			skillRange.ShowUIRanges(range1);
 		}
 		if (attribute.combo_skill > 0) {
-			SkillConfig sk2 = Config.GetInstance().GetSkillConfig(attribute.combo_skill);
-			ArrayList range2 = AttRange.GetRangeByAttType(sk2.attack_type, attribute.combo_skill_range[index], 1, new Point(3, 4), MoveDirection.UP);
+			SkillConfig comboSkill = Config.GetInstance().GetSkillConfig(attribute.combo_skill);
+			ArrayList range2 = AttRange.GetRangeByAttType(comboSkill.attack_type, attribute.combo_skill_range[index], 1, new Point(3, 4), MoveDirection.UP);
             comboSkillRange.ShowUIRanges(range2);
 			comboSkillRange.isSwitch = true;
 			comboSkillRange.gameObject.SetActive(true);

@@ -77,9 +77,9 @@ public class UIEquipUpgradeList : UI
 	{
 		// Hides every grid child, including the equipped block when it is a grid child, before one
 		// type is shown again.
-		foreach(Transform iblock in grid.transform)
+		foreach(Transform child in grid.transform)
 		{
-			iblock.gameObject.SetActive(false);
+			child.gameObject.SetActive(false);
 		}
 	}
 	public void ShowWeaponList()
