@@ -210,9 +210,9 @@ public class UIMix : UI {
 			skillConfig.range = itemConfig.skill_range;
 			
 			// The range preview centres on grid point (3,4) facing up.
-			ArrayList lrs = AttRange.GetRangeByAttType(skillConfig.attack_type,skillConfig.range,1,new Point(3,4),MoveDirection.UP);
+			ArrayList skillRanges = AttRange.GetRangeByAttType(skillConfig.attack_type,skillConfig.range,1,new Point(3,4),MoveDirection.UP);
 			skillRange.isSwitch = true;
-			skillRange.ShowUIRanges(lrs);
+			skillRange.ShowUIRanges(skillRanges);
 			skillRange.gameObject.SetActive(true);
 			
 			SkillConfig comboSkillConfig = Config.GetInstance().GetSkillConfig(itemConfig.combo_skill);
@@ -252,9 +252,9 @@ public class UIMix : UI {
 		ItemConfig itemConfig = Config.GetInstance().GetItemConfig(mixConfig.id,1);
 		if(itemConfig.skill > 0){
 			SkillConfig skillConfig = Config.GetInstance().GetSkillConfig(itemConfig.skill);
-			ArrayList lrs = AttRange.GetRangeByAttType(skillConfig.attack_type,itemConfig.skill_range,1,new Point(3,4),MoveDirection.UP);
+			ArrayList skillRanges = AttRange.GetRangeByAttType(skillConfig.attack_type,itemConfig.skill_range,1,new Point(3,4),MoveDirection.UP);
 			skillRange.isSwitch = true;
-			skillRange.ShowUIRanges(lrs);
+			skillRange.ShowUIRanges(skillRanges);
 		}
 		
 		if(itemConfig.combo_skill > 0){
@@ -333,8 +333,7 @@ public class UIMix : UI {
 		go = (GameObject) GameObject.Instantiate(itemFromUi_pre);
 		go.transform.parent = UICamera.mainCamera.transform;
 		go.transform.localScale = Vector3.one;
-		UIItemFrom uIItemFrom = go.GetComponent<UIItemFrom>();
-		uIItemFrom.ShowItemFrom(itemConfig.id);
+		go.GetComponent<UIItemFrom>().ShowItemFrom(itemConfig.id);
 	}
 	
 	public void  ClosePrompt(){
