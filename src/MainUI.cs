@@ -412,7 +412,7 @@ public class MainUI : MonoBehaviour
         // The selected stage is copied into BattleInfo just before the scene change so the battle
         // scene can read it.
         BattleInfo.copyInfo = selectCopyConfig;
-        Application.LoadLevel(2);
+        Application.LoadLevel(SenceID.BATTLE);
     }
 
     public void ShowFristUI()

@@ -84,6 +84,6 @@ public class UIBattleReady : UI {
     }
 
     void ToBattle() {
-        Application.LoadLevel(2);
+        Application.LoadLevel(SenceID.BATTLE);
     }
 }

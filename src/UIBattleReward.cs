@@ -327,6 +327,6 @@ public class UIBattleReward : MonoBehaviour {
 		//加载其他
 		Guid.PlayCurrent(0);
 		// Leaves by loading scene index 3.
-		UnityEngine.Application.LoadLevel(3);
+		UnityEngine.Application.LoadLevel(SenceID.UI);
 	}
 }

@@ -96,7 +96,7 @@ public class UILogin : MonoBehaviour {
 		Umeng.Analytics.Event("login");
 		// Scene 3 loads only after GetGamer answers; FriendList is sent without waiting for its
 		// reply.
-		Application.LoadLevel (3);
+		Application.LoadLevel (SenceID.UI);
 	}
 
 	public void StarGame(){

@@ -32,6 +32,6 @@ public class UITest : MonoBehaviour
     }
 
     public void GotoBattle() {
-        Application.LoadLevel(2);
+        Application.LoadLevel(SenceID.BATTLE);
     }
 }

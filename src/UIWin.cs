@@ -24,6 +24,6 @@ public class UIWin : MonoBehaviour
 
     void OnClick()
     {
-        Application.LoadLevel(4);
+        Application.LoadLevel(SenceID.BATTLE_REWARD);
     }
 }
