@@ -65,7 +65,7 @@ public class UISignGridItem : MonoBehaviour
     }
     
     public void ShowDitail() {
-        if (_itemConfig.type == 4)
+        if (_itemConfig.type == ItemType.BONUS)
         {
             BaoBaoInfo info = new BaoBaoInfo(-1, _itemConfig.baobaoId, 1);
             GameObject dital = (GameObject)GameObject.Instantiate(baobaoDital_pre);
