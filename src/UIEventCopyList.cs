@@ -33,12 +33,12 @@ public class UIEventCopyList : UI {
 		
 		//当前通关活动副本对应的章节
 		int id = Gamer.finishedCopyId;
-		// nnn holds the id of the stage to mark as new; 0 marks none unless a later stage is
+		// nextId holds the id of the stage to mark as new; 0 marks none unless a later stage is
 		// matched.
-		int nnn = 0;
+		int nextId = 0;
 		if(id == 0){
 			//	当前通关的副本为空，副本进度中还是新手副本，此时判断应打第一副本需要新手activeid
-			nnn = 1001;
+			nextId = 1001;
 		}
 		else{
 			//得到通关副本所在的章节的id
@@ -48,7 +48,7 @@ public class UIEventCopyList : UI {
 			if(cc.index+ 1 == chrapterConfig.index)
 			{
 				//	得到开新章节的的第一个的副本的id 不一定是1001
-				nnn = ((chrapterConfig.copyConfigs[0])as CopyInfo).id;
+				nextId = ((chrapterConfig.copyConfigs[0])as CopyInfo).id;
 			}
 		}
 		
@@ -93,10 +93,10 @@ public class UIEventCopyList : UI {
 			if(id == ci.id && (i+1) < cis.Count )
 			{
 				//获取下一个活动副本的 id
-				nnn = (cis[i+1] as CopyInfo).id;
+				nextId = (cis[i+1] as CopyInfo).id;
 			}
-			//在上面已将下一个活动副本的id保存在nnn中，此处通关的id若为nnn则显示为new模式
-			else if(ci.id == nnn)
+			//在上面已将下一个活动副本的id保存在nextId中，此处通关的id若为nextId则显示为new模式
+			else if(ci.id == nextId)
 			{
 				item.SetNew(true);
 				break;
