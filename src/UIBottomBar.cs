@@ -32,13 +32,13 @@ public class UIBottomBar : MonoBehaviour {
 				ht[ic.id] = (int)ht[ic.id] +1;
 			}
 		}
-		int chrapterConfig;
+		int chrapterId;
 		CopyInfo copyInfo =  Config.GetInstance().GetCopyInfo(Gamer.finishedCopyId);
 		// With no finished stage found, progress counts as chapter 1001.
 		if (copyInfo == null) {
-			chrapterConfig = 1001;
+			chrapterId = 1001;
 		}else
-			chrapterConfig = copyInfo.chrapterId;
+			chrapterId = copyInfo.chrapterId;
 		int mixCount = 0;
 		ArrayList arr = Config.GetInstance().GetMixConfigs();
 		for (int i = 0; i < arr.Count; i++) {
@@ -47,16 +47,16 @@ public class UIBottomBar : MonoBehaviour {
 
 			// Star caps: up to chapter 1001 allows 1 star, up to 1002 allows 2, up to 1006 allows
 			// 3, and up to 1010 allows 4. Later chapters allow all.
-			if (chrapterConfig <= 1001 && conf.star >= 2) {
+			if (chrapterId <= 1001 && conf.star >= 2) {
 				continue;
 			}
-			if (chrapterConfig <= 1002 && conf.star >= 3) {
+			if (chrapterId <= 1002 && conf.star >= 3) {
 				continue;
 			}
-			if (chrapterConfig <= 1006 && conf.star >= 4) {
+			if (chrapterId <= 1006 && conf.star >= 4) {
 				continue;
 			}
-			if (chrapterConfig <= 1010 && conf.star >= 5) {
+			if (chrapterId <= 1010 && conf.star >= 5) {
 				continue;
 			}
 
