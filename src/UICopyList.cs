@@ -63,7 +63,7 @@ public class UICopyList : UI {
 			item.SetNew(false);
 			item.gameObject.SetActive(false);
 			// Items slide in staggered by i/9 s after 0.8 s, for example 0.8, 0.91, 1.02.
-			item.Invoke("EnterTransition", (float)i/9f +0.8f);
+			item.Invoke("EnterTransition", i/9f +0.8f);
 			//将每一个小关卡进行更新
 			item.SetCopyConfig(cc);
 			item.name = "copy" + cc.id;

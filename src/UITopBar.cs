@@ -64,7 +64,7 @@ public class UITopBar : MonoBehaviour
         int next_level_exp = Config.GetInstance().GetLevelConfigByLevel(Gamer.level + 1).exp;
         // The bar fills 206 units across one level: at 150 exp with levels starting at 100 and
         // 200, width is (150-100)/(200-100)*206 = 103.
-        expBar.width = (int)(((float)((float)exp - cur_level_exp) / (next_level_exp - cur_level_exp)) * 206);
+        expBar.width = (int)((((float)exp - cur_level_exp) / (next_level_exp - cur_level_exp)) * 206);
         expLabel.text = exp + "/" + next_level_exp;
         levelLabel.text = Gamer.level+"";
 
@@ -96,7 +96,7 @@ public class UITopBar : MonoBehaviour
         int next_level_exp = Config.GetInstance().GetLevelConfigByLevel(currentLevelConfig.level + 1).exp;
         expLabel.text = exp + "/" + next_level_exp;
         // This is the same 206-unit formula as in Start, so both must change together.
-        expBar.width = (int)(((float)((float)exp - cur_level_exp) / (next_level_exp - cur_level_exp)) * 206);
+        expBar.width = (int)((((float)exp - cur_level_exp) / (next_level_exp - cur_level_exp)) * 206);
     }
 
     void OnVitalityChanged(GameEvent e)
