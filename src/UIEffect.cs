@@ -39,40 +39,40 @@ public class UIEffect : MonoBehaviour {
 		// The box prefab must carry two TweenPosition components: the first makes a 50-unit hop,
 		// the second flies to the top bar.
 		TweenPosition[] tps = go.GetComponents<TweenPosition>();
-		TweenPosition tp1 = tps[0];
-		tp1.from = go.transform.localPosition;
-		tp1.to = tp1.from + new Vector3(0, 50, 0);
+		TweenPosition hopTween = tps[0];
+		hopTween.from = go.transform.localPosition;
+		hopTween.to = hopTween.from + new Vector3(0, 50, 0);
 
-		TweenPosition tp2 = tps[1];
-		tp2.from = go.transform.localPosition;
-		tp2.to = new Vector3(0, 563, 0);
+		TweenPosition flyTween = tps[1];
+		flyTween.from = go.transform.localPosition;
+		flyTween.to = new Vector3(0, 563, 0);
 		// Flight speed is fixed at 6000 units per second, so a box 1200 units away arrives in 0.2
 		// s; the scale tween runs for the same time.
-		tp2.duration = Vector3.Distance(tp2.from, tp2.to) / 6000;
+		flyTween.duration = Vector3.Distance(flyTween.from, flyTween.to) / 6000;
 
 		TweenScale ts = go.GetComponent<TweenScale>();
-		ts.duration = tp2.duration;
+		ts.duration = flyTween.duration;
 
 		UISprite sprite = go.GetComponent<UISprite>();
 		// 5+ stars lands 80 units right of centre, 3–4 stars at centre, fewer than 3 stars 80
 		// units left.
 		if(itemConfig.star>=5) {
 			sprite.spriteName = "B3";
-			tp2.to += new Vector3(80, 0, 0);
+			flyTween.to += new Vector3(80, 0, 0);
 		} else if(itemConfig.star>=3){
 			sprite.spriteName = "B2";
 		} else {
 			sprite.spriteName = "B1";
-			tp2.to += new Vector3(-80, 0, 0);
+			flyTween.to += new Vector3(-80, 0, 0);
 		}
-		tp1.ResetToBeginning();
-		tp1.PlayForward();
-		tp2.ResetToBeginning();
-		tp2.PlayForward();
+		hopTween.ResetToBeginning();
+		hopTween.PlayForward();
+		flyTween.ResetToBeginning();
+		flyTween.PlayForward();
 		ts.ResetToBeginning();
 		ts.PlayForward();
 
-		StartCoroutine("OnBoxCompleted", tp1);
+		StartCoroutine("OnBoxCompleted", hopTween);
 	}
 
 	public IEnumerator OnBoxCompleted(TweenPosition tp) {
