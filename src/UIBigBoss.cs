@@ -28,8 +28,7 @@ public class UIBigBoss : MonoBehaviour {
 
 	public void SetBigBoss(int charId) {
 		// The boss is shown as a level 1 creature.
-		BaoBaoInfo baob = new BaoBaoInfo(0,charId,1);
-		bossBlock.baobaoInfo = baob;
+		bossBlock.baobaoInfo = new BaoBaoInfo(0,charId,1);
 	}
 
 
