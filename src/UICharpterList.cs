@@ -70,9 +70,9 @@ public class UICharpterList : UI {
 		// s, once the grid has repositioned.
 		grid.transform.parent.GetComponent<UIScrollView>().enabled = chrapterId > 1005;
 		
-		BetterList<Transform> args = grid.GetChildList ();
-		for (int i = 0; i < args.size; i++) {
-			Transform t = args[i];
+		BetterList<Transform> children = grid.GetChildList ();
+		for (int i = 0; i < children.size; i++) {
+			Transform t = children[i];
 			ChrapterListItem cli = t.gameObject.GetComponent<ChrapterListItem>();
 			// Later chapters are hidden and the current one is marked new. The last five fade in
 			// with delay (5-d)/9+0.7: d=4 starts at about 0.81 s and the current chapter at about

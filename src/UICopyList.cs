@@ -44,9 +44,9 @@ public class UICopyList : UI {
 		foreach(Transform t in grid.transform) {
 			t.gameObject.SetActive(false);
 		}
-		ArrayList items = chrapterConfig.copyConfigs;
-		for (int i = 0; i < items.Count; i++) {
-			CopyInfo cc = items[i] as CopyInfo;
+		ArrayList copyInfos = chrapterConfig.copyConfigs;
+		for (int i = 0; i < copyInfos.Count; i++) {
+			CopyInfo cc = copyInfos[i] as CopyInfo;
 			UICopyListItem item = null;
 			// List items are pooled. New ones are made only when this chapter has more stages than
 			// any shown before.
@@ -69,8 +69,8 @@ public class UICopyList : UI {
 			item.name = "copy" + cc.id;
 			// The stage after the finished one becomes next. The loop stops at the next stage, so
 			// later stages stay hidden.
-			if (copyId == cc.id && i + 1 < items.Count) {
-				nextId = (items[i+1] as CopyInfo).id;
+			if (copyId == cc.id && i + 1 < copyInfos.Count) {
+				nextId = (copyInfos[i+1] as CopyInfo).id;
 			}else if (cc.id == nextId) {
 				item.SetNew(true);
 				break;
