@@ -39,15 +39,15 @@ public class NumLabel : MonoBehaviour
         }
         // Moves a tenth of the remaining gap per frame: from 100 to 200 the steps are 10, 9, 8 and
         // so on, and once the gap is under 10 it snaps to the target.
-        float d = (toValue - currentValue) / 10f;
-        if (Mathf.Abs(d) < 1)
+        float step = (toValue - currentValue) / 10f;
+        if (Mathf.Abs(step) < 1)
         {
             currentValue = toValue;
 
         }
         else
         {
-            currentValue += (int)d;
+            currentValue += (int)step;
         }
         label.text = currentValue.ToString();
 	}

@@ -43,8 +43,8 @@ public class UINiuDan:UI
 
         // Whole local days since 1970-1-1, compared with the stored last-draw day numbers. A draw
         // at 23:59 and one at 00:01 fall on different days.
-        TimeSpan t1 = DateTime.Now - DateTime.Parse("1970-1-1");
-        int elapsedDays = (int)t1.TotalDays;
+        TimeSpan sinceEpoch = DateTime.Now - DateTime.Parse("1970-1-1");
+        int elapsedDays = (int)sinceEpoch.TotalDays;
 
         // The premium single draw shows 120 on its first use of the day and 180 after that.
         if (elapsedDays > Gamer.lastNiudanDay)
@@ -132,8 +132,8 @@ public class UINiuDan:UI
         {
             return;
         }
-        TimeSpan t1 = DateTime.Now - DateTime.Parse("1970-1-1");
-        int elapsedDays = (int)t1.TotalDays;
+        TimeSpan sinceEpoch = DateTime.Now - DateTime.Parse("1970-1-1");
+        int elapsedDays = (int)sinceEpoch.TotalDays;
         Gamer.lastFriendlyNiudanDay = elapsedDays;
         type1CastLabel.text = "消耗友情值200";
         OnResponse(jsonObject,code);
@@ -144,8 +144,8 @@ public class UINiuDan:UI
         {
             return;
         }
-        TimeSpan t1 = DateTime.Now - DateTime.Parse("1970-1-1");
-        int elapsedDays = (int)t1.TotalDays;
+        TimeSpan sinceEpoch = DateTime.Now - DateTime.Parse("1970-1-1");
+        int elapsedDays = (int)sinceEpoch.TotalDays;
         Gamer.lastNiudanDay = elapsedDays;
         type3CastLabel.text = "180";
         type3OnSaleLabel.gameObject.SetActive(false);

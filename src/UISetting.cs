@@ -25,8 +25,8 @@ public class UISetting : MonoBehaviour
     {
         newName = newNameInput.text;
         // The name goes out as Base64 of its UTF-8 bytes; for example "ab" becomes "YWI=".
-        byte[] temp = System.Text.Encoding.UTF8.GetBytes(newName);
-        newName = Convert.ToBase64String(temp);
+        byte[] bytes = System.Text.Encoding.UTF8.GetBytes(newName);
+        newName = Convert.ToBase64String(bytes);
         WWWForm form = new WWWForm();
         form.AddField("newName", newName);
         Net.Send("ChangeName", form, OnResponse);

@@ -46,20 +46,20 @@ public class UISign : UI
                     UISignGridItem item = (Instantiate(signGridItem_pre) as GameObject).GetComponent<UISignGridItem>();
                     grid.AddChild(item.transform);
                     item.transform.localScale = Vector3.one;
-                    SignConfig p_signConfig = new SignConfig();
-                    p_signConfig.count = (int)jsonMap2["count"];
-                    p_signConfig.day = (int)jsonMap2["day"];
-                    p_signConfig.itemId = jsonMap2["itemId"].ToString();
-                    item.SetSignConfig(p_signConfig);
+                    SignConfig signConfig = new SignConfig();
+                    signConfig.count = (int)jsonMap2["count"];
+                    signConfig.day = (int)jsonMap2["day"];
+                    signConfig.itemId = jsonMap2["itemId"].ToString();
+                    item.SetSignConfig(signConfig);
                     // Days not yet reached hide their stamp; earlier days keep whatever the prefab
                     // shows.
-                    if (signDay < p_signConfig.day)
+                    if (signDay < signConfig.day)
                     {
                         item.signSprite.gameObject.SetActive(false);
                     }
                     // Only the day that equals signDay animates its stamp, and only when
                     // showSignEffect is set.
-                    if (signDay == p_signConfig.day)
+                    if (signDay == signConfig.day)
                     {
                         if (showSignEffect)
                         {
