@@ -479,10 +479,10 @@ public class MainUI : MonoBehaviour
     }
 
     /// <summary>
-    /// b true means opened from the first screen with the sign effect shown, and back returns
-    /// there; false means opened from the events page, and back returns to it.
+    /// showSignEffect true means opened from the first screen with the sign effect shown, and back
+    /// returns there; false means opened from the events page, and back returns to it.
     /// </summary>
-    public void ShowSign(bool b = false)
+    public void ShowSign(bool showSignEffect = false)
     {
         if (currentUIName == "Sign")
             return;
@@ -490,7 +490,7 @@ public class MainUI : MonoBehaviour
         currentUIName = "Sign";
         GameObject go = Instantiate(signUi_pre) as GameObject;
         UI ui = go.GetComponent<UI>();
-        if (b)
+        if (showSignEffect)
         {
             ui.onBackClick = ShowFristUI;
         }
@@ -498,7 +498,7 @@ public class MainUI : MonoBehaviour
         {
             ui.onBackClick = ShowActivity;
         }
-        ui.GetComponent<UISign>().showSignEffect = b;
+        ui.GetComponent<UISign>().showSignEffect = showSignEffect;
         ShowUI(ui);
     }
 
