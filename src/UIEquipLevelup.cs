@@ -228,10 +228,10 @@ public class UIEquipLevelup : UI {
 		}
 		// Type 2 shows only the attack row and type 3 only the defence row; other types leave the
 		// rows unchanged.
-		if(config.type == 2) {
+		if(config.type == ItemType.UPGRADE) {
 			atkLabel.parent.gameObject.SetActive(true);
 			defLabel.parent.gameObject.SetActive(false);
-		} else if(config.type == 3) {
+		} else if(config.type == ItemType.LEVELUP) {
 			atkLabel.parent.gameObject.SetActive(false);
 			defLabel.parent.gameObject.SetActive(true);
 		}
@@ -293,10 +293,10 @@ public class UIEquipLevelup : UI {
 	public void OnMainBlockClick() {
 		if(itemBlock.itemConfig == null) {
 			ShowWeaponList();
-		} else if(itemBlock.itemConfig.type == 2){
+		} else if(itemBlock.itemConfig.type == ItemType.UPGRADE){
 			itemBlock.itemConfig = null;
 			ShowWeaponList();
-		} else if(itemBlock.itemConfig.type == 3) {
+		} else if(itemBlock.itemConfig.type == ItemType.LEVELUP) {
 			itemBlock.itemConfig = null;
 			ShowArmorList();
 		}
@@ -325,7 +325,7 @@ public class UIEquipLevelup : UI {
 			   || ub.itemConfig == subItem4.itemConfig
 			   || ub.itemConfig == subItem5.itemConfig)
 				continue;
-			if(ub.itemConfig.type == 2) {
+			if(ub.itemConfig.type == ItemType.UPGRADE) {
 				ub.gameObject.SetActive(true);
 			}
 		}
@@ -355,7 +355,7 @@ public class UIEquipLevelup : UI {
 			   || ub.itemConfig == subItem4.itemConfig
 			   || ub.itemConfig == subItem5.itemConfig)
 				continue;
-			if(ub.itemConfig.type == 3) {
+			if(ub.itemConfig.type == ItemType.LEVELUP) {
 				ub.gameObject.SetActive(true);
 			}
 		}
@@ -381,7 +381,7 @@ public class UIEquipLevelup : UI {
 			   || ub.itemConfig == subItem4.itemConfig
 			   || ub.itemConfig == subItem5.itemConfig)
 				continue;
-			if(ub.itemConfig.type == 2 || ub.itemConfig.type == 3) {
+			if(ub.itemConfig.type == ItemType.UPGRADE || ub.itemConfig.type == ItemType.LEVELUP) {
 				ub.gameObject.SetActive(true);
 			}
 		}
@@ -408,7 +408,7 @@ public class UIEquipLevelup : UI {
 			   || ub.itemConfig == subItem5.itemConfig)
 				continue;
 			// Only types other than 2, 3 and 6 are offered as feed items in this list.
-			if(ub.itemConfig.type != 2 && ub.itemConfig.type != 3 && ub.itemConfig.type != 6) {
+			if(ub.itemConfig.type != ItemType.UPGRADE && ub.itemConfig.type != ItemType.LEVELUP && ub.itemConfig.type != 6) {
 				ub.gameObject.SetActive(true);
 			}
 		}

@@ -49,7 +49,7 @@ public class UIEquipSelect : UI {
 			} else {
 				itemBlock = itemBlocks[i] as UIItemBlock;
 			}
-			if(itemConfig.type != 2)
+			if(itemConfig.type != ItemType.UPGRADE)
 				continue;
 			itemBlock.gameObject.SetActive(true);
 			itemBlock.index = i;
@@ -81,7 +81,7 @@ public class UIEquipSelect : UI {
 			} else {
 				itemBlock = itemBlocks[i] as UIItemBlock;
 			}
-			if(itemConfig.type != 3)
+			if(itemConfig.type != ItemType.LEVELUP)
 				continue;
 			itemBlock.gameObject.SetActive(true);
 			itemBlock.index = i;

@@ -84,7 +84,7 @@ public class UIEquipUpgrade : UI
 
 		//属性
 		//武器
-		if(orgItemConfig.type == 2)
+		if(orgItemConfig.type == ItemType.UPGRADE)
 		{
 			defLabel1.transform.parent.gameObject.SetActive(false);
 			defLabel2.transform.parent.gameObject.SetActive(false);

@@ -94,7 +94,7 @@ public class UIEquipUpgradeList : UI
 			if(ib.itemConfig == null)
 				continue;
 			// Type 2 is listed as a weapon here and type 3 as armor in ShowArmorList.
-			if(ib.itemConfig.type == 2)
+			if(ib.itemConfig.type == ItemType.UPGRADE)
 			{
 				ib.gameObject.SetActive(true);
 			}
@@ -111,7 +111,7 @@ public class UIEquipUpgradeList : UI
 		{
 			if(ib.itemConfig == null)
 				continue;
-			if(ib.itemConfig.type == 3)
+			if(ib.itemConfig.type == ItemType.LEVELUP)
 			{
 				ib.gameObject.SetActive(true);
 			}

@@ -77,13 +77,13 @@ public class UIMix : UI {
 		
 		// Type 3 shows defence and moves the boxes into a skill-less layout; type 2 shows attack;
 		// any other type hides both stat rows.
-		if(itemConfig.type == 3){
+		if(itemConfig.type == ItemType.LEVELUP){
 			defLabel.transform.parent.gameObject.SetActive(true);
 			infoBox.transform.localPosition = new Vector3(-257, 163, 0);
 			subitemBox.transform.localPosition = new Vector3(-303,-25,0);
 			skillBox.SetActive(false);
 			comboSkillBox.SetActive(false);
-		}else if(itemConfig.type == 2){
+		}else if(itemConfig.type == ItemType.UPGRADE){
 			atkLabel.transform.parent.gameObject.SetActive(true);
 		}
 		
@@ -237,7 +237,7 @@ public class UIMix : UI {
 		// Only type 2 cycles combo ranges. switchRange runs now so nothing is blank, then every 3
 		// s after 0.4 s, and CancelInvoke stops the earlier recipe's cycle first.
 		index = 0;
-		if(itemConfig.type == 2){
+		if(itemConfig.type == ItemType.UPGRADE){
 			switchRange();
 			CancelInvoke();
 			InvokeRepeating("switchRange",0.4f,3);

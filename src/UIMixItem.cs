@@ -29,7 +29,7 @@ public class UIMixItem : MonoBehaviour {
 			defLabel.text = itemConfig.def.ToString();
 			// Type 2 rows show attack, crit and combo conditions; all other types show defence
 			// only.
-			if(itemConfig.type == 2){
+			if(itemConfig.type == ItemType.UPGRADE){
 				attackLabel.transform.parent.gameObject.SetActive(true);
 				skillLabel.transform.parent.gameObject.SetActive(true);
 				critLabel.transform.parent.gameObject.SetActive(true);
