@@ -20,7 +20,7 @@ public class UIHeroDead : MonoBehaviour {
 		Net.Send("BattleFinish", form, null);
 		//发送失败记录
 		Umeng.GA.FailLevel(BattleInfo.copyInfo.id.ToString());
-		Application.LoadLevel(3);
+		Application.LoadLevel(SenceID.UI);
 	}
 	public void TryResurgence()
 	{
