@@ -718,7 +718,7 @@ public class Config
 				config.mapId=int.Parse(values[0]);
 				terrains.Add(config.mapId,config);
 			}
-			// i%9 is the row inside the block.
+			// i%Constance.h is the row inside the block.
 			int y=i%Constance.h;
 			for(int x=0;x<Constance.w;x++)
 			{
